@@ -1,0 +1,10 @@
+using System;
+
+namespace QuickTransferLibV2.Configs
+{
+    [Flags]
+    public enum PushNotifyStatus
+    {
+        Toast = 1
+    }
+}
