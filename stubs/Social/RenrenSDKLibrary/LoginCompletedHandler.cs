@@ -1,0 +1,5 @@
+// Stands in for the Renren SDK's LoginCompletedHandler: the sign-in result callback.
+namespace RenrenSDKLibrary
+{
+    public delegate void LoginCompletedHandler(object sender, LoginCompletedEventArgs e);
+}
