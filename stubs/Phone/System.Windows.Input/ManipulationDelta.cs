@@ -1,0 +1,9 @@
+// Stands in for Silverlight's System.Windows.Input.ManipulationDelta.
+namespace System.Windows.Input
+{
+    public class ManipulationDelta
+    {
+        public Point Translation { get; set; }
+        public Point Scale { get; set; }
+    }
+}

@@ -1,0 +1,14 @@
+// Stands in for Silverlight's System.Windows.Media.Animation.DoubleKeyFrame.
+namespace System.Windows.Media.Animation
+{
+    public abstract class DoubleKeyFrame : DependencyObject
+    {
+        public KeyTime KeyTime { get; set; }
+        public double Value { get; set; }
+
+        internal virtual double Interpolate(double from, double progress)
+        {
+            return from + (Value - from) * progress;
+        }
+    }
+}

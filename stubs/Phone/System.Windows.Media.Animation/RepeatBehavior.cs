@@ -1,0 +1,33 @@
+// Stands in for Silverlight's System.Windows.Media.Animation.RepeatBehavior ("Forever", "3x", a time span).
+namespace System.Windows.Media.Animation
+{
+    public struct RepeatBehavior
+    {
+        public RepeatBehavior(double count) : this()
+        {
+            Count = count;
+            HasCount = true;
+        }
+
+        public RepeatBehavior(TimeSpan duration) : this()
+        {
+            Duration = duration;
+            HasDuration = true;
+        }
+
+        public double Count { get; private set; }
+        public TimeSpan Duration { get; private set; }
+        public bool HasCount { get; private set; }
+        public bool HasDuration { get; private set; }
+
+        public bool IsForever
+        {
+            get { return !HasCount && !HasDuration; }
+        }
+
+        public static RepeatBehavior Forever
+        {
+            get { return new RepeatBehavior(); }
+        }
+    }
+}

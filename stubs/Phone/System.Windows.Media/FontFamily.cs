@@ -1,0 +1,18 @@
+// Stands in for Silverlight's System.Windows.Media.FontFamily.
+namespace System.Windows.Media
+{
+    public class FontFamily
+    {
+        public FontFamily(string familyName)
+        {
+            Source = familyName;
+        }
+
+        public string Source { get; private set; }
+
+        public override string ToString()
+        {
+            return Source;
+        }
+    }
+}

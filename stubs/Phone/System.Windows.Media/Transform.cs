@@ -1,0 +1,7 @@
+// Stands in for Silverlight's System.Windows.Media.Transform.
+namespace System.Windows.Media
+{
+    public class Transform : DependencyObject
+    {
+    }
+}

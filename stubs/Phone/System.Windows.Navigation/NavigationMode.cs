@@ -1,0 +1,12 @@
+// Stands in for Silverlight's System.Windows.Navigation.NavigationMode.
+namespace System.Windows.Navigation
+{
+    public enum NavigationMode
+    {
+        New,
+        Back,
+        Forward,
+        Refresh,
+        Reset
+    }
+}

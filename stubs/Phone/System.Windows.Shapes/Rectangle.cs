@@ -1,0 +1,9 @@
+// Stands in for Silverlight's System.Windows.Shapes.Rectangle.
+namespace System.Windows.Shapes
+{
+    public class Rectangle : Shape
+    {
+        public double RadiusX { get; set; }
+        public double RadiusY { get; set; }
+    }
+}

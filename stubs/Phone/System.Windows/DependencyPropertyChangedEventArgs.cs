@@ -1,0 +1,17 @@
+// Stands in for Silverlight's System.Windows.DependencyPropertyChangedEventArgs.
+namespace System.Windows
+{
+    public class DependencyPropertyChangedEventArgs : EventArgs
+    {
+        public DependencyPropertyChangedEventArgs(DependencyProperty property, object oldValue, object newValue)
+        {
+            Property = property;
+            OldValue = oldValue;
+            NewValue = newValue;
+        }
+
+        public DependencyProperty Property { get; private set; }
+        public object OldValue { get; private set; }
+        public object NewValue { get; private set; }
+    }
+}

@@ -1,0 +1,9 @@
+// Stands in for Silverlight's System.Windows.TextTrimming.
+namespace System.Windows
+{
+    public enum TextTrimming
+    {
+        None,
+        WordEllipsis
+    }
+}

@@ -1,0 +1,11 @@
+// Stands in for Silverlight's System.Windows.VerticalAlignment.
+namespace System.Windows
+{
+    public enum VerticalAlignment
+    {
+        Top,
+        Center,
+        Bottom,
+        Stretch
+    }
+}
