@@ -1,0 +1,6 @@
+namespace QuickTransferLibV2.Protocol
+{
+    public class Feedback_Response : ResponseBase
+    {
+    }
+}

@@ -1,0 +1,6 @@
+using System;
+
+namespace QuickTransferLibV2.Protocol
+{
+    public delegate void ProtocolCallback<T>(T respContent, Exception ex, string svrResponse);
+}
