@@ -206,7 +206,8 @@ namespace QuickTransferV2
                 // after a successful logon.
                 GlobalConfigInstance.SendMsgViewModel.LoadSendMsgContent(GlobalConfigInstance.LogonUserInfo.CurrentUserInfo.UserName);
                 LongLinkProcedure.StartLongLinkServerce();
-
+                if (NavigationContext.QueryString.ContainsKey("FirstGuid"))
+                    Dispatcher.BeginInvoke(() => NavigationService.Navigate(new Uri("/FirstGuidPage.xaml", UriKind.Relative)));
             }
             else
             {
@@ -298,7 +299,7 @@ namespace QuickTransferV2
             }
             catch (Exception ee)
             {
-                Logger.LoggerToFile(LOGGER_LEVEL.ERR, ee.Message);
+                Logger.LoggerToFile(LOGGER_LEVEL.eLOGGER_LEVEL_ERROR, ee.Message);
             }
         }
 
@@ -419,7 +420,7 @@ namespace QuickTransferV2
         {
             // The club page is only offered for the Chinese language setting. Every other language
             // goes to NoClubPage.
-            if (VariableParam.m_LocationLanguage == LanguageLocation.CHINESE)
+            if (VariableParam.m_LocationLanguage == LanguageLocation.ChineseSimplified)
             {
                 NavigationService.Navigate(new Uri("/Views/ClubPage.xaml", UriKind.Relative));
             }
@@ -429,6 +430,11 @@ namespace QuickTransferV2
             }
         }
         #endregion
+
+        private void butLogon_Click(object sender, RoutedEventArgs e)
+        {
+            NavigationService.Navigate(new Uri("/Views/LogonPage.xaml", UriKind.Relative));
+        }
 
         #region List control
         private void gridNoImage_Tap(object sender, System.Windows.Input.GestureEventArgs e)

@@ -55,7 +55,7 @@ namespace QuickTransferV2
             }
             catch (Exception e)
             {
-                Logger.LoggerToFile(LOGGER_LEVEL.fatal, e.Message);
+                Logger.LoggerToFile(LOGGER_LEVEL.LOGLEVEL_FATAL, e.Message);
             }
         }
 
@@ -177,7 +177,7 @@ namespace QuickTransferV2
                     }
                     else if (null != ev.Error)
                     {
-                        Logger.LoggerToFile(LOGGER_LEVEL.error, "{0} tastk  Error: {1} ", sendTask.TaskContext.ServerURL, ev.Error.Message);
+                        Logger.LoggerToFile(LOGGER_LEVEL.eLOGGER_LEVEL_ERROR, "{0} tastk  Error: {1} ", sendTask.TaskContext.ServerURL, ev.Error.Message);
                         SetMessageStatus(currentMessage.AutoId, MessageStatus.MESSAGE_NOSEND);
                     }
                     else
@@ -213,7 +213,7 @@ namespace QuickTransferV2
                     }
                     else if (null != ev.Error)
                     {
-                        Logger.LoggerToFile(LOGGER_LEVEL.error, "{0} tastk  Error: {1} ", downTask.TaskContext.ServerURL, ev.Error.Message);
+                        Logger.LoggerToFile(LOGGER_LEVEL.eLOGGER_LEVEL_ERROR, "{0} tastk  Error: {1} ", downTask.TaskContext.ServerURL, ev.Error.Message);
                         SetMessageStatus(currentMessage.AutoId, MessageStatus.MESSAGE_NOSEND);
                     }
                     else

@@ -45,7 +45,7 @@ namespace QuickTransferV2
 
             // Chinese locale shows only the three Chinese services, any other locale shows only
             // Facebook, so at most one branch's switches are ever live.
-            if (QuickTransferLibV2.Configs.VariableParam.m_LocationLanguage == QuickTransferLibV2.Configs.LanguageLocation.CN)
+            if (QuickTransferLibV2.Configs.VariableParam.m_LocationLanguage == QuickTransferLibV2.Configs.LanguageLocation.ChineseSimplified)
             {
                 //人人网，新浪微博，腾讯微博默认可见
                 gridSina.Visibility = Visibility.Visible;

@@ -84,7 +84,7 @@ namespace QuickTransferV2.Views
             }
             catch (UriFormatException ex)
             {
-                Logger.LoggerToFile(LOGGER_LEVEL.ERROR, ex.Message);
+                Logger.LoggerToFile(LOGGER_LEVEL.eLOGGER_LEVEL_ERROR, ex.Message);
                 return;
             }
         }

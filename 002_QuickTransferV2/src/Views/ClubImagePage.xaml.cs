@@ -431,7 +431,7 @@ namespace QuickTransferV2
                 }
                 catch
                 {
-                    Logger.LoggerToFile(LOGGER_LEVEL.Error, "load image failed");
+                    Logger.LoggerToFile(LOGGER_LEVEL.eLOGGER_LEVEL_ERROR, "load image failed");
                     return false;
                 }
 
@@ -495,7 +495,7 @@ namespace QuickTransferV2
                         }
                         catch (Exception ex)
                         {
-                            Logger.LoggerToFile(LOGGER_LEVEL.Error, ex.Message);
+                            Logger.LoggerToFile(LOGGER_LEVEL.eLOGGER_LEVEL_ERROR, ex.Message);
 
                             // A partly written file is deleted, because its existence alone is
                             // taken as a complete cached image.
@@ -530,7 +530,7 @@ namespace QuickTransferV2
             }
             catch
             {
-                Logger.LoggerToFile(LOGGER_LEVEL.Error, "download image failed");
+                Logger.LoggerToFile(LOGGER_LEVEL.eLOGGER_LEVEL_ERROR, "download image failed");
                 // Any failure before the image is stored, including a network error, shows a
                 // message and leaves the page if it can.
                 Dispatcher.BeginInvoke(() =>

@@ -1001,13 +1001,13 @@ namespace QuickTransferV2
                         switch (jpgInfo.Orientation)
                         {
                             case ExifLib.ExifOrientation.TopRight:
-                                wf = HelperImage.GetRotatedWriteableBitmap(wf, HelperImage.ROTATE_ANGLE.ROTATION_ANGLE_90);
+                                wf = HelperImage.GetRotatedWriteableBitmap(wf, HelperImage.ROTATE_ANGLE.ROTATE_90_DEGREE);
                                 break;
                             case ExifLib.ExifOrientation.BottomRight:
-                                wf = HelperImage.GetRotatedWriteableBitmap(wf, HelperImage.ROTATE_ANGLE.ROTATION_ANGLE_180);
+                                wf = HelperImage.GetRotatedWriteableBitmap(wf, HelperImage.ROTATE_ANGLE.ROTATE_180_DEGREE);
                                 break;
                             case ExifLib.ExifOrientation.BottomLeft:
-                                wf = HelperImage.GetRotatedWriteableBitmap(wf, HelperImage.ROTATE_ANGLE.ROTATION_ANGLE_270);
+                                wf = HelperImage.GetRotatedWriteableBitmap(wf, HelperImage.ROTATE_ANGLE.ROTATE_270_DEGREE);
                                 break;
                             case ExifLib.ExifOrientation.TopLeft:
                                 break;

@@ -258,7 +258,7 @@ namespace QuickTransferV2
                         }
                         catch
                         {
-                            Logger.LoggerToFile(LOGGER_LEVEL.LOG_LEVEL_ERROR, down_info.Info._pictureImagePath);
+                            Logger.LoggerToFile(LOGGER_LEVEL.eLOGGER_LEVEL_ERROR, down_info.Info._pictureImagePath);
                             myIsolatedStorage.DeleteFile(down_info.Info._pictureImagePath);
                         }
                     }
@@ -425,7 +425,7 @@ namespace QuickTransferV2
                         }
                         catch (Exception exp)
                         {
-                            Logger.LoggerToFile(LOGGER_LEVEL.LOG_LEVEL_ERROR, exp.Message);
+                            Logger.LoggerToFile(LOGGER_LEVEL.eLOGGER_LEVEL_ERROR, exp.Message);
                             fsDown.Close();
 
                             //删除该文件
@@ -471,7 +471,7 @@ namespace QuickTransferV2
                         }
                         catch
                         {
-                            Logger.LoggerToFile(LOGGER_LEVEL.LOG_LEVEL_ERROR, info.Info._pictureImagePath);
+                            Logger.LoggerToFile(LOGGER_LEVEL.eLOGGER_LEVEL_ERROR, info.Info._pictureImagePath);
                             myIsolatedStorage.DeleteFile(info.Info._pictureImagePath);
                         }
 
@@ -483,7 +483,7 @@ namespace QuickTransferV2
             {
                 // Any failure outside the write loop is only logged, and DownloadImageFromList is
                 // not called, so the remaining pictures in the list are not fetched.
-                Logger.LoggerToFile(LOGGER_LEVEL.LOG_LEVEL_ERROR, "download image error");
+                Logger.LoggerToFile(LOGGER_LEVEL.eLOGGER_LEVEL_ERROR, "download image error");
             }
 
         }

@@ -136,8 +136,8 @@ namespace QuickTransferV2
                         {
                             UserInfo objUser = new UserInfo();
                             objUser.UserWeiboBindStatus = WeiBoBindStatus.NotBinding;
-                            objUser.GuidSprits = GuidSpritsStatus.Null;
-                            objUser.GuidSprits = GuidSpritsStatus.Null;
+                            objUser.GuidSprits = GuidSpritsStatus.NoGuidShow;
+                            objUser.GuidSprits = GuidSpritsStatus.NoGuidShow;
                             objUser.UserName = txtPhoneNumber.Text;
                             // The password is stored encrypted with the device GUID as key, so the
                             // saved record only decrypts on this device.
@@ -168,7 +168,7 @@ namespace QuickTransferV2
 
                             // 修改页面状态，并直接登录对应的界面。
                             progressOverlay.Visibility = Visibility.Collapsed;
-                            NavigationService.Navigate(new Uri("/MainPage.xaml?Logon=true", UriKind.Relative));
+                            NavigationService.Navigate(new Uri("/MainPage.xaml?Logon=true&FirstGuid=true", UriKind.Relative));
                         });
                         return;
                     }

@@ -103,7 +103,7 @@ namespace QuickTransferV2
                             if (userInfo == null)
                             {
                                 userInfo = new UserInfo();
-                                userInfo.UserWeiboBindStatus = WeiBoBindStatus.UnBindIt; //设置为用户默认未绑定
+                                userInfo.UserWeiboBindStatus = WeiBoBindStatus.NotBinding; //设置为用户默认未绑定
                                 userInfo.GuidSprits = GuidSpritsStatus.NoGuidShow;
                                 userInfo.UserName = txtPhoneNumber.Text;
                                 // The password is stored AES-encrypted with the device GUID as
@@ -111,7 +111,7 @@ namespace QuickTransferV2
                                 userInfo.Password = AESCryptology.Encrypt(pwdPassword.Password, HelperDevice.GetDeviceGUID());
                                 userInfo.AutoLogon = true;
                                 userInfo.LogonStatus = true;
-                                userInfo.PushNotifySwitch = PushNotifyStatus.OpenIt;
+                                userInfo.PushNotifySwitch = PushNotifyStatus.Toast;
 
                                 // A blank code falls back to China's "0086"; otherwise the stored
                                 // location is "00" plus the digits, e.g. "44" gives "0044".
@@ -286,6 +286,21 @@ namespace QuickTransferV2
                 pwdPassword.IsEnabled = false;
                 butForgotPassword.IsEnabled = false;
             }
+        }
+
+        private void butRegister_Click(object sender, RoutedEventArgs e)
+        {
+            progressOverlay.Visibility = Visibility.Visible;
+            string strMobileLocation = butSelectLocation.Content.ToString().TrimStart(new char[] { ' ', '+' });
+            string strPhoneNumber = (strMobileLocation != "86") ? "00" + strMobileLocation + txtPhoneNumber.Text : txtPhoneNumber.Text;
+            new GetVerifyCodeProtocol(strPhoneNumber, Convert.ToInt32(VariableParam.m_LocationLanguage), (respContent, ex, svrResponse) => this.Dispatcher.BeginInvoke(() =>
+            {
+                progressOverlay.Visibility = Visibility.Collapsed;
+                if (ex == null && respContent != null && respContent._ResualtCode == 0)
+                    this.NavigationService.Navigate(new Uri("/VerifyCodePage.xaml?PhoneNumber=" + txtPhoneNumber.Text + "&Location=" + strMobileLocation, UriKind.Relative));
+                else
+                    MessageBox.Show(ex != null ? Language.WEIBOBING_MSG_NET_ERROR : Language.ERR_TIPMSG_PROTOCOLFAULT, Language.MSGBOX_WND_MSGERROR, System.Windows.MessageBoxButton.OK);
+            })).ProtocolRun();
         }
 
         private void butSelectLocation_Click(object sender, RoutedEventArgs e)

@@ -208,15 +208,15 @@ namespace QuickTransferV2
                             case ExifLib.ExifOrientation.BottomRight:    //指照片开始的位置是右下角，那么需要把照片顺时针旋转180
                                 // Rotation runs on the already scaled bitmap, so only the smaller
                                 // image is turned upright.
-                                outImage = HelperImage.GetRotatedWriteableBitmap(outImage, HelperImage.ROTATE_ANGLE.Rotate180);
+                                outImage = HelperImage.GetRotatedWriteableBitmap(outImage, HelperImage.ROTATE_ANGLE.ROTATE_180_DEGREE);
                                 break;
                             case ExifLib.ExifOrientation.TopLeft:    //指照片开始的位置是左上角，那么就不需要做任何变化
                                 break;
                             case ExifLib.ExifOrientation.RightTop:    //指照片开始的位置是右上角，那么就需要往下旋转90
-                                outImage = HelperImage.GetRotatedWriteableBitmap(outImage, HelperImage.ROTATE_ANGLE.Rotate90);
+                                outImage = HelperImage.GetRotatedWriteableBitmap(outImage, HelperImage.ROTATE_ANGLE.ROTATE_90_DEGREE);
                                 break;
                             case ExifLib.ExifOrientation.LeftBottom:    //指照片开始的位置是左下角，那么需要把该照片顺时针旋转270
-                                outImage = HelperImage.GetRotatedWriteableBitmap(outImage, HelperImage.ROTATE_ANGLE.Rotate270);
+                                outImage = HelperImage.GetRotatedWriteableBitmap(outImage, HelperImage.ROTATE_ANGLE.ROTATE_270_DEGREE);
                                 break;
                             // A mirrored orientation gets no rotation, and Undefined or unknown
                             // values leave the image as decoded.

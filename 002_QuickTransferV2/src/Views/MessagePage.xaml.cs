@@ -202,11 +202,11 @@ namespace QuickTransferV2
                     // A message still marked Sending when the page opens had an unfinished upload,
                     // so it is queued again here. The list item is unpaused while the transfer
                     // runs and paused again when the completed handler ends, whatever the outcome.
-                    if (currentMessage.CurrentStatus == MessageStatus.Sending)
+                    if (currentMessage.CurrentStatus == MessageStatus.MESSAGE_NOSEND)
                     {
                         lstMessage.PauseMessage(currentMessage.AutoId, false);
 
-                        TransferType type = TransferType.UploadFile;
+                        TransferType type = TransferType.TRANSFER_TYPE_UPDATE;
                         string url = currentMessage.ImageURL;
                         string path = currentMessage.ImagePath;
                         long id = currentMessage.AutoId;
@@ -226,17 +226,17 @@ namespace QuickTransferV2
                             if (ev.Cancelled)
                             {
                                 Logger.LoggerToFile(LOGGER_LEVEL.LOGGER_WARN, "{0} tastk Cancle", task.TaskContext.ServerURL);
-                                lstMessage.SetMessageStatus(currentMessage.AutoId, MessageStatus.Sending);
+                                lstMessage.SetMessageStatus(currentMessage.AutoId, MessageStatus.MESSAGE_NOSEND);
                             }
                             else if (ev.Error != null)
                             {
-                                Logger.LoggerToFile(LOGGER_LEVEL.LOGGER_ERROR, "{0} tastk  Error: {1} ", task.TaskContext.ServerURL, ev.Error.Message);
-                                lstMessage.SetMessageStatus(currentMessage.AutoId, MessageStatus.Sending);
+                                Logger.LoggerToFile(LOGGER_LEVEL.eLOGGER_LEVEL_ERROR, "{0} tastk  Error: {1} ", task.TaskContext.ServerURL, ev.Error.Message);
+                                lstMessage.SetMessageStatus(currentMessage.AutoId, MessageStatus.MESSAGE_NOSEND);
                             }
                             else
                             {
-                                lstMessage.SetMessageStatus(currentMessage.AutoId, MessageStatus.Sent);
-                                GlobalConfigInstance.SendMsgViewModel.SetMesssageStatus(currentMessage.AutoId, MessageStatus.Sent);
+                                lstMessage.SetMessageStatus(currentMessage.AutoId, MessageStatus.MESSAGE_SUCCESS);
+                                GlobalConfigInstance.SendMsgViewModel.SetMesssageStatus(currentMessage.AutoId, MessageStatus.MESSAGE_SUCCESS);
                                 LongLinkProcedure.ResportSendImageFinished(currentMessage.SendIndex, currentMessage.ImageId);
                                 // Receiver status is checked only after a successful upload. This
                                 // is where unregistered recipients are found.
@@ -499,19 +499,19 @@ namespace QuickTransferV2
                             case ExifOrientation.TopRight:
                                 break;
                             case ExifOrientation.BottomRight:
-                                wbitmap = HelperImage.GetRotatedWriteableBitmap(wbitmap, HelperImage.ROTATE_ANGLE.ROTATE_ANGLE_180);
+                                wbitmap = HelperImage.GetRotatedWriteableBitmap(wbitmap, HelperImage.ROTATE_ANGLE.ROTATE_180_DEGREE);
                                 break;
                             case ExifOrientation.BottomLeft:
                                 break;
                             case ExifOrientation.LeftTop:
                                 break;
                             case ExifOrientation.RightTop:
-                                wbitmap = HelperImage.GetRotatedWriteableBitmap(wbitmap, HelperImage.ROTATE_ANGLE.ROTATE_ANGLE_90);
+                                wbitmap = HelperImage.GetRotatedWriteableBitmap(wbitmap, HelperImage.ROTATE_ANGLE.ROTATE_90_DEGREE);
                                 break;
                             case ExifOrientation.RightBottom:
                                 break;
                             case ExifOrientation.LeftBottom:
-                                wbitmap = HelperImage.GetRotatedWriteableBitmap(wbitmap, HelperImage.ROTATE_ANGLE.ROTATE_ANGLE_270);
+                                wbitmap = HelperImage.GetRotatedWriteableBitmap(wbitmap, HelperImage.ROTATE_ANGLE.ROTATE_270_DEGREE);
                                 break;
                             default:
                                 break;

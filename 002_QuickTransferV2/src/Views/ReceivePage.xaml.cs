@@ -328,13 +328,13 @@ namespace QuickTransferV2
                         switch (exifReader.Orientation)
                         {
                             case ExifOrientation.BottomRight:
-                                writeableBitmap = writeableBitmap.GetRotatedWriteableBitmap(HelperImage.ROTATE_ANGLE._180_ANGLE);
+                                writeableBitmap = writeableBitmap.GetRotatedWriteableBitmap(HelperImage.ROTATE_ANGLE.ROTATE_180_DEGREE);
                                 break;
                             case ExifOrientation.RightTop:
-                                writeableBitmap = writeableBitmap.GetRotatedWriteableBitmap(HelperImage.ROTATE_ANGLE._90_ANGLE);
+                                writeableBitmap = writeableBitmap.GetRotatedWriteableBitmap(HelperImage.ROTATE_ANGLE.ROTATE_90_DEGREE);
                                 break;
                             case ExifOrientation.LeftBottom:
-                                writeableBitmap = writeableBitmap.GetRotatedWriteableBitmap(HelperImage.ROTATE_ANGLE._270_ANGLE);
+                                writeableBitmap = writeableBitmap.GetRotatedWriteableBitmap(HelperImage.ROTATE_ANGLE.ROTATE_270_DEGREE);
                                 break;
                         }
 

@@ -513,6 +513,10 @@ namespace QuickTransferV2
                 NavigationService.GoBack();
                 MessageBox.Show(LanguagePackage.Language.SEND_WND_UPLOAD_SUCCESS);
             }
+            else if (ex == null && respContent != null)
+            {
+                NavigationService.Navigate(new Uri("/UnPassVerifyPage.xaml?Url=/ThemesPackage;component/Themes_Normal/Images/ImgNoImage.png&Description=" + LanguagePackage.Language.SEND_WND_UPLOAD_FAILED, UriKind.Relative));
+            }
             else
             {
                 NavigationService.GoBack();

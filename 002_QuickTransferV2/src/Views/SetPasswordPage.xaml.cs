@@ -147,6 +147,8 @@ namespace QuickTransferV2
             }
         }
 
+        private void butPrivacy_Click(object sender, RoutedEventArgs e) { NavigationService.Navigate(new Uri("/PrivacyPage.xaml", UriKind.Relative)); }
+
         protected override void OnBackKeyPress(CancelEventArgs e)
         {
             // Back is always cancelled here: it either dismisses the overlay or navigates

@@ -157,7 +157,7 @@ namespace QuickTransferV2
                             return;
                         }
 
-                        TransferType type = TransferType.Text;
+                        TransferType type = TransferType.TRANSFER_TYPE_DOWN;
 
                         string reqUri = respContent._headIcon;
                         string bakUri = "/HeadIcon/" + Path.GetFileName(respContent._headIcon);
@@ -178,7 +178,7 @@ namespace QuickTransferV2
                             }
                             else if (null != e.Error)
                             {
-                                Logger.LoggerToFile(LOGGER_LEVEL.ERROR, "{0} tastk  Error: {1} ", respContent._headIcon, e.Error.Message);
+                                Logger.LoggerToFile(LOGGER_LEVEL.eLOGGER_LEVEL_ERROR, "{0} tastk  Error: {1} ", respContent._headIcon, e.Error.Message);
                             }
                             else
                             {
@@ -211,7 +211,7 @@ namespace QuickTransferV2
                                 GlobalConfigInstance.LogonUserInfo.SetUserAddInfo(HelperPhoneNumber.FormatPhoneNumber(GlobalConfigInstance.LogonUserInfo.CurrentUserInfo.UserName), null, savedIconPath);
                             }
 
-                            Logger.LoggerToFile("{0} tastk.............Complete OK", respContent._headIcon);
+                            Logger.LoggerToFile(LOGGER_LEVEL.DEBUG, "{0} tastk.............Complete OK", respContent._headIcon);
                         };
 
                         HttpTaskPool.CreateHttpTransferTask( type,
@@ -270,6 +270,12 @@ namespace QuickTransferV2
                 LogonProcedure.LogOut();
             }
         }
+
+        private void butWeiboAccount_Click(object sender, RoutedEventArgs e) { NavigationService.Navigate(new Uri("/ShareWeiboPage.xaml", UriKind.Relative)); }
+        private void butPushNotify_Click(object sender, RoutedEventArgs e) { NavigationService.Navigate(new Uri("/PushNotifyPage.xaml", UriKind.Relative)); }
+        private void butFeedback_Click(object sender, RoutedEventArgs e) { NavigationService.Navigate(new Uri("/FeedbackPage.xaml", UriKind.Relative)); }
+        private void butPrivacy_Click(object sender, RoutedEventArgs e) { NavigationService.Navigate(new Uri("/PrivacyPage.xaml", UriKind.Relative)); }
+        private void butAbout_Click(object sender, RoutedEventArgs e) { NavigationService.Navigate(new Uri("/AboutPage.xaml", UriKind.Relative)); }
 
         protected override void OnNavigatingFrom(System.Windows.Navigation.NavigatingCancelEventArgs e)
         {
@@ -514,13 +520,13 @@ namespace QuickTransferV2
                                 // do nothing
                                 break;
                             case ExifLib.ExifOrientation.TopRight:
-                                writeable = HelperImage.GetRotatedWriteableBitmap(writeable, HelperImage.ROTATE_ANGLE.ROTATE_90);
+                                writeable = HelperImage.GetRotatedWriteableBitmap(writeable, HelperImage.ROTATE_ANGLE.ROTATE_90_DEGREE);
                                 break;
                             case ExifLib.ExifOrientation.BottomRight:
-                                writeable = HelperImage.GetRotatedWriteableBitmap(writeable, HelperImage.ROTATE_ANGLE.ROTATE_180);
+                                writeable = HelperImage.GetRotatedWriteableBitmap(writeable, HelperImage.ROTATE_ANGLE.ROTATE_180_DEGREE);
                                 break;
                             case ExifLib.ExifOrientation.BottomLeft:
-                                writeable = HelperImage.GetRotatedWriteableBitmap(writeable, HelperImage.ROTATE_ANGLE.ROTATE_270);
+                                writeable = HelperImage.GetRotatedWriteableBitmap(writeable, HelperImage.ROTATE_ANGLE.ROTATE_270_DEGREE);
                                 break;
                             case ExifLib.ExifOrientation.Undefined:
                                 break;

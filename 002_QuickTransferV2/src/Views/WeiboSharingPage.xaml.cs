@@ -233,7 +233,7 @@ namespace QuickTransferV2.Views
         private void SinaWeiboVerifyBack(bool isSucess, SdkAuthError errCode, SdkAuth2Res response)
         {
             // 授权成功
-            if (errCode.errCode == SdkErrCode.NOERROR)
+            if (errCode.errCode == SdkErrCode.SDKERR_SUCCESS)
             {
                 // 保存授权.改成共享的
                 if(response != null)
@@ -256,7 +256,7 @@ namespace QuickTransferV2.Views
                 });
             }
             // 网络异常
-            else if(errCode.errCode == SdkErrCode.NETERROR)
+            else if(errCode.errCode == SdkErrCode.SDKERR_HTTP_ERROR)
             {
                 Deployment.Current.Dispatcher.BeginInvoke(()=>
                 {
@@ -264,7 +264,7 @@ namespace QuickTransferV2.Views
                 });
             }
             // 分享微博、未授权、授权过期等出现的错误
-            else if(errCode.errCode == SdkErrCode.ERROR)
+            else if(errCode.errCode == SdkErrCode.SDKERR_PARAM_ERROR)
             {
                 Deployment.Current.Dispatcher.BeginInvoke(() =>
                 {

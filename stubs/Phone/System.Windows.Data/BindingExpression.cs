@@ -52,7 +52,7 @@ namespace System.Windows.Data
             if (m_Watched != null)
                 m_Watched.PropertyChanged += OnSourceChanged;
             object value = source == null ? null : GetPath(source, path);
-            if (m_Binding.Converter != null)
+            if (m_Binding.Converter != null && source != null)
                 value = m_Binding.Converter.Convert(value, m_Info.PropertyType, m_Binding.ConverterParameter, CultureInfo.CurrentCulture);
             m_Updating = true;
             try
