@@ -117,6 +117,11 @@ namespace QuickTransferTests
         public static string LastCode(string phone)
         {
             MatchCollection found = Regex.Matches(ServerOutput.ToString(), "SMS to " + phone + ": your verify code is (\\d+)");
+            for (int i = 0; found.Count == 0 && i < 40; i++)
+            {
+                Do("wait 0.25");
+                found = Regex.Matches(ServerOutput.ToString(), "SMS to " + phone + ": your verify code is (\\d+)");
+            }
             Assert.NotEmpty(found);
             return found[found.Count - 1].Groups[1].Value;
         }

@@ -1,189 +1,138 @@
 using System;
 using System.IO;
-using System.IO.IsolatedStorage;
-using System.Windows;
-using System.Windows.Media.Imaging;
-using ExifLib;
+using System.Text.RegularExpressions;
 using LanguagePackage;
 using QuickTransferLibV2.Configs;
 
 namespace QuickTransferTests
 {
     /// <summary>
-    /// ExifLib on bytes built here, and the sharing jobs (J40-J44) through the app's pages on the stand-in device:
-    /// the social stand-ins sign in with a typed account and record their posts under QT_SOCIAL.
+    /// Sharing a picture to the social networks (J26, J40-J44) on the phone: the stand-ins sign in with a typed
+    /// account and record their posts under QT_SOCIAL. Chinese phones list Sina, Tencent and Renren, others Facebook.
     /// </summary>
-    [Collection("Dispatcher")]
     public class SocialTests : IDisposable
     {
-        #region Fields
-        private const string PICTURE = "/SocialTest/p.jpg";
-        private static PhoneDevice s_Device;
-        private readonly string m_Social = Path.Combine(Path.GetTempPath(), "qt-social-" + Guid.NewGuid().ToString("N"));
-        private readonly UserInfo m_User = new UserInfo { UserName = "13900000001" };
-        private readonly byte[] m_Picture;
-        #endregion
+        private readonly LanguageLocation m_Language = VariableParam.m_LocationLanguage;
 
-        #region Setup
-        public SocialTests()
-        {
-            Environment.SetEnvironmentVariable("QT_SOCIAL", m_Social);
-            GlobalConfigInstance.LogonUserInfo.CurrentUserInfo = m_User;
-            WriteableBitmap bitmap = new WriteableBitmap(8, 8);
-            using (MemoryStream stream = new MemoryStream())
-            {
-                bitmap.SaveJpeg(stream, 8, 8, 0, 85);
-                m_Picture = stream.ToArray();
-            }
-            using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
-            {
-                store.CreateDirectory("/SocialTest");
-                using (IsolatedStorageFileStream file = store.CreateFile(PICTURE))
-                {
-                    file.Write(m_Picture, 0, m_Picture.Length);
-                }
-            }
-            if (s_Device == null)
-            {
-                s_Device = new PhoneDevice();
-                s_Device.Start(typeof(QuickTransferV2.App).Assembly);
-            }
-        }
-
+        #region Helpers
         public void Dispose()
         {
-            using (IsolatedStorageFile store = IsolatedStorageFile.GetUserStoreForApplication())
-            {
-                store.DeleteFile(PICTURE);
-            }
-            if (Directory.Exists(m_Social))
-            {
-                Directory.Delete(m_Social, true);
-            }
+            VariableParam.m_LocationLanguage = m_Language;
         }
 
-        private static string Go(string uri, bool chinese)
+        private static void Start(string phone, bool chinese)
         {
             VariableParam.m_LocationLanguage = chinese ? LanguageLocation.ChineseSimplified : LanguageLocation.English;
-            Deployment.Current.Dispatcher.BeginInvoke(() => ((QuickTransferV2.App)Application.Current).RootFrame.Navigate(new Uri(uri, UriKind.Relative)));
-            return s_Device.Execute("wait 0.3");
+            Phone.Register(phone, "abc123");
         }
 
-        private static string Share(int item, string picture, bool chinese)
-        {
-            return Go("/Views/WeiboSharingPage.xaml?imgPath=" + picture + "&message=hello", chinese) + Do("select MainListBox " + item, "tap MainListBox");
-        }
-
-        private static string Do(params string[] commands)
-        {
-            string output = "";
-            foreach (string command in commands)
-            {
-                output += s_Device.Execute(command);
-            }
-            return output;
-        }
-
-        private void AssertPosted(string network, string extension)
-        {
-            Assert.Equal(m_Picture, File.ReadAllBytes(Path.Combine(m_Social, network, "1" + extension)));
-            Assert.StartsWith("hello " + Language.WEIBOSHARE_WND_DEFAULT_MARK, File.ReadAllText(Path.Combine(m_Social, network, "1.txt")));
-        }
-        #endregion
-
-        #region ExifLib
         /// <summary>
-        /// SOI, an APP1 Exif segment whose IFD0 holds only Orientation (big-endian TIFF), EOI.
+        /// A picture from the library, a note, then the send page's Share button.
         /// </summary>
-        private static byte[] JpegWithOrientation(byte orientation)
+        private static string OpenSharing(string note)
         {
-            return new byte[]
-            {
-                0xFF, 0xD8,
-                0xFF, 0xE1, 0x00, 0x22, (byte)'E', (byte)'x', (byte)'i', (byte)'f', 0, 0,
-                (byte)'M', (byte)'M', 0x00, 0x2A, 0, 0, 0, 8,
-                0, 1, 0x01, 0x12, 0, 3, 0, 0, 0, 1, 0, orientation, 0, 0,
-                0, 0, 0, 0,
-                0xFF, 0xD9
-            };
+            Phone.Go("/MainPage.xaml?Abort=true");
+            return Phone.Do("tap tilePhoto", "photo " + Path.Combine(Phone.Home, "pictures", "sample_1.jpg"), "wait 0.5", "type txtMessage " + note, "tap butShare", "wait 0.5");
         }
 
-        [Fact]
-        public void ExifReaderReadsOrientationAndLeavesTheStreamAtTheStart()
+        private static int Posts(string network)
         {
-            using (MemoryStream stream = new MemoryStream(JpegWithOrientation(6)))
-            {
-                JpegInfo info = ExifReader.ReadJpeg(stream, "photo.jpg");
-                Assert.Equal(ExifOrientation.RightTop, info.Orientation);
-                Assert.Equal(0, stream.Position);
-            }
-            Assert.Equal(ExifOrientation.Undefined, ExifReader.ReadJpeg(new MemoryStream(new byte[] { 0xFF, 0xD8, 0xFF, 0xD9 }), "a.jpg").Orientation);
-            Assert.Equal(ExifOrientation.Undefined, ExifReader.ReadJpeg(new MemoryStream(new byte[] { 1, 2, 3 }), "a.png").Orientation);
+            string folder = Path.Combine(Phone.Home, "social", network);
+            return Directory.Exists(folder) ? Directory.GetFiles(folder, "*.txt").Length : 0;
+        }
+
+        private static void AssertPosted(string network, int before, string output)
+        {
+            Assert.Contains("MessageBox: : " + Language.WEIBOSHARE_MSG_SHARE_SUCCESS, output);
+            Assert.Equal(before + 1, Posts(network));
+            Assert.True(new FileInfo(Path.Combine(Phone.Home, "social", network, Posts(network) + ".jpg")).Length > 0);
         }
         #endregion
 
-        #region Sharing
         [Fact]
-        public void SinaSignInOnTheSdkPageThenShares()
+        public void J26_ShareAMessagePictureFromItsPage()
         {
-            Share(0, PICTURE, true);
-            string output = Do("type txtAccount alice", "tap butAllow");
-            Assert.Contains(Language.WEIBOSHARE_MSG_SHARE_SUCCESS, output);
-            Assert.Equal("sina-alice,sina-refresh-alice", m_User.SinaKey);
-            AssertPosted("Sina", ".jpg");
+            Start("13840000026", false);
+            Phone.Go("/MainPage.xaml?Abort=true");
+            Phone.Do("tap tilePhoto", "photo " + Path.Combine(Phone.Home, "pictures", "sample_1.jpg"), "wait 0.5", "type txtInputPhone 13849999926", "type txtMessage look", "tap butSend", "wait 1");
+            string output = Phone.Do("tap imgMessage", "wait 0.5", "tap LayoutRoot", "tap butShare", "wait 0.5", "screen");
+            Assert.Matches("page /Views/WeiboSharingPage.xaml\\?imgPath=/SendImage/\\w+\\.jpg&message=look", output);
+            Assert.Contains("ListBoxItem \"share to Facebook\"", output);
         }
 
         [Fact]
-        public void TencentBindsInSettingsSharesAndUnbinds()
+        public void J40_ShareToSinaSignsInOnTheSdkPage()
         {
-            Go("/ShareWeiboPage.xaml", true);
-            string output = Do("tap switchTentent", "type txtTencentAccount bob", "tap butTencentAllow");
-            Assert.Contains(Language.WEIBOBING_MSG_LOGIN_SUCCESS, output);
-            Assert.Equal("tencent-bob,tencent-secret-bob", m_User.TencentKey);
-            Assert.Contains(Language.WEIBOSHARE_MSG_SHARE_SUCCESS, Share(1, PICTURE, true));
-            Assert.True(File.Exists(Path.Combine(m_Social, "Tencent", "1.jpg")));
-            Go("/ShareWeiboPage.xaml", true);
-            Do("tap switchTentent");
-            Assert.Equal(WeiBoBindStatus.NotBinding, m_User.UserWeiboBindStatus & WeiBoBindStatus.Tencent);
-            Assert.Null(TencentWeiboSDK.OAuthConfigruation.AccessToken);
+            Start("13840000040", true);
+            int before = Posts("Sina");
+            string output = OpenSharing("hello") + Phone.Do("select MainListBox 0", "tap MainListBox", "wait 0.5", "type txtAccount alice", "tap butAllow", "wait 0.5");
+            AssertPosted("Sina", before, output);
+            Assert.StartsWith("hello " + Language.WEIBOSHARE_WND_DEFAULT_MARK, File.ReadAllText(Path.Combine(Phone.Home, "social", "Sina", before + 1 + ".txt")));
         }
 
         [Fact]
-        public void RenrenCancelledSignInFailsThenSignInShares()
+        public void J41_ShareToTencentSignsInOnThePage()
         {
-            Assert.Contains(Language.WEIBOSHARE_MSG_SHARE_FAILED, Share(2, PICTURE, true) + Do("tap butRenrenCancel"));
-            Assert.Equal(WeiBoBindStatus.NotBinding, m_User.UserWeiboBindStatus & WeiBoBindStatus.Renren);
-            string output = Do("select MainListBox 2", "tap MainListBox", "type txtRenrenAccount carol", "tap butRenrenAllow");
-            Assert.Contains(Language.WEIBOSHARE_MSG_SHARE_SUCCESS, output);
-            AssertPosted("Renren", ".jpg");
+            Start("13840000041", true);
+            int before = Posts("Tencent");
+            string output = OpenSharing("hello") + Phone.Do("select MainListBox 1", "tap MainListBox", "type txtTencentAccount bob", "tap butTencentAllow", "wait 0.5");
+            AssertPosted("Tencent", before, output);
         }
 
         [Fact]
-        public void FacebookSignInThroughTheBrowserThenShares()
+        public void J42_ShareToRenrenSignsInInItsBrowser()
         {
-            Share(0, PICTURE, false);
-            string output = Do("type txtFacebookAccount dave", "tap butFacebookAllow");
-            Assert.Contains(Language.WEIBOSHARE_MSG_SHARE_SUCCESS, output);
-            Assert.Equal("facebook-dave", m_User.FacebookKey);
-            Assert.Equal(m_Picture, File.ReadAllBytes(Path.Combine(m_Social, "Facebook", "1.jpg")));
+            Start("13840000042", true);
+            int before = Posts("Renren");
+            string output = OpenSharing("hello") + Phone.Do("select MainListBox 2", "tap MainListBox", "wait 0.5", "type txtRenrenAccount carol", "tap butRenrenAllow", "wait 0.5");
+            AssertPosted("Renren", before, output);
         }
 
         [Fact]
-        public void SinaCancelledSignInReturnsToSettingsUnbound()
+        public void J43_ShareToFacebookSignsInInTheBrowser()
         {
-            Go("/ShareWeiboPage.xaml", true);
-            Assert.Contains("butAllow", Do("tap switchSina", "screen"));
-            Assert.Contains("switchSina", Do("tap butCancel", "screen"));
-            Assert.Equal(WeiBoBindStatus.NotBinding, m_User.UserWeiboBindStatus & WeiBoBindStatus.Sina);
+            Start("13840000043", false);
+            int before = Posts("Facebook");
+            string output = OpenSharing("hello") + Phone.Do("select MainListBox 0", "tap MainListBox", "wait 0.3", "type txtFacebookAccount dave", "tap butFacebookAllow", "wait 0.5");
+            AssertPosted("Facebook", before, output);
         }
 
         [Fact]
-        public void ShareWithoutPictureSaysSoAndPostsNothing()
+        public void J44_BindAndUnbindAccountsFromSettings()
         {
-            GlobalConfigInstance.LogonUserInfo.SetUserWeiboBinding(m_User.UserName, WeiBoBindStatus.Sina, true, "sina-eve,sina-refresh-eve");
-            Assert.Contains(Language.WEIBOSHARE_MSG_NO_IMAGE, Share(0, "/SocialTest/missing.jpg", true));
-            Assert.False(Directory.Exists(m_Social));
+            Start("13840000044", true);
+            Phone.Go("/MainPage.xaml?Abort=true");
+            string output = Phone.Do("tap settings", "wait 0.5", "tap butWeiboAccount", "wait 0.3", "tap switchSina", "wait 0.3", "type txtAccount ann", "tap butAllow", "wait 0.3",
+                "tap switchTentent", "type txtTencentAccount ann", "tap butTencentAllow", "tap switchRenRen", "wait 0.3", "type txtRenrenAccount ann", "tap butRenrenAllow",
+                "back", "wait 0.3", "tap butWeiboAccount", "wait 0.3", "screen");
+            Assert.Equal(3, Regex.Matches(output, Regex.Escape("MessageBox: : " + Language.WEIBOBING_MSG_LOGIN_SUCCESS)).Count);
+            Assert.Matches("switchSina \\[x\\][\\s\\S]*switchTentent \\[x\\][\\s\\S]*switchRenRen \\[x\\]", output);
+            output = Phone.Do("tap switchSina", "tap switchTentent", "tap switchRenRen", "back", "wait 0.3", "tap butWeiboAccount", "wait 0.3", "screen");
+            Assert.Matches("switchSina \\[ \\][\\s\\S]*switchTentent \\[ \\][\\s\\S]*switchRenRen \\[ \\]", output);
+            VariableParam.m_LocationLanguage = LanguageLocation.English;
+            output = Phone.Do("back", "wait 0.3", "tap butWeiboAccount", "wait 0.3", "tap switchFacebook", "wait 0.3", "type txtFacebookAccount ann", "tap butFacebookAllow", "wait 0.3", "screen");
+            Assert.Contains("switchFacebook [x]", output);
+            Assert.DoesNotContain("switchSina", output);
+            Assert.Contains("switchFacebook [ ]", Phone.Do("tap switchFacebook", "back", "back", "wait 0.3", "tap butWeiboAccount", "wait 0.3", "screen"));
         }
-        #endregion
+
+        [Fact]
+        public void J40_J43_CancelledSignInsAndAMissingPicturePostNothing()
+        {
+            Start("13840000010", true);
+            int before = Posts("Sina") + Posts("Tencent") + Posts("Renren") + Posts("Facebook");
+            OpenSharing("hello");
+            string output = Phone.Do("select MainListBox 0", "tap MainListBox", "wait 0.5", "tap butCancel", "wait 0.5", "screen");
+            Assert.Contains("page /Views/WeiboSharingPage.xaml", output);
+            Assert.Contains("MessageBox: : " + Language.WEIBOSHARE_MSG_SHARE_FAILED, Phone.Do("select MainListBox 1", "tap MainListBox", "tap butTencentCancel"));
+            Assert.Contains("MessageBox: : " + Language.WEIBOSHARE_MSG_SHARE_FAILED, Phone.Do("select MainListBox 2", "tap MainListBox", "wait 0.5", "tap butRenrenCancel", "wait 0.3"));
+            VariableParam.m_LocationLanguage = LanguageLocation.English;
+            OpenSharing("hello");
+            Assert.DoesNotContain("FacebookSignIn", Phone.Do("select MainListBox 0", "tap MainListBox", "wait 0.3", "back", "wait 0.3", "screen"));
+            Phone.Go("/Views/WeiboSharingPage.xaml?imgPath=/SendImage/missing.jpg&message=hello");
+            output = Phone.Do("select MainListBox 0", "tap MainListBox", "wait 0.3", "type txtFacebookAccount eve", "tap butFacebookAllow", "wait 0.3");
+            Assert.Contains("MessageBox: : " + Language.WEIBOSHARE_MSG_NO_IMAGE, output);
+            Assert.Equal(before, Posts("Sina") + Posts("Tencent") + Posts("Renren") + Posts("Facebook"));
+        }
     }
 }

@@ -4,6 +4,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 using System.Windows.Media;
+using System.Windows.Threading;
 using Microsoft.Phone.Controls;
 
 namespace Facebook
@@ -15,6 +16,7 @@ namespace Facebook
         private Popup m_Popup;
         private TextBox m_txtAccount;
         private string m_RedirectUri;
+        private DispatcherTimer m_Watch;
         #endregion
 
         private FacebookSignIn(string redirectUri)
@@ -36,16 +38,34 @@ namespace Facebook
 
         #region Methods
         /// <summary>
-        /// A dialog left open (its page was left with Back) gives way to the new one.
+        /// A dialog left open gives way to the new one; the dialog lives in the page's browser, so it
+        /// closes when that browser is hidden (Back on the page).
         /// </summary>
         internal static void Open(string redirectUri)
         {
             if (s_Open != null)
             {
-                s_Open.m_Popup.IsOpen = false;
+                s_Open.Close();
             }
-            s_Open = new FacebookSignIn(redirectUri);
-            s_Open.m_Popup.IsOpen = true;
+            FacebookSignIn dialog = new FacebookSignIn(redirectUri);
+            WebBrowser browser = FindBrowser(Application.Current.RootVisual);
+            dialog.m_Watch = new DispatcherTimer { Interval = TimeSpan.FromMilliseconds(100) };
+            dialog.m_Watch.Tick += (sender, e) =>
+            {
+                if (browser != null && browser.Visibility != Visibility.Visible)
+                {
+                    dialog.Close();
+                }
+            };
+            dialog.m_Watch.Start();
+            dialog.m_Popup.IsOpen = true;
+            s_Open = dialog;
+        }
+
+        private void Close()
+        {
+            m_Watch.Stop();
+            m_Popup.IsOpen = false;
         }
 
         /// <summary>
@@ -54,7 +74,7 @@ namespace Facebook
         /// </summary>
         private void Finish(string result)
         {
-            m_Popup.IsOpen = false;
+            Close();
             WebBrowser browser = FindBrowser(Application.Current.RootVisual);
             if (browser != null)
             {
