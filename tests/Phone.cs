@@ -107,6 +107,7 @@ namespace QuickTransferTests
         /// </summary>
         public static string Go(string uri)
         {
+            Assert.NotNull(Device);
             Deployment.Current.Dispatcher.BeginInvoke(() => ((QuickTransferV2.App)Application.Current).RootFrame.Navigate(new Uri(uri, UriKind.Relative)));
             return Do("wait 0.5");
         }

@@ -6,8 +6,8 @@ using System.Threading.Tasks;
 namespace QuickTransferLibV2.Internet
 {
     /// <summary>
-    /// The running transfers, by task id (a message's AutoId, or the user's for the head icon);
-    /// at most three run at once, the others wait their turn.
+    /// The running transfers, by task id (a message's AutoId, or the user's for the head icon; a new task under a
+    /// running id takes over the id, the older one runs on); at most three run at once, the others wait their turn.
     /// </summary>
     public static class HttpTaskPool
     {
@@ -22,11 +22,6 @@ namespace QuickTransferLibV2.Internet
             HttpTransferTask task = new HttpTransferTask(new TaskContext { Type = type, ServerURL = serverUrl, LocalPath = localPath, TaskId = taskId }, onProgress, onCompleted);
             lock (m_Tasks)
             {
-                HttpTransferTask old;
-                if (m_Tasks.TryGetValue(taskId, out old))
-                {
-                    old.Cancel();
-                }
                 m_Tasks[taskId] = task;
             }
             Task.Run(async () =>

@@ -151,7 +151,10 @@ namespace System.Windows
                 case "tap":
                     SelectContainer(target);
                     if (target is ButtonBase)
+                    {
+                        ((ButtonBase)target).Focus();
                         ((ButtonBase)target).PerformClick();
+                    }
                     else
                     {
                         target.RaiseTap();
@@ -179,6 +182,8 @@ namespace System.Windows
                     Selector selector = target as Selector;
                     if (selector != null)
                         selector.SelectedIndex = int.Parse(rest);
+                    else if (target is MultiselectList)
+                        ((MultiselectItem)((MultiselectList)target).ItemContainerGenerator.ContainerFromIndex(int.Parse(rest))).IsSelected ^= true;
                     else
                         target.GetType().GetProperty("SelectedIndex").SetValue(target, int.Parse(rest));
                     break;
@@ -292,6 +297,8 @@ namespace System.Windows
             List<UIElement> named = all.Where(e => e is FrameworkElement && ((FrameworkElement)e).Name == name).ToList();
             if (named.Count == 0)
                 named = all.Where(e => Label(e) == name).ToList();
+            if (named.Count == 0)
+                named = all.Where(e => e.GetType().Name == name).ToList();
             return index < named.Count ? named[index] : null;
         }
 
