@@ -103,6 +103,19 @@ namespace QuickTransferTests
         }
 
         /// <summary>
+        /// Types the commands, then lets the phone run until it has printed the text (at most ten seconds).
+        /// </summary>
+        public static string Until(string expected, params string[] commands)
+        {
+            string output = Do(commands);
+            for (int i = 0; !output.Contains(expected) && i < 40; i++)
+            {
+                output += Do("wait 0.25");
+            }
+            return output;
+        }
+
+        /// <summary>
         /// Goes to a page the way the app's own code does, through the root frame.
         /// </summary>
         public static string Go(string uri)

@@ -47,7 +47,7 @@ namespace QuickTransferTests
             string output = Phone.Do("tap butOK", "wait 0.5", "screen");
             Assert.Contains("page /Views/SettingPage.xaml?SetHeadIcon=/HeadIcon/13840000048.jpg", output);
             Assert.Contains("imgUserHead src=110x110", output);
-            Assert.Contains("MessageBox: : " + Language.SET_WND_EDIT_SUCCESS, Phone.Do("type txtUserName Ann", "tap butEdit", "wait 0.5"));
+            Assert.Contains("MessageBox: : " + Language.SET_WND_EDIT_SUCCESS, Phone.Until(Language.SET_WND_EDIT_SUCCESS, "type txtUserName Ann", "tap butEdit"));
             byte[] icon;
             using (IsolatedStorageFileStream file = IsolatedStorageFile.GetUserStoreForApplication().OpenFile("/HeadIcon/13840000048.jpg", FileMode.Open, FileAccess.Read))
             {

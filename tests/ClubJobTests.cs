@@ -1,0 +1,288 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net.Http;
+using System.Text.Json.Nodes;
+using System.Text.RegularExpressions;
+using System.Windows;
+using LanguagePackage;
+using Microsoft.Phone.Controls;
+using QuickTransferLibV2.Configs;
+
+namespace QuickTransferTests
+{
+    /// <summary>
+    /// The club and sticker jobs on the device, in the Chinese locale that enables clubs: faces, browsing, banners,
+    /// join and upload, search, a picture's details, like, save, forward, share, and "no club" in other languages.
+    /// </summary>
+    [Collection("Dispatcher")]
+    public class ClubJobTests : IDisposable
+    {
+        #region Fields
+        private const string ME = "13830000000";
+        private const string PWD = "club1234";
+        private static readonly HttpClient s_Http = new HttpClient();
+        private static bool s_Registered;
+        private readonly LanguageLocation m_Language = VariableParam.m_LocationLanguage;
+        private readonly UserInfo m_User = GlobalConfigInstance.LogonUserInfo.CurrentUserInfo;
+        #endregion
+
+        #region Setup
+        public ClubJobTests()
+        {
+            VariableParam.m_LocationLanguage = LanguageLocation.ChineseSimplified;
+        }
+
+        public void Dispose()
+        {
+            VariableParam.m_LocationLanguage = m_Language;
+        }
+
+        private static void Me()
+        {
+            if (s_Registered)
+            {
+                Phone.LogOn(ME, PWD);
+                return;
+            }
+            s_Registered = true;
+            Phone.Register(ME, PWD);
+            Phone.Do("back", "wait 0.5");
+        }
+
+        private static string Sample(int n)
+        {
+            return Path.Combine(Phone.Repo, "stubs", "Phone", "SamplePictures", "sample_" + n + ".jpg");
+        }
+
+        private static JsonNode Post(string name, JsonObject req)
+        {
+            return JsonNode.Parse(s_Http.PostAsync(Phone.Server.BaseUrl + name, new StringContent(req.ToJsonString())).Result.Content.ReadAsStringAsync().Result);
+        }
+
+        private static JsonNode Counter(int pictureId)
+        {
+            return JsonNode.Parse(File.ReadAllText(Path.Combine(Phone.Home, "server", "state.json")))["Counters"][pictureId.ToString()];
+        }
+
+        private static int Pictures(string screen)
+        {
+            return Regex.Matches(screen, " Image src=").Count;
+        }
+
+        /// <summary>
+        /// Waits (up to 10 s) until the screen shows the text; returns all the device printed meanwhile.
+        /// </summary>
+        private static string Until(string text)
+        {
+            string output = "", screen = "";
+            for (int i = 0; i < 20 && !screen.Contains(text); i++)
+            {
+                screen = Phone.Do("wait 0.5", "screen");
+                output += screen;
+            }
+            return output;
+        }
+
+        private static string Clubs()
+        {
+            return Phone.Go("/Views/ClubPage.xaml") + Phone.Do("wait 1.5", "screen");
+        }
+        #endregion
+
+        #region Jobs
+        [Fact]
+        public void J16_StickerTapOpensSendPageWithTheFace()
+        {
+            Me();
+            Phone.Go("/Views/FacesPage.xaml?PhoneNumber=13830000002");
+            Assert.Equal(4, Regex.Matches(Phone.Do("wait 1", "screen"), "Image imgFace src=").Count);
+            Assert.Matches("page /Views/SendImagePage.xaml\\?ImagePath=/Faces/\\d\\.png&PhoneNumber=13830000002", Phone.Do("tap imgFace", "wait 1", "screen"));
+        }
+
+        [Fact]
+        public void J29_BrowseClubsSortAndPageOnScroll()
+        {
+            string other = "13830000009";
+            Post("GetVerifyCode", new JsonObject { ["_phoneNumber"] = other });
+            Post("VerifyCode", new JsonObject { ["_phoneNumber"] = other, ["_verifyCode"] = Phone.LastCode(other) });
+            Post("SetPassword", new JsonObject { ["_phoneNumber"] = other, ["_password"] = PWD });
+            string cert = (string)Post("Logon", new JsonObject { ["_phoneNumber"] = other, ["_password"] = PWD })["_logonValue"]["_registerInfo"]["_certigierID"];
+            string image = Convert.ToBase64String(File.ReadAllBytes(Sample(1)));
+            for (int i = 0; i < 22; i++)
+            {
+                Post("ClubUploadPic", new JsonObject { ["_certigierID"] = cert, ["_clubId"] = 2, ["_fileName"] = "p.jpg", ["_pictureContent"] = "page " + i, ["_imageData"] = image });
+            }
+            string screen = Clubs();
+            Assert.Contains("Pivot pivotClub items=4 selected=0", screen);
+            Assert.Contains("TextBlock \"随手拍\"", screen);
+            Assert.Contains("RadioButton radMostNew \"Newest\" [x]", Phone.Do("tap radMostNew", "wait 1", "screen"));
+            screen = Phone.Do("swipe pivotClub left", "wait 2", "screen");
+            Assert.Contains("TextBlock \"旅行\"", screen);
+            Assert.Contains("RadioButton radMostHot \"Hottest\" [x]", screen);
+            Assert.Equal(20, Pictures(screen));
+            Assert.Equal(25, Pictures(Phone.Do("flick ListBox up", "wait 2", "screen")));
+        }
+
+        [Fact]
+        public void J30_BannerJumpsOpensPageBrowserAndJoin()
+        {
+            Me();
+            Clubs();
+            Assert.Contains("TextBlock \"旅行\"", Phone.Do("tap imgAdvImage", "wait 1", "screen"));
+            Assert.Contains("page /Views/ClubAdvPage.xaml?Url=www.example.com/quicktransfer/travel&Title=旅行", Phone.Do("tap imgAdvImage", "wait 0.5", "screen"));
+            Assert.Equal("http://www.example.com/quicktransfer/travel", ((WebBrowser)((FrameworkElement)((QuickTransferV2.App)Application.Current).RootFrame.Content).FindName("advWebBrowser")).Source.OriginalString);
+            Assert.Contains("WebBrowserTask: Uri=http://www.example.com/food", Phone.Do("back", "wait 0.5", "swipe pivotClub left", "wait 1", "tap imgAdvImage"));
+            string screen = Phone.Do("swipe pivotClub left", "wait 1", "tap imgAdvImage", "screen");
+            Assert.Contains("ToggleButton butJoinNow \"Join now\" [x]", screen);
+            Assert.Contains("Button butPhotos", screen);
+        }
+
+        [Fact]
+        public void J31_JoinUploadAndSeeThePictureInTheClub()
+        {
+            Me();
+            Clubs();
+            Phone.Do("tap butJoinNow", "tap butPhotos", "photo " + Sample(2));
+            Assert.Contains("txtClubName \"随手拍\"", Until("page /Views/SendImagePage.xaml?ClubMode="));
+            Assert.Contains(Language.SEND_WND_UPLOAD_SUCCESS, Phone.Do("type txtMessage 我的 club photo", "tap butSend") + Until("page /Views/ClubPage.xaml"));
+            Phone.Do("tap radMostNew");
+            Until(" Image src=");
+            Phone.Do("tap Image#1");
+            string screen = Until(string.Format(Language.CLUBIMG_WND_FROM_NUMBER, ME));
+            Assert.Contains("labMessage \"我的 club photo\"", screen);
+        }
+
+        [Fact]
+        public void J32_SearchByAccountIdPhoneNumberAndText()
+        {
+            Phone.Go("/Views/ClubSearchPage.xaml");
+            Assert.Equal(3, Pictures(Phone.Do("type txtSearchContent 9001", "tap search", "wait 1.5", "screen")));
+            Assert.Equal(3, Pictures(Phone.Do("swipe pivotSearchType left", "type txtSearchContent 13900000002", "tap search", "wait 1.5", "screen")));
+            Assert.Equal(1, Pictures(Phone.Do("swipe pivotSearchType left", "type txtSearchContent 小猫", "tap search", "wait 1.5", "screen")));
+            Assert.Contains("page /Views/ClubImagePage.xaml?PictureId=9", Phone.Do("tap Image", "wait 0.5", "screen"));
+        }
+
+        [Fact]
+        public void J33_ViewPictureCountsUploaderAndCaption()
+        {
+            Phone.Go("/Views/ClubImagePage.xaml?PictureId=8");
+            string screen = Phone.Do("wait 1", "screen");
+            Assert.Contains(string.Format(Language.CLUBIMG_WND_VIEW, (int)Counter(8)["Views"]), screen);
+            Assert.Contains(string.Format(Language.CLUBIMG_WND_ID, 9001), screen);
+            Assert.Contains(string.Format(Language.CLUBIMG_WND_FROM_NUMBER, "13900000001"), screen);
+            Assert.Contains("labMessage \"生日蛋糕 cake\"", screen);
+        }
+
+        [Fact]
+        public void J34_LikeRaisesTheCountAndShowsLiked()
+        {
+            Me();
+            Phone.Go("/Views/ClubImagePage.xaml?PictureId=7");
+            int likes = (int)Counter(7)["Likes"];
+            string screen = Phone.Do("wait 1", "tap butEnjoy", "wait 1", "screen");
+            Assert.Contains(string.Format(Language.CLUBIMG_WND_ENJOY, likes + 1), screen);
+            Assert.Contains("Button butHadEnjoy \"Liked\" disabled", screen);
+            Assert.Contains(ME, Counter(7)["LikedBy"].ToJsonString());
+        }
+
+        [Fact]
+        public void J35_SaveToThePictureLibrary()
+        {
+            string library = Environment.GetEnvironmentVariable("QT_PICTURES");
+            int before = Directory.GetFiles(library).Length;
+            Phone.Go("/Views/ClubImagePage.xaml?PictureId=6");
+            Assert.Contains(Language.CLUBIMG_MSG_SAVE_SUCCESS, Phone.Do("wait 1", "tap butSave"));
+            string saved = Directory.GetFiles(library).OrderBy(File.GetLastWriteTimeUtc).Last();
+            Assert.Equal(before + 1, Directory.GetFiles(library).Length);
+            Assert.Equal(File.ReadAllBytes(Path.Combine(Phone.Repo, "stubs", "Server", "data", "clubs", "pic_6.jpg")), File.ReadAllBytes(saved));
+            File.Delete(saved);
+        }
+
+        [Fact]
+        public void J36_ForwardToPhoneReceivers()
+        {
+            Me();
+            Phone.Go("/Views/ClubImagePage.xaml?PictureId=4");
+            int resends = (int)Counter(4)["Resends"];
+            Assert.Contains("&PID=4", Phone.Do("wait 1", "tap butResend", "wait 0.5", "screen"));
+            Phone.Do("type txtInputPhone 13830000002", "key txtInputPhone enter", "answer cancel", "tap butSend", "wait 2");
+            JsonNode messages = JsonNode.Parse(File.ReadAllText(Path.Combine(Phone.Home, "server", "state.json")))["Messages"];
+            JsonNode sent = messages.AsObject().Select(m => m.Value).Last(m => (string)m["Sender"] == ME);
+            Assert.Equal(4, (int)sent["PictureId"]);
+            Assert.Equal("[\"13830000002\"]", sent["Receivers"].ToJsonString());
+            Assert.Equal(resends + 1, (int)Counter(4)["Resends"]);
+        }
+
+        [Fact]
+        public void J37_ShareOpensSharingWithTheCaption()
+        {
+            Me();
+            Phone.Go("/Views/ClubImagePage.xaml?PictureId=5");
+            Assert.Matches("page /Views/WeiboSharingPage.xaml\\?imgPath=\\S+&message=海边 beach day", Phone.Do("wait 1", "tap butShare", "wait 0.5", "screen"));
+        }
+
+        [Fact]
+        public void J38_NoClubPageForOtherLanguages()
+        {
+            VariableParam.m_LocationLanguage = LanguageLocation.English;
+            Phone.Go("/MainPage.xaml?Abort=true");
+            Assert.Contains("page /Views/NoClubPage.xaml", Phone.Do("tap tileShare", "wait 0.5", "screen"));
+        }
+        #endregion
+
+        #region Error paths
+        [Fact]
+        public void ClubActionsAskToLogOnFirst()
+        {
+            GlobalConfigInstance.LogonUserInfo.CurrentUserInfo = null;
+            try
+            {
+                Clubs();
+                string output = Phone.Do("tap butJoinNow", "select pivotClub 3", "wait 1", "tap imgAdvImage", "screen");
+                Assert.Contains("ToggleButton butJoinNow \"Join now\" [ ]", output);
+                Assert.DoesNotContain("butPhotos", output);
+                Phone.Go("/Views/ClubImagePage.xaml?PictureId=1");
+                output += Phone.Do("wait 1", "tap butEnjoy", "tap butResend", "tap butShare", "screen");
+                Assert.Equal(5, Regex.Matches(output, Language.CLUB_MSG_LOGINFIRST).Count);
+                Assert.Contains("page /Views/ClubImagePage.xaml?PictureId=1", output);
+            }
+            finally
+            {
+                GlobalConfigInstance.LogonUserInfo.CurrentUserInfo = m_User;
+            }
+        }
+
+        [Fact]
+        public void ServerRefusalsShowTheirMessages()
+        {
+            Me();
+            string cert = VariableParam.m_CertigierID;
+            VariableParam.m_CertigierID = "expired";
+            try
+            {
+                Assert.Contains(Language.INFO_TIP_MSG_CERTIGIERERROR, Phone.Go("/Views/FacesPage.xaml?PhoneNumber=13830000002") + Phone.Do("wait 1"));
+                Phone.Go("/Views/ClubImagePage.xaml?PictureId=7");
+                string screen = Phone.Do("wait 1", "tap butEnjoy", "wait 1", "screen");
+                Assert.Contains(Language.CLUBIMG_MSG_SET_ENJOY_FAILED, screen);
+                Assert.Contains("Button butEnjoy \"Like\"" + Environment.NewLine, screen);
+                screen = Phone.Go("/Views/ClubImagePage.xaml?PictureId=999999") + Phone.Do("wait 1", "screen");
+                Assert.Contains(Language.CLUB_MSG_NET_ERROR, screen);
+                Assert.Contains("page /Views/ClubImagePage.xaml?PictureId=7", screen);
+            }
+            finally
+            {
+                VariableParam.m_CertigierID = cert;
+            }
+        }
+
+        [Fact]
+        public void SearchWithoutTextDoesNothingAndWithoutResultsSaysSo()
+        {
+            Phone.Go("/Views/ClubSearchPage.xaml");
+            Assert.DoesNotContain("MessageBox", Phone.Do("tap search", "wait 1"));
+            Assert.Contains(Language.SEARCH_WND_NO_IMAGE, Phone.Do("type txtSearchContent nothing-like-this", "tap search", "wait 1"));
+        }
+        #endregion
+    }
+}
