@@ -506,8 +506,8 @@ namespace QuickTransferV2
 
         private void proClubUploadPicCallback(ClubUploadPic_Response respContent, Exception ex, string svrResponse)
         {
-            // Success needs no exception, result code 0 and the message "ok"; either way the page
-            // goes back before the box is shown.
+            // Success needs no exception, result code 0 and the message "ok"; a refusal shows the
+            // picture on UnPassVerifyPage, a failure goes back before the box is shown.
             if (ex == null && respContent != null && respContent._ResualtCode == 0 && respContent._message == "ok")
             {
                 NavigationService.GoBack();
@@ -515,6 +515,8 @@ namespace QuickTransferV2
             }
             else if (ex == null && respContent != null)
             {
+                butSend.IsEnabled = true;
+                progressOverlay.Visibility = Visibility.Collapsed;
                 NavigationService.Navigate(new Uri("/UnPassVerifyPage.xaml?Url=/ThemesPackage;component/Themes_Normal/Images/ImgNoImage.png&Description=" + LanguagePackage.Language.SEND_WND_UPLOAD_FAILED, UriKind.Relative));
             }
             else

@@ -58,6 +58,8 @@ namespace System.Windows.Controls
 
         public ItemsPanelTemplate ItemsPanel { get; set; }
 
+        public string DisplayMemberPath { get; set; }
+
         public ItemContainerGenerator ItemContainerGenerator
         {
             get { return m_Generator ?? (m_Generator = new ItemContainerGenerator(this)); }
@@ -133,7 +135,7 @@ namespace System.Windows.Controls
             if (cc != null && element != item)
             {
                 cc.ContentTemplate = m_ItemTemplate;
-                cc.Content = item;
+                cc.Content = m_ItemTemplate == null && !string.IsNullOrEmpty(DisplayMemberPath) && item != null ? item.GetType().GetProperty(DisplayMemberPath).GetValue(item) : item;
             }
         }
 

@@ -1,0 +1,331 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text.RegularExpressions;
+using System.Windows;
+using Microsoft.Phone.Controls;
+using QuickTransferLibV2.Configs;
+using static LanguagePackage.Language;
+
+namespace QuickTransferTests
+{
+    /// <summary>
+    /// The account jobs on the device against the server replacement: start, logon, country code, password
+    /// recovery, registration, logout, profile, nickname, feedback, settings, privacy and About.
+    /// </summary>
+    public class AccountJobTests
+    {
+        #region Helpers
+        private const string Password = "abc12345";
+        private const string Shared = "13810000100";
+        private static readonly HashSet<string> s_Registered = new HashSet<string>();
+
+        private static string Box(string caption, string text)
+        {
+            return "MessageBox: " + caption + ": " + text;
+        }
+
+        /// <summary>
+        /// Types the commands, then waits (at most 15 s) until the device has shown the text; returns all it printed.
+        /// </summary>
+        private static string Until(string text, params string[] commands)
+        {
+            string output = Phone.Do(commands);
+            for (int i = 0; i < 60 && !output.Contains(text); i++)
+            {
+                output += Phone.Do("wait 0.25", "screen");
+            }
+            Assert.Contains(text, output);
+            return output;
+        }
+
+        private static string Code(string phone, int count)
+        {
+            for (int i = 0; i < 60 && Regex.Matches(Phone.ServerOutput.ToString(), "SMS to " + phone + ": your verify code").Count < count; i++)
+            {
+                Phone.Do("wait 0.25");
+            }
+            return Phone.LastCode(phone);
+        }
+
+        /// <summary>
+        /// Registers the number on the device as Phone.Register does, waiting for each answer of the server.
+        /// </summary>
+        private static void Register(string phone)
+        {
+            Phone.Go("/Views/LogonPage.xaml");
+            Phone.Do("type txtPhoneNumber " + phone, "tap butRegister");
+            Until("page /Views/SetPasswordPage.xaml", "type txtVerifyCode " + Code(phone, 1), "tap next");
+            Until("page /Views/FinishRegisterPage.xaml", "type txtPassword " + Password, "tap next");
+            Until("page /FirstGuidPage.xaml", "tap butLogon");
+            s_Registered.Add(phone);
+        }
+
+        /// <summary>
+        /// Registers the number the first time, later logs it on; then goes to the main page.
+        /// </summary>
+        private static void LogOn(string phone)
+        {
+            if (!s_Registered.Contains(phone))
+            {
+                Register(phone);
+                Phone.Do("back");
+            }
+            else
+            {
+                Phone.Go("/Views/LogonPage.xaml");
+                Until("page /MainPage.xaml?Logon=true", "type txtPhoneNumber " + phone, "type pwdPassword " + Password, "tap butLogon");
+            }
+            string shown = Phone.Do("screen");
+            Assert.StartsWith("page /MainPage.xaml", shown);
+            Assert.DoesNotContain("gridButtonPanel", shown);
+        }
+
+        /// <summary>
+        /// Runs the commands with the server unreachable, until the device has shown the text (at most 15 s).
+        /// </summary>
+        private static string NoNetwork(string text, params string[] commands)
+        {
+            PhoneDevice device = Phone.Device;
+            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            Environment.SetEnvironmentVariable("QT_SERVER", "http://127.0.0.1:" + ((IPEndPoint)probe.LocalEndpoint).Port + "/");
+            probe.Stop();
+            try
+            {
+                string output = string.Concat(commands.Select(device.Execute));
+                for (int i = 0; i < 60 && !output.Contains(text); i++)
+                {
+                    output += device.Execute("wait 0.25");
+                }
+                Assert.Contains(text, output);
+                return output;
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("QT_SERVER", Phone.Server.BaseUrl);
+            }
+        }
+
+        /// <summary>
+        /// Starts the app on another run of the device program with that HOME, types the commands and quits.
+        /// </summary>
+        private static string StartDevice(string home, params string[] commands)
+        {
+            string build = Path.GetRelativePath(Path.Combine(Phone.Repo, "tests"), AppContext.BaseDirectory);
+            ProcessStartInfo start = new ProcessStartInfo(Environment.GetEnvironmentVariable("DOTNET_HOST_PATH") ?? "dotnet", "\"" + Path.Combine(Phone.Repo, "stubs", "Phone", "Device", build, "Device.dll") + "\"");
+            start.RedirectStandardInput = start.RedirectStandardOutput = true;
+            start.Environment["HOME"] = home;
+            start.Environment["QT_SERVER"] = Phone.Server.BaseUrl;
+            using (Process device = Process.Start(start))
+            {
+                device.StandardInput.Write(string.Join("\n", commands.Concat(new[] { "quit", "" })));
+                device.StandardInput.Close();
+                string output = device.StandardOutput.ReadToEnd();
+                device.WaitForExit();
+                return output;
+            }
+        }
+
+        private static string NewHome()
+        {
+            return Path.Combine(Phone.Home, "phone-" + Guid.NewGuid().ToString("N"));
+        }
+        #endregion
+
+        #region Start and logon
+        [Fact]
+        public void J1_StoredAutoLogonUserIsLoggedOnAtNextStart()
+        {
+            Register("13810000101");
+            string home = NewHome();
+            StartDevice(home, "wait 4", "tap butLogon", "wait 0.5", "type txtPhoneNumber 13810000101", "type pwdPassword " + Password, "tap butLogon", "wait 3");
+            string again = StartDevice(home, "wait 5", "screen", "tap settings", "wait 2", "screen");
+            Assert.Contains("Grid gridTipMessage", again);
+            Assert.DoesNotContain("gridButtonPanel", again);
+            Assert.Contains("labPhoneNumber \"13810000101\"", again);
+        }
+
+        [Fact]
+        public void J3_LogOnWithNumberAndPassword()
+        {
+            Register("13810000103");
+            string shown = Phone.Go("/Views/LogonPage.xaml") + Phone.Do("type txtPhoneNumber 13810000103", "screen");
+            Assert.Contains("Button butLogon \"Logon\" disabled", shown);
+            Until("page /MainPage.xaml?Logon=true", "type pwdPassword " + Password, "tap butLogon");
+            Assert.DoesNotContain("gridButtonPanel", Phone.Do("screen"));
+        }
+
+        [Fact]
+        public void LogOnErrors_NotRegisteredWrongPasswordAndNoNetwork()
+        {
+            Register("13810000113");
+            Phone.Go("/Views/LogonPage.xaml");
+            Until(Box(MSGBOX_WND_MSGINFO, INFO_TIP_MSG_NOREGISTER), "type txtPhoneNumber 13810000199", "type pwdPassword " + Password, "tap butLogon");
+            Until(Box(MSGBOX_WND_MSGERROR, ERR_TIP_MSG_PASSWORDERROR), "type txtPhoneNumber 13810000113", "type pwdPassword wrong999", "tap butLogon");
+            NoNetwork(Box(MSGBOX_WND_MSGINFO, WEIBOBING_MSG_NET_ERROR), "type pwdPassword " + Password, "tap butLogon");
+            Assert.StartsWith("page /Views/LogonPage.xaml", Phone.Do("wait 0.5", "screen"));
+        }
+
+        [Fact]
+        public void J4_ChooseTheCountryCodeFromLogonPage()
+        {
+            string shown = Phone.Go("/Views/LogonPage.xaml") + Phone.Do("tap butSelectLocation", "wait 0.5", "screen");
+            Assert.Contains("page /Views/SelectionLocationPage.xaml?ParentPage=/Views/LogonPage.xaml", shown);
+            Assert.Contains("ListBoxItem \"Japan\"", shown);
+            shown = Phone.Do("tap Japan", "wait 0.5", "screen");
+            Assert.Contains("page /Views/LogonPage.xaml?SelectLocation=81", shown);
+            Assert.Contains("Button butSelectLocation \"+81\"", shown);
+        }
+
+        [Fact]
+        public void J5_RecoverThePasswordBySms()
+        {
+            Register("13810000105");
+            string shown = Phone.Go("/Views/LogonPage.xaml") + Phone.Do("type txtPhoneNumber 13810000105", "tap butForgotPassword", "wait 0.5", "screen");
+            Assert.Contains("page /Views/GetPwdBackPage.xaml?PhoneNumber=13810000105", shown);
+            shown = Until("page /Views/LogonPage.xaml?PhoneNumber=13810000105", "tap next");
+            Assert.Contains(Box(MSGBOX_WND_MSGINFO, INFO_TIP_MSG_GETPASSWORD), shown);
+            Assert.Contains("SMS to 13810000105: your QuickTransfer password is " + Password, Phone.ServerOutput.ToString());
+        }
+
+        [Fact]
+        public void RecoverErrors_NotRegisteredTooManyRequestsAndNoNetwork()
+        {
+            Phone.Go("/Views/LogonPage.xaml");
+            Until(Box(MSGBOX_WND_MSGINFO, INFO_TIP_MSG_NOREGISTER), "type txtPhoneNumber 13810000198", "tap butForgotPassword", "wait 0.5", "tap next");
+            Assert.Contains("PhoneTextBox txtPhoneNumber \"\"", Phone.Do("screen"));
+            Register("13810000115");
+            Phone.Go("/Views/LogonPage.xaml?PhoneNumber=13810000115");
+            for (int i = 0; i < 4; i++)
+            {
+                Until("page /Views/LogonPage.xaml?PhoneNumber=13810000115", "tap butForgotPassword", "wait 0.5", "tap next");
+            }
+            Until(Box(MSGBOX_WND_MSGINFO, ERR_TIPMSG_MOREVERIFYCODE), "tap butForgotPassword", "wait 0.5", "tap next");
+            NoNetwork(Box(MSGBOX_WND_MSGINFO, WEIBOBING_MSG_NET_ERROR), "tap next");
+        }
+        #endregion
+
+        #region Registration
+        [Fact]
+        public void J6_J7_RegisterGetsACodeAWrongOneIsRefusedAndAResentOneAccepted()
+        {
+            AllAdminConfigInfo config = GlobalConfigInstance.AdminConfigViewModel.AllAdminConfigInfo;
+            config.VerifyCodePeriod = 1;
+            try
+            {
+                Phone.Go("/Views/LogonPage.xaml");
+                Until("page /VerifyCodePage.xaml?PhoneNumber=13810000107&Location=86", "type txtPhoneNumber 13810000107", "tap butRegister");
+                string first = Code("13810000107", 1);
+                Until(Box(MSGBOX_WND_MSGERROR, ERR_TIPMSG_BADVERIFYCODE), "type txtVerifyCode " + (first == "000000" ? "111111" : "000000"), "tap next");
+                Until("Button butResendCode\n", "wait 2");
+                Phone.Do("tap butResendCode");
+                Until("page /Views/SetPasswordPage.xaml?PhoneNumber=13810000107&Location=86", "type txtVerifyCode " + Code("13810000107", 2), "tap next");
+            }
+            finally
+            {
+                config.VerifyCodePeriod = 60;
+            }
+        }
+
+        [Fact]
+        public void J8_J9_SetThePasswordThenFinishAndLogOn()
+        {
+            Phone.Go("/Views/LogonPage.xaml");
+            Phone.Do("type txtPhoneNumber 13810000108", "tap butRegister");
+            string shown = Until("page /Views/SetPasswordPage.xaml", "type txtVerifyCode " + Code("13810000108", 1), "tap next");
+            Assert.Contains("appbar button \"next\" disabled", shown);
+            shown = Until("page /Views/FinishRegisterPage.xaml?PhoneNumber=13810000108&Password=" + Password, "type txtPassword " + Password, "tap next");
+            Assert.Contains("txtPhoneNumber \"13810000108\"", shown);
+            Until("page /FirstGuidPage.xaml", "tap butLogon");
+            Until("labPhoneNumber \"13810000108\"", "back", "tap settings");
+        }
+        #endregion
+
+        #region Settings and profile
+        [Fact]
+        public void J10_LogOutFromSettings()
+        {
+            LogOn(Shared);
+            Assert.Contains(Box(MSGBOX_WND_MSGINFO, INFO_TIP_MSG_EXITLOGON), Phone.Do("tap settings", "wait 0.5", "answer cancel", "tap butLogout"));
+            Assert.StartsWith("page /Views/SettingPage.xaml", Phone.Do("screen"));
+            string shown = Phone.Do("tap butLogout", "wait 0.5", "screen");
+            Assert.StartsWith("page /MainPage.xaml?ExitLogon=true", shown.Substring(shown.IndexOf("page /")));
+            Assert.Contains("Grid gridButtonPanel", shown);
+            Assert.DoesNotContain("butLogout", Phone.Do("tap settings", "wait 0.5", "screen"));
+        }
+
+        [Fact]
+        public void J45_OpenSettingsFromTheMainPageMenu()
+        {
+            LogOn(Shared);
+            string shown = Phone.Do("tap settings", "wait 0.5", "screen");
+            Assert.StartsWith("page /Views/SettingPage.xaml", shown);
+            Assert.Contains("Button butLogout", shown);
+            Assert.StartsWith("page /MainPage.xaml?Abort=true", Phone.Do("back", "screen"));
+        }
+
+        [Fact]
+        public void J46_ProfileFromTheServerOnAnotherPhone()
+        {
+            LogOn("13810000146");
+            Phone.Do("tap settings", "wait 1", "type txtUserName Neo46", "tap imgUserHead", "tap butPhotos");
+            Phone.Do("photo " + Path.Combine(Phone.Home, "pictures", "sample_1.jpg"), "wait 1", "tap butOK", "wait 1");
+            Until(Box("", SET_WND_EDIT_SUCCESS), "tap butEdit");
+            string shown = StartDevice(NewHome(), "wait 4", "tap butLogon", "wait 0.5", "type txtPhoneNumber 13810000146", "type pwdPassword " + Password, "tap butLogon", "wait 3", "tap settings", "wait 4", "screen");
+            shown = shown.Substring(shown.LastIndexOf("page /"));
+            Assert.Contains("labPhoneNumber \"13810000146\"", shown);
+            Assert.Contains("txtUserName \"Neo46\"", shown);
+            Assert.Contains("imgUserHead src=110x110", shown);
+        }
+
+        [Fact]
+        public void J47_ChangeTheNickname()
+        {
+            LogOn(Shared);
+            Until(Box("", SET_WND_EDIT_SUCCESS), "tap settings", "wait 1", "type txtUserName Trinity", "tap butEdit");
+            Assert.DoesNotContain("progressOverlay", Phone.Do("screen"));
+            Assert.Contains("\"NickName\":\"Trinity\"", File.ReadAllText(Path.Combine(Phone.Home, "server", "state.json")));
+        }
+
+        [Fact]
+        public void J50_SendFeedback()
+        {
+            LogOn(Shared);
+            Assert.Contains("appbar button \"commit\" disabled", Phone.Do("tap settings", "wait 0.5", "tap butFeedback", "wait 0.5", "screen"));
+            string shown = Until("page /Views/SettingPage.xaml", "type txtFeedback Pictures arrive fast", "tap commit");
+            Assert.Contains(Box(MSGBOX_WND_MSGINFO, FEEDBACK_WND_TIP_OK), shown);
+            Assert.Contains(Shared + ": Pictures arrive fast", File.ReadAllText(Path.Combine(Phone.Home, "server", "feedback.txt")));
+        }
+
+        [Fact]
+        public void SettingsErrors_NoNetworkForProfileNicknameAndFeedback()
+        {
+            LogOn(Shared);
+            NoNetwork(Box(MSGBOX_WND_MSGINFO, WEIBOBING_MSG_NET_ERROR), "tap settings");
+            NoNetwork(Box("", SET_WND_EDIT_FAILED), "type txtUserName Morpheus", "tap butEdit");
+            NoNetwork(Box(MSGBOX_WND_MSGINFO, WEIBOBING_MSG_NET_ERROR), "tap butFeedback", "wait 0.5", "type txtFeedback offline", "tap commit");
+            Assert.StartsWith("page /FeedbackPage.xaml", Phone.Do("screen"));
+        }
+
+        [Fact]
+        public void J51_PrivacyPageFromSettingsShowsTheHelpContent()
+        {
+            Assert.Contains("page /PrivacyPage.xaml", Phone.Go("/MainPage.xaml?Abort=true") + Phone.Do("tap settings", "wait 0.5", "tap butPrivacy", "wait 0.5", "screen"));
+            Assert.Equal(HELP_WND_CONTENT_URL, ((WebBrowser)Phone.Device.Find("webHelper")).Source.OriginalString);
+        }
+
+        [Fact]
+        public void J52_AboutPageShowsTheAppVersion()
+        {
+            string shown = Phone.Go("/MainPage.xaml?Abort=true") + Phone.Do("tap settings", "wait 0.5", "tap butAbout", "wait 0.5", "screen");
+            Assert.Contains("page /AboutPage.xaml", shown);
+            Assert.Contains("labVersion \"1.0.0.0\"", shown);
+        }
+        #endregion
+    }
+}
