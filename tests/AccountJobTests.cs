@@ -29,20 +29,6 @@ namespace QuickTransferTests
             return "MessageBox: " + caption + ": " + text;
         }
 
-        /// <summary>
-        /// Types the commands, then waits (at most 15 s) until the device has shown the text; returns all it printed.
-        /// </summary>
-        private static string Until(string text, params string[] commands)
-        {
-            string output = Phone.Do(commands);
-            for (int i = 0; i < 60 && !output.Contains(text); i++)
-            {
-                output += Phone.Do("wait 0.25", "screen");
-            }
-            Assert.Contains(text, output);
-            return output;
-        }
-
         private static string Code(string phone, int count)
         {
             for (int i = 0; i < 60 && Regex.Matches(Phone.ServerOutput.ToString(), "SMS to " + phone + ": your verify code").Count < count; i++)
@@ -53,15 +39,11 @@ namespace QuickTransferTests
         }
 
         /// <summary>
-        /// Registers the number on the device as Phone.Register does, waiting for each answer of the server.
+        /// Registers the number on the device and remembers it.
         /// </summary>
         private static void Register(string phone)
         {
-            Phone.Go("/Views/LogonPage.xaml");
-            Phone.Do("type txtPhoneNumber " + phone, "tap butRegister");
-            Until("page /Views/SetPasswordPage.xaml", "type txtVerifyCode " + Code(phone, 1), "tap next");
-            Until("page /Views/FinishRegisterPage.xaml", "type txtPassword " + Password, "tap next");
-            Until("page /FirstGuidPage.xaml", "tap butLogon");
+            Phone.Register(phone, Password);
             s_Registered.Add(phone);
         }
 
@@ -78,7 +60,7 @@ namespace QuickTransferTests
             else
             {
                 Phone.Go("/Views/LogonPage.xaml");
-                Until("page /MainPage.xaml?Logon=true", "type txtPhoneNumber " + phone, "type pwdPassword " + Password, "tap butLogon");
+                Phone.Until("page /MainPage.xaml?Logon=true", "type txtPhoneNumber " + phone, "type pwdPassword " + Password, "tap butLogon");
             }
             string shown = Phone.Do("screen");
             Assert.StartsWith("page /MainPage.xaml", shown);
@@ -156,7 +138,7 @@ namespace QuickTransferTests
             Register("13810000103");
             string shown = Phone.Go("/Views/LogonPage.xaml") + Phone.Do("type txtPhoneNumber 13810000103", "screen");
             Assert.Contains("Button butLogon \"Logon\" disabled", shown);
-            Until("page /MainPage.xaml?Logon=true", "type pwdPassword " + Password, "tap butLogon");
+            Phone.Until("page /MainPage.xaml?Logon=true", "type pwdPassword " + Password, "tap butLogon");
             Assert.DoesNotContain("gridButtonPanel", Phone.Do("screen"));
         }
 
@@ -165,8 +147,8 @@ namespace QuickTransferTests
         {
             Register("13810000113");
             Phone.Go("/Views/LogonPage.xaml");
-            Until(Box(MSGBOX_WND_MSGINFO, INFO_TIP_MSG_NOREGISTER), "type txtPhoneNumber 13810000199", "type pwdPassword " + Password, "tap butLogon");
-            Until(Box(MSGBOX_WND_MSGERROR, ERR_TIP_MSG_PASSWORDERROR), "type txtPhoneNumber 13810000113", "type pwdPassword wrong999", "tap butLogon");
+            Phone.Until(Box(MSGBOX_WND_MSGINFO, INFO_TIP_MSG_NOREGISTER), "type txtPhoneNumber 13810000199", "type pwdPassword " + Password, "tap butLogon");
+            Phone.Until(Box(MSGBOX_WND_MSGERROR, ERR_TIP_MSG_PASSWORDERROR), "type txtPhoneNumber 13810000113", "type pwdPassword wrong999", "tap butLogon");
             NoNetwork(Box(MSGBOX_WND_MSGINFO, WEIBOBING_MSG_NET_ERROR), "type pwdPassword " + Password, "tap butLogon");
             Assert.StartsWith("page /Views/LogonPage.xaml", Phone.Do("wait 0.5", "screen"));
         }
@@ -188,7 +170,7 @@ namespace QuickTransferTests
             Register("13810000105");
             string shown = Phone.Go("/Views/LogonPage.xaml") + Phone.Do("type txtPhoneNumber 13810000105", "tap butForgotPassword", "wait 0.5", "screen");
             Assert.Contains("page /Views/GetPwdBackPage.xaml?PhoneNumber=13810000105", shown);
-            shown = Until("page /Views/LogonPage.xaml?PhoneNumber=13810000105", "tap next");
+            shown = Phone.Until("page /Views/LogonPage.xaml?PhoneNumber=13810000105", "tap next");
             Assert.Contains(Box(MSGBOX_WND_MSGINFO, INFO_TIP_MSG_GETPASSWORD), shown);
             Assert.Contains("SMS to 13810000105: your QuickTransfer password is " + Password, Phone.ServerOutput.ToString());
         }
@@ -197,15 +179,15 @@ namespace QuickTransferTests
         public void RecoverErrors_NotRegisteredTooManyRequestsAndNoNetwork()
         {
             Phone.Go("/Views/LogonPage.xaml");
-            Until(Box(MSGBOX_WND_MSGINFO, INFO_TIP_MSG_NOREGISTER), "type txtPhoneNumber 13810000198", "tap butForgotPassword", "wait 0.5", "tap next");
+            Phone.Until(Box(MSGBOX_WND_MSGINFO, INFO_TIP_MSG_NOREGISTER), "type txtPhoneNumber 13810000198", "tap butForgotPassword", "wait 0.5", "tap next");
             Assert.Contains("PhoneTextBox txtPhoneNumber \"\"", Phone.Do("screen"));
             Register("13810000115");
             Phone.Go("/Views/LogonPage.xaml?PhoneNumber=13810000115");
             for (int i = 0; i < 4; i++)
             {
-                Until("page /Views/LogonPage.xaml?PhoneNumber=13810000115", "tap butForgotPassword", "wait 0.5", "tap next");
+                Phone.Until("page /Views/LogonPage.xaml?PhoneNumber=13810000115", "tap butForgotPassword", "wait 0.5", "tap next");
             }
-            Until(Box(MSGBOX_WND_MSGINFO, ERR_TIPMSG_MOREVERIFYCODE), "tap butForgotPassword", "wait 0.5", "tap next");
+            Phone.Until(Box(MSGBOX_WND_MSGINFO, ERR_TIPMSG_MOREVERIFYCODE), "tap butForgotPassword", "wait 0.5", "tap next");
             NoNetwork(Box(MSGBOX_WND_MSGINFO, WEIBOBING_MSG_NET_ERROR), "tap next");
         }
         #endregion
@@ -219,12 +201,12 @@ namespace QuickTransferTests
             try
             {
                 Phone.Go("/Views/LogonPage.xaml");
-                Until("page /VerifyCodePage.xaml?PhoneNumber=13810000107&Location=86", "type txtPhoneNumber 13810000107", "tap butRegister");
+                Phone.Until("page /VerifyCodePage.xaml?PhoneNumber=13810000107&Location=86", "type txtPhoneNumber 13810000107", "tap butRegister");
                 string first = Code("13810000107", 1);
-                Until(Box(MSGBOX_WND_MSGERROR, ERR_TIPMSG_BADVERIFYCODE), "type txtVerifyCode " + (first == "000000" ? "111111" : "000000"), "tap next");
-                Until("Button butResendCode\n", "wait 2");
+                Phone.Until(Box(MSGBOX_WND_MSGERROR, ERR_TIPMSG_BADVERIFYCODE), "type txtVerifyCode " + (first == "000000" ? "111111" : "000000"), "tap next");
+                Phone.Until("Button butResendCode\n", "wait 2");
                 Phone.Do("tap butResendCode");
-                Until("page /Views/SetPasswordPage.xaml?PhoneNumber=13810000107&Location=86", "type txtVerifyCode " + Code("13810000107", 2), "tap next");
+                Phone.Until("page /Views/SetPasswordPage.xaml?PhoneNumber=13810000107&Location=86", "type txtVerifyCode " + Code("13810000107", 2), "tap next");
             }
             finally
             {
@@ -237,12 +219,12 @@ namespace QuickTransferTests
         {
             Phone.Go("/Views/LogonPage.xaml");
             Phone.Do("type txtPhoneNumber 13810000108", "tap butRegister");
-            string shown = Until("page /Views/SetPasswordPage.xaml", "type txtVerifyCode " + Code("13810000108", 1), "tap next");
+            string shown = Phone.Until("page /Views/SetPasswordPage.xaml", "type txtVerifyCode " + Code("13810000108", 1), "tap next");
             Assert.Contains("appbar button \"next\" disabled", shown);
-            shown = Until("page /Views/FinishRegisterPage.xaml?PhoneNumber=13810000108&Password=" + Password, "type txtPassword " + Password, "tap next");
+            shown = Phone.Until("page /Views/FinishRegisterPage.xaml?PhoneNumber=13810000108&Password=" + Password, "type txtPassword " + Password, "tap next");
             Assert.Contains("txtPhoneNumber \"13810000108\"", shown);
-            Until("page /FirstGuidPage.xaml", "tap butLogon");
-            Until("labPhoneNumber \"13810000108\"", "back", "tap settings");
+            Phone.Until("page /FirstGuidPage.xaml", "tap butLogon");
+            Phone.Until("labPhoneNumber \"13810000108\"", "back", "tap settings");
         }
         #endregion
 
@@ -275,7 +257,7 @@ namespace QuickTransferTests
             LogOn("13810000146");
             Phone.Do("tap settings", "wait 1", "type txtUserName Neo46", "tap imgUserHead", "tap butPhotos");
             Phone.Do("photo " + Path.Combine(Phone.Home, "pictures", "sample_1.jpg"), "wait 1", "tap butOK", "wait 1");
-            Until(Box("", SET_WND_EDIT_SUCCESS), "tap butEdit");
+            Phone.Until(Box("", SET_WND_EDIT_SUCCESS), "tap butEdit");
             string shown = StartDevice(NewHome(), "wait 4", "tap butLogon", "wait 0.5", "type txtPhoneNumber 13810000146", "type pwdPassword " + Password, "tap butLogon", "wait 3", "tap settings", "wait 4", "screen");
             shown = shown.Substring(shown.LastIndexOf("page /"));
             Assert.Contains("labPhoneNumber \"13810000146\"", shown);
@@ -287,7 +269,7 @@ namespace QuickTransferTests
         public void J47_ChangeTheNickname()
         {
             LogOn(Shared);
-            Until(Box("", SET_WND_EDIT_SUCCESS), "tap settings", "wait 1", "type txtUserName Trinity", "tap butEdit");
+            Phone.Until(Box("", SET_WND_EDIT_SUCCESS), "tap settings", "wait 1", "type txtUserName Trinity", "tap butEdit");
             Assert.DoesNotContain("progressOverlay", Phone.Do("screen"));
             Assert.Contains("\"NickName\":\"Trinity\"", File.ReadAllText(Path.Combine(Phone.Home, "server", "state.json")));
         }
@@ -297,7 +279,7 @@ namespace QuickTransferTests
         {
             LogOn(Shared);
             Assert.Contains("appbar button \"commit\" disabled", Phone.Do("tap settings", "wait 0.5", "tap butFeedback", "wait 0.5", "screen"));
-            string shown = Until("page /Views/SettingPage.xaml", "type txtFeedback Pictures arrive fast", "tap commit");
+            string shown = Phone.Until("page /Views/SettingPage.xaml", "type txtFeedback Pictures arrive fast", "tap commit");
             Assert.Contains(Box(MSGBOX_WND_MSGINFO, FEEDBACK_WND_TIP_OK), shown);
             Assert.Contains(Shared + ": Pictures arrive fast", File.ReadAllText(Path.Combine(Phone.Home, "server", "feedback.txt")));
         }

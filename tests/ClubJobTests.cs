@@ -70,20 +70,6 @@ namespace QuickTransferTests
             return Regex.Matches(screen, " Image src=").Count;
         }
 
-        /// <summary>
-        /// Waits (up to 10 s) until the screen shows the text; returns all the device printed meanwhile.
-        /// </summary>
-        private static string Until(string text)
-        {
-            string output = "", screen = "";
-            for (int i = 0; i < 20 && !screen.Contains(text); i++)
-            {
-                screen = Phone.Do("wait 0.5", "screen");
-                output += screen;
-            }
-            return output;
-        }
-
         private static string Clubs()
         {
             return Phone.Go("/Views/ClubPage.xaml") + Phone.Do("wait 1.5", "screen");
@@ -144,12 +130,12 @@ namespace QuickTransferTests
             Me();
             Clubs();
             Phone.Do("tap butJoinNow", "tap butPhotos", "photo " + Sample(2));
-            Assert.Contains("txtClubName \"随手拍\"", Until("page /Views/SendImagePage.xaml?ClubMode="));
-            Assert.Contains(Language.SEND_WND_UPLOAD_SUCCESS, Phone.Do("type txtMessage 我的 club photo", "tap butSend") + Until("page /Views/ClubPage.xaml"));
+            Assert.Contains("txtClubName \"随手拍\"", Phone.Until("page /Views/SendImagePage.xaml?ClubMode="));
+            Assert.Contains(Language.SEND_WND_UPLOAD_SUCCESS, Phone.Do("type txtMessage 我的 club photo", "tap butSend") + Phone.Until("page /Views/ClubPage.xaml"));
             Phone.Do("tap radMostNew");
-            Until(" Image src=");
+            Phone.Until(" Image src=");
             Phone.Do("tap Image#1");
-            string screen = Until(string.Format(Language.CLUBIMG_WND_FROM_NUMBER, ME));
+            string screen = Phone.Until(string.Format(Language.CLUBIMG_WND_FROM_NUMBER, ME));
             Assert.Contains("labMessage \"我的 club photo\"", screen);
         }
 
@@ -261,14 +247,12 @@ namespace QuickTransferTests
             VariableParam.m_CertigierID = "expired";
             try
             {
-                Assert.Contains(Language.INFO_TIP_MSG_CERTIGIERERROR, Phone.Go("/Views/FacesPage.xaml?PhoneNumber=13830000002") + Phone.Do("wait 1"));
+                Phone.Go("/Views/FacesPage.xaml?PhoneNumber=13830000002", Language.INFO_TIP_MSG_CERTIGIERERROR);
                 Phone.Go("/Views/ClubImagePage.xaml?PictureId=7");
-                string screen = Phone.Do("wait 1", "tap butEnjoy", "wait 1", "screen");
-                Assert.Contains(Language.CLUBIMG_MSG_SET_ENJOY_FAILED, screen);
+                string screen = Phone.Until(Language.CLUBIMG_MSG_SET_ENJOY_FAILED, "wait 1", "tap butEnjoy") + Phone.Do("screen");
                 Assert.Contains("Button butEnjoy \"Like\"" + Environment.NewLine, screen);
-                screen = Phone.Go("/Views/ClubImagePage.xaml?PictureId=999999") + Phone.Do("wait 1", "screen");
-                Assert.Contains(Language.CLUB_MSG_NET_ERROR, screen);
-                Assert.Contains("page /Views/ClubImagePage.xaml?PictureId=7", screen);
+                Phone.Go("/Views/ClubImagePage.xaml?PictureId=999999", Language.CLUB_MSG_NET_ERROR);
+                Phone.Until("page /Views/ClubImagePage.xaml?PictureId=7");
             }
             finally
             {

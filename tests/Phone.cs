@@ -103,26 +103,28 @@ namespace QuickTransferTests
         }
 
         /// <summary>
-        /// Types the commands, then lets the phone run until it has printed the text (at most ten seconds).
+        /// Types the commands, then waits (at most 15 s) until the device has shown the text; returns all it printed.
         /// </summary>
-        public static string Until(string expected, params string[] commands)
+        public static string Until(string text, params string[] commands)
         {
             string output = Do(commands);
-            for (int i = 0; !output.Contains(expected) && i < 40; i++)
+            for (int i = 0; i < 60 && !output.Contains(text); i++)
             {
-                output += Do("wait 0.25");
+                output += Do("wait 0.25", "screen");
             }
+            Assert.Contains(text, output);
             return output;
         }
 
         /// <summary>
-        /// Goes to a page the way the app's own code does, through the root frame.
+        /// Goes to a page the way the app's own code does, through the root frame; then waits half a second, or until
+        /// the device has shown the text.
         /// </summary>
-        public static string Go(string uri)
+        public static string Go(string uri, string until = null)
         {
             Assert.NotNull(Device);
             Deployment.Current.Dispatcher.BeginInvoke(() => ((QuickTransferV2.App)Application.Current).RootFrame.Navigate(new Uri(uri, UriKind.Relative)));
-            return Do("wait 0.5");
+            return until == null ? Do("wait 0.5") : Until(until, "wait 0.1");
         }
 
         /// <summary>
@@ -146,9 +148,10 @@ namespace QuickTransferTests
         /// </summary>
         public static string Register(string phone, string password)
         {
-            string output = Go("/Views/LogonPage.xaml") + Do("type txtPhoneNumber " + phone, "tap butRegister", "wait 0.5");
-            output += Do("type txtVerifyCode " + LastCode(phone), "tap next", "wait 0.5");
-            return output + Do("type txtPassword " + password, "tap next", "wait 0.5", "tap butLogon", "wait 1");
+            string output = Go("/Views/LogonPage.xaml") + Until("page /VerifyCodePage.xaml", "type txtPhoneNumber " + phone, "tap butRegister");
+            output += Until("page /Views/SetPasswordPage.xaml", "type txtVerifyCode " + LastCode(phone), "tap next");
+            output += Until("page /Views/FinishRegisterPage.xaml", "type txtPassword " + password, "tap next");
+            return output + Until("page /FirstGuidPage.xaml", "tap butLogon");
         }
 
         /// <summary>
@@ -156,7 +159,7 @@ namespace QuickTransferTests
         /// </summary>
         public static string LogOn(string phone, string password)
         {
-            return Go("/Views/LogonPage.xaml") + Do("type txtPhoneNumber " + phone, "type pwdPassword " + password, "tap butLogon", "wait 1");
+            return Go("/Views/LogonPage.xaml") + Until("page /MainPage.xaml?Logon=true", "type txtPhoneNumber " + phone, "type pwdPassword " + password, "tap butLogon");
         }
         #endregion
     }
