@@ -1,4 +1,4 @@
-// Stands in for the Facebook C# SDK's FacebookClient: login/logout addresses, the sign-in redirect and photo posts (recorded, see PostRecorder).
+// Stands in for the Facebook C# SDK's FacebookClient: login/logout addresses, the sign-in redirect and photo posts (recorded, see SocialPost).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -70,7 +70,7 @@ namespace Facebook
                 else
                 {
                     object message;
-                    PostRecorder.Record(media.GetValue(), media.FileName, parameters.TryGetValue("message", out message) ? Convert.ToString(message) : "");
+                    SocialStandIns.SocialPost.Record("Facebook", media.GetValue(), System.IO.Path.GetExtension(media.FileName ?? ""), parameters.TryGetValue("message", out message) ? Convert.ToString(message) : "");
                 }
                 if (PostCompleted != null)
                 {
