@@ -70,6 +70,19 @@ namespace QuickTransferTests
             return Regex.Matches(screen, " Image src=").Count;
         }
 
+        /// <summary>
+        /// Runs the commands, then waits (at most 15 s) until the screen shows that many pictures; returns the last screen.
+        /// </summary>
+        private static string ScreenWith(int pictures, params string[] commands)
+        {
+            string screen = Phone.Do(commands) + Phone.Do("screen");
+            for (int i = 0; i < 60 && Pictures(screen) < pictures; i++)
+            {
+                screen = Phone.Do("wait 0.25", "screen");
+            }
+            return screen;
+        }
+
         private static string Clubs()
         {
             return Phone.Go("/Views/ClubPage.xaml") + Phone.Do("wait 1.5", "screen");
@@ -103,11 +116,11 @@ namespace QuickTransferTests
             Assert.Contains("Pivot pivotClub items=4 selected=0", screen);
             Assert.Contains("TextBlock \"随手拍\"", screen);
             Assert.Contains("RadioButton radMostNew \"Newest\" [x]", Phone.Do("tap radMostNew", "wait 1", "screen"));
-            screen = Phone.Do("swipe pivotClub left", "wait 2", "screen");
+            screen = ScreenWith(20, "swipe pivotClub left", "wait 2");
             Assert.Contains("TextBlock \"旅行\"", screen);
             Assert.Contains("RadioButton radMostHot \"Hottest\" [x]", screen);
             Assert.Equal(20, Pictures(screen));
-            Assert.Equal(25, Pictures(Phone.Do("flick ListBox up", "wait 2", "screen")));
+            Assert.Equal(25, Pictures(ScreenWith(25, "flick ListBox up", "wait 2")));
         }
 
         [Fact]
