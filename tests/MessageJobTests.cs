@@ -2,11 +2,15 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
 using System.Net.Http;
+using System.Net.Sockets;
 using System.Text.Json.Nodes;
 using LanguagePackage;
 using Microsoft.Phone.Notification;
 using QuickTransferLibV2.Configs;
+using QuickTransferLibV2.Database;
+using QuickTransferLibV2.Internet;
 
 namespace QuickTransferTests
 {
@@ -63,7 +67,8 @@ namespace QuickTransferTests
         }
 
         /// <summary>
-        /// The other phone sends a picture with each note to the device's user, then the device takes the notices.
+        /// The other phone sends a picture with each note to the device's user, then the device takes the notices and
+        /// downloads the pictures.
         /// </summary>
         private static void SendFrom(string phone, params string[] notes)
         {
@@ -72,7 +77,8 @@ namespace QuickTransferTests
                 JsonNode resp = Post("PreSendImage", new JsonObject { ["_certigierID"] = Other(phone), ["_receivers"] = ME, ["_textMessage"] = note, ["_imageName"] = "p.jpg", ["_sendIndex"] = ++s_SendIndex });
                 s_Http.PostAsync((string)resp["_uploadURL"], new ByteArrayContent(File.ReadAllBytes(Sample(1)))).Result.EnsureSuccessStatusCode();
             }
-            Phone.Do("wait 1.5");
+            Phone.Until(() => notes.All(note => (GlobalConfigInstance.SendMsgViewModel.GetMessageCollectionByPhoneNumber(phone) ?? Enumerable.Empty<MessageContent>())
+                .Any(m => m.TextMessage == note && m.CurrentStatus == MessageStatus.MESSAGE_SUCCESS)));
         }
 
         private static JsonNode Account(string phone)
@@ -133,8 +139,7 @@ namespace QuickTransferTests
             Other("13820000101");
             Other("13820000102");
             SendPage();
-            string shown = Phone.Do("type txtInputPhone 13820000101", "type txtInputPhone 13820000102", "type txtMessage j14 note", "tap butSend", "wait 2", "screen");
-            Assert.Contains("page /Views/MessageHistoryPage.xaml", shown);
+            Phone.Until("page /Views/MessageHistoryPage.xaml", "type txtInputPhone 13820000101", "type txtInputPhone 13820000102", "type txtMessage j14 note", "tap butSend");
             JsonNode sent = SentBy(ME, "j14 note");
             Assert.Equal(new[] { "13820000101", "13820000102" }, sent["Receivers"].AsArray().Select(r => (string)r));
             Assert.Equal(new[] { "13820000101", "13820000102" }, sent["DeliveredTo"].AsArray().Select(r => (string)r));
@@ -172,10 +177,32 @@ namespace QuickTransferTests
         public void J17_UploadAfterSendAndSmsInvitation()
         {
             SendPage();
-            string shown = Phone.Do("type txtInputPhone 13820000199", "type txtMessage j17 note", "tap butSend", "wait 2");
+            string shown = Phone.Until("SmsComposeTask: To=13820000199 Body=" + ME + " sent you a picture", "type txtInputPhone 13820000199", "type txtMessage j17 note", "tap butSend");
             Assert.Contains(Box(Language.INFO_TIP_NEEDSENDSMS), shown);
-            Assert.Contains("SmsComposeTask: To=13820000199 Body=" + ME + " sent you a picture", shown);
             Assert.True((bool)SentBy(ME, "j17 note")["Uploaded"]);
+        }
+
+        [Fact]
+        public void J18_PauseStopsARunningUploadUntilResumed()
+        {
+            Other("13820000113");
+            SendPage();
+            // three transfers that are never answered take the pool's three places, so the upload waits its turn
+            TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+            silent.Start();
+            int held = 0;
+            for (int i = 1; i <= 3; i++)
+            {
+                HttpTaskPool.CreateHttpTransferTask(TransferType.TRANSFER_TYPE_DOWN, "http://" + silent.LocalEndpoint + "/held.jpg", "/held.jpg", -i, null, (s, e) => held++);
+            }
+            Phone.Until("page /Views/MessagePage.xaml?MessageId=", "type txtInputPhone 13820000113", "type txtMessage j18 note", "tap butSend");
+            Phone.Do("tap butTransfer#0");
+            silent.Stop();
+            Phone.Until(() => held == 3);
+            Phone.Do("wait 1");
+            Assert.False((bool)SentBy(ME, "j18 note")["Uploaded"]);
+            Phone.Do("tap butTransfer#0");
+            Phone.Until(() => (bool)SentBy(ME, "j18 note")["Uploaded"]);
         }
 
         [Fact]
@@ -187,7 +214,8 @@ namespace QuickTransferTests
             string path = GlobalConfigInstance.SendMsgViewModel.GetMessageCollectionByPhoneNumber("13820000103").Last().ImagePath;
             GlobalConfigInstance.m_IsolatedStorage.DeleteFile(path);
             Assert.Contains("page /Views/MessagePage.xaml", Phone.Do("tap imgMessage#0", "wait 0.5", "screen"));
-            Phone.Do("tap butTransfer#0", "wait 1.5");
+            Phone.Do("tap butTransfer#0");
+            Phone.Until(() => GlobalConfigInstance.m_IsolatedStorage.FileExists(path));
             Assert.Contains("page /Views/ReceivePage.xaml", Phone.Do("tap imgMessage#0", "wait 0.5", "screen"));
         }
         #endregion
@@ -218,6 +246,7 @@ namespace QuickTransferTests
             SendFrom("13820000106", "j21 1", "j21 2", "j21 3", "j21 4", "j21 5", "j21 6");
             string shown = Phone.Go("/Views/MessagePage.xaml?PhoneNumber=13820000106") + Phone.Do("screen");
             Assert.Equal(5, shown.Split("MultiselectItem").Length - 1);
+            Assert.Matches("Image imgMessage src=160x120\\s+TextBlock \"j21 6\"", shown);
             shown = Phone.Do("tap " + Language.APPBAR_MENU_MORE, "wait 0.5", "screen");
             Assert.Equal(6, shown.Split("MultiselectItem").Length - 1);
             Assert.DoesNotContain("appbar menu \"" + Language.APPBAR_MENU_MORE + "\"", shown);
@@ -259,6 +288,7 @@ namespace QuickTransferTests
             string shown = Phone.Do("tap imgMessage#0", "wait 0.5", "tap LayoutRoot", "wait 0.5", "screen");
             Assert.Contains("page /Views/ReceivePage.xaml?FromUri=MessagePage&MessageId=", shown);
             Assert.Contains("labMessage \"j24 note\"", shown);
+            Phone.Until(() => Account("13820000109")["Notices"].AsArray().Count > 0);
             JsonNode receipt = Account("13820000109")["Notices"].AsArray().Single();
             Assert.Equal(2, (int)receipt["_type"]);
             Assert.Equal(ME, (string)receipt["_phoneNumber"]);

@@ -81,7 +81,7 @@ namespace QuickTransferTests
                 {
                     s_Device = new PhoneDevice();
                     s_Device.Start(typeof(QuickTransferV2.App).Assembly);
-                    StartScreen = s_Device.Execute("wait 4") + s_Device.Execute("screen");
+                    StartScreen = Until("appbar menu", "screen");
                 }
                 return s_Device;
             }
@@ -114,6 +114,18 @@ namespace QuickTransferTests
             }
             Assert.Contains(text, output);
             return output;
+        }
+
+        /// <summary>
+        /// Lets the phone run until the condition holds (at most 15 s).
+        /// </summary>
+        public static void Until(Func<bool> done)
+        {
+            for (int i = 0; i < 60 && !done(); i++)
+            {
+                Do("wait 0.25");
+            }
+            Assert.True(done());
         }
 
         /// <summary>

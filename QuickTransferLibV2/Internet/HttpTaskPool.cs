@@ -6,8 +6,8 @@ using System.Threading.Tasks;
 namespace QuickTransferLibV2.Internet
 {
     /// <summary>
-    /// The running transfers, by task id (a message's AutoId, or the user's for the head icon; a new task under a
-    /// running id takes over the id, the older one runs on); at most three run at once, the others wait their turn.
+    /// The running transfers, by task id (a message's AutoId, or the user's for the head icon); an id runs one transfer at a
+    /// time, and a task created under a running id joins its handlers to it; at most three run at once, the others wait.
     /// </summary>
     public static class HttpTaskPool
     {
@@ -22,6 +22,12 @@ namespace QuickTransferLibV2.Internet
             HttpTransferTask task = new HttpTransferTask(new TaskContext { Type = type, ServerURL = serverUrl, LocalPath = localPath, TaskId = taskId }, onProgress, onCompleted);
             lock (m_Tasks)
             {
+                HttpTransferTask running;
+                if (m_Tasks.TryGetValue(taskId, out running))
+                {
+                    running.Join(onProgress, onCompleted);
+                    return;
+                }
                 m_Tasks[taskId] = task;
             }
             Task.Run(async () =>
@@ -54,6 +60,7 @@ namespace QuickTransferLibV2.Internet
                 if (m_Tasks.TryGetValue(taskId, out task))
                 {
                     task.Cancel();
+                    m_Tasks.Remove(taskId);
                 }
             }
         }

@@ -20,8 +20,8 @@ namespace QuickTransferLibV2.Internet
         #region Fields
         private static readonly HttpClient m_HttpClient = new HttpClient { Timeout = TimeSpan.FromMinutes(10) };
         private readonly CancellationTokenSource m_Cancel = new CancellationTokenSource();
-        private readonly ProgressChangedEventHandler m_OnProgress;
-        private readonly RunWorkerCompletedEventHandler m_OnCompleted;
+        private ProgressChangedEventHandler m_OnProgress;
+        private RunWorkerCompletedEventHandler m_OnCompleted;
         private int m_LastPercent = -1;
         #endregion
 
@@ -42,6 +42,12 @@ namespace QuickTransferLibV2.Internet
         public void Cancel()
         {
             m_Cancel.Cancel();
+        }
+
+        internal void Join(ProgressChangedEventHandler onProgress, RunWorkerCompletedEventHandler onCompleted)
+        {
+            m_OnProgress += onProgress;
+            m_OnCompleted += onCompleted;
         }
 
         internal async Task Run()
