@@ -7,8 +7,8 @@ using System.Net;
 using System.Net.Sockets;
 using System.Text.RegularExpressions;
 using System.Windows;
-using Microsoft.Phone.Controls;
 using QuickTransferLibV2.Configs;
+using QuickTransferLibV2.Protocol;
 using static LanguagePackage.Language;
 
 namespace QuickTransferTests
@@ -94,7 +94,8 @@ namespace QuickTransferTests
         }
 
         /// <summary>
-        /// Starts the app on another run of the device program with that HOME, types the commands and quits.
+        /// Starts the app on another run of the device program with that HOME and types the commands, where "until TEXT"
+        /// waits (at most 15 s) until the device has shown the text; then quits and returns all it printed.
         /// </summary>
         private static string StartDevice(string home, params string[] commands)
         {
@@ -105,9 +106,28 @@ namespace QuickTransferTests
             start.Environment["QT_SERVER"] = Phone.Server.BaseUrl;
             using (Process device = Process.Start(start))
             {
-                device.StandardInput.Write(string.Join("\n", commands.Concat(new[] { "quit", "" })));
-                device.StandardInput.Close();
-                string output = device.StandardOutput.ReadToEnd();
+                string output = "";
+                foreach (string command in commands)
+                {
+                    if (!command.StartsWith("until "))
+                    {
+                        device.StandardInput.WriteLine(command);
+                        continue;
+                    }
+                    string text = command.Substring(6);
+                    for (int i = 0; i < 60 && !output.Contains(text); i++)
+                    {
+                        device.StandardInput.WriteLine("wait 0.25\nscreen\nmark");
+                        string line;
+                        while ((line = device.StandardOutput.ReadLine()) != null && line != "(unknown command: mark)")
+                        {
+                            output += line + "\n";
+                        }
+                    }
+                    Assert.Contains(text, output);
+                }
+                device.StandardInput.WriteLine("quit");
+                output += device.StandardOutput.ReadToEnd();
                 device.WaitForExit();
                 return output;
             }
@@ -125,11 +145,9 @@ namespace QuickTransferTests
         {
             Register("13810000101");
             string home = NewHome();
-            StartDevice(home, "wait 4", "tap butLogon", "wait 0.5", "type txtPhoneNumber 13810000101", "type pwdPassword " + Password, "tap butLogon", "wait 3");
-            string again = StartDevice(home, "wait 5", "screen", "tap settings", "wait 2", "screen");
-            Assert.Contains("Grid gridTipMessage", again);
-            Assert.DoesNotContain("gridButtonPanel", again);
-            Assert.Contains("labPhoneNumber \"13810000101\"", again);
+            StartDevice(home, "until appbar menu", "tap butLogon", "wait 0.5", "type txtPhoneNumber 13810000101", "type pwdPassword " + Password, "tap butLogon", "until page /MainPage.xaml?Logon=true");
+            string again = StartDevice(home, "until Grid gridTipMessage", "tap settings", "until labPhoneNumber \"13810000101\"");
+            Assert.DoesNotContain("gridButtonPanel", again.Substring(again.LastIndexOf("page /MainPage.xaml")));
         }
 
         [Fact]
@@ -258,18 +276,22 @@ namespace QuickTransferTests
             Phone.Do("tap settings", "wait 1", "type txtUserName Neo46", "tap imgUserHead", "tap butPhotos");
             Phone.Do("photo " + Path.Combine(Phone.Home, "pictures", "sample_1.jpg"), "wait 1", "tap butOK", "wait 1");
             Phone.Until(Box("", SET_WND_EDIT_SUCCESS), "tap butEdit");
-            string shown = StartDevice(NewHome(), "wait 4", "tap butLogon", "wait 0.5", "type txtPhoneNumber 13810000146", "type pwdPassword " + Password, "tap butLogon", "wait 3", "tap settings", "wait 4", "screen");
+            string shown = StartDevice(NewHome(), "until appbar menu", "tap butLogon", "wait 0.5", "type txtPhoneNumber 13810000146", "type pwdPassword " + Password, "tap butLogon",
+                "until page /MainPage.xaml?Logon=true", "tap settings", "until imgUserHead src=110x110");
             shown = shown.Substring(shown.LastIndexOf("page /"));
             Assert.Contains("labPhoneNumber \"13810000146\"", shown);
             Assert.Contains("txtUserName \"Neo46\"", shown);
-            Assert.Contains("imgUserHead src=110x110", shown);
         }
 
         [Fact]
         public void J47_ChangeTheNickname()
         {
-            LogOn(Shared);
-            Phone.Until(Box("", SET_WND_EDIT_SUCCESS), "tap settings", "wait 1", "type txtUserName Trinity", "tap butEdit");
+            LogOn("13810000147");
+            bool named = false;
+            new SetAccountProtocol(VariableParam.m_CertigierID, 0, "Neo47", null, (resp, ex, text) => named = true).ProtocolRun();
+            Phone.Until(() => named);
+            Phone.Until("txtUserName \"Neo47\"", "tap settings");
+            Phone.Until(Box("", SET_WND_EDIT_SUCCESS), "type txtUserName Trinity", "tap butEdit");
             Assert.DoesNotContain("progressOverlay", Phone.Do("screen"));
             Assert.Contains("\"NickName\":\"Trinity\"", File.ReadAllText(Path.Combine(Phone.Home, "server", "state.json")));
         }
@@ -297,8 +319,9 @@ namespace QuickTransferTests
         [Fact]
         public void J51_PrivacyPageFromSettingsShowsTheHelpContent()
         {
-            Assert.Contains("page /PrivacyPage.xaml", Phone.Go("/MainPage.xaml?Abort=true") + Phone.Do("tap settings", "wait 0.5", "tap butPrivacy", "wait 0.5", "screen"));
-            Assert.Equal(HELP_WND_CONTENT_URL, ((WebBrowser)Phone.Device.Find("webHelper")).Source.OriginalString);
+            string shown = Phone.Go("/MainPage.xaml?Abort=true") + Phone.Do("tap settings", "wait 0.5", "tap butPrivacy", "wait 0.5", "screen");
+            Assert.Contains("page /PrivacyPage.xaml", shown);
+            Assert.Contains("WebBrowser webHelper url=" + HELP_WND_CONTENT_URL, shown);
         }
 
         [Fact]

@@ -83,9 +83,20 @@ namespace QuickTransferTests
             return screen;
         }
 
+        /// <summary>
+        /// The club page once the first club's banner has come.
+        /// </summary>
         private static string Clubs()
         {
-            return Phone.Go("/Views/ClubPage.xaml") + Phone.Do("wait 1.5", "screen");
+            return Phone.Go("/Views/ClubPage.xaml", "imgAdvImage src=");
+        }
+
+        /// <summary>
+        /// A club picture's page once its picture has come.
+        /// </summary>
+        private static string Picture(int pictureId)
+        {
+            return Phone.Go("/Views/ClubImagePage.xaml?PictureId=" + pictureId, "imgImage src=");
         }
         #endregion
 
@@ -95,8 +106,8 @@ namespace QuickTransferTests
         {
             Me();
             Phone.Go("/Views/FacesPage.xaml?PhoneNumber=13830000002");
-            Assert.Equal(4, Regex.Matches(Phone.Do("wait 1", "screen"), "Image imgFace src=").Count);
-            Assert.Matches("page /Views/SendImagePage.xaml\\?ImagePath=/Faces/\\d\\.png&PhoneNumber=13830000002", Phone.Do("tap imgFace", "wait 1", "screen"));
+            Phone.Until(() => Regex.Matches(Phone.Do("screen"), "Image imgFace src=").Count == 4);
+            Assert.Matches("page /Views/SendImagePage.xaml\\?ImagePath=/Faces/\\d\\.png&PhoneNumber=13830000002", Phone.Until("page /Views/SendImagePage.xaml", "tap imgFace"));
         }
 
         [Fact]
@@ -113,14 +124,14 @@ namespace QuickTransferTests
                 Post("ClubUploadPic", new JsonObject { ["_certigierID"] = cert, ["_clubId"] = 2, ["_fileName"] = "p.jpg", ["_pictureContent"] = "page " + i, ["_imageData"] = image });
             }
             string screen = Clubs();
-            Assert.Contains("Pivot pivotClub items=4 selected=0", screen);
-            Assert.Contains("TextBlock \"随手拍\"", screen);
-            Assert.Contains("RadioButton radMostNew \"Newest\" [x]", Phone.Do("tap radMostNew", "wait 1", "screen"));
-            screen = ScreenWith(20, "swipe pivotClub left", "wait 2");
-            Assert.Contains("TextBlock \"旅行\"", screen);
+            Assert.Matches("Pivot pivotClub items=4 selected=0\\s+TextBlock \"随手拍\"\\s+TextBlock \"旅行\"\\s+TextBlock \"美食\"\\s+TextBlock \"宠物\"\\s+PivotItem", screen);
+            Assert.Contains("RadioButton radMostNew \"Newest\" [x]", Phone.Do("tap radMostNew", "screen"));
+            Phone.Until(() => !Phone.Do("screen").Contains("progressOverlay"));
+            screen = ScreenWith(20, "swipe pivotClub left");
+            Assert.Contains("Pivot pivotClub items=4 selected=1", screen);
             Assert.Contains("RadioButton radMostHot \"Hottest\" [x]", screen);
             Assert.Equal(20, Pictures(screen));
-            Assert.Equal(25, Pictures(ScreenWith(25, "flick ListBox up", "wait 2")));
+            Assert.Equal(25, Pictures(ScreenWith(25, "flick ListBox up")));
         }
 
         [Fact]
@@ -128,11 +139,16 @@ namespace QuickTransferTests
         {
             Me();
             Clubs();
-            Assert.Contains("TextBlock \"旅行\"", Phone.Do("tap imgAdvImage", "wait 1", "screen"));
-            Assert.Contains("page /Views/ClubAdvPage.xaml?Url=www.example.com/quicktransfer/travel&Title=旅行", Phone.Do("tap imgAdvImage", "wait 0.5", "screen"));
-            Assert.Equal("http://www.example.com/quicktransfer/travel", ((WebBrowser)((FrameworkElement)((QuickTransferV2.App)Application.Current).RootFrame.Content).FindName("advWebBrowser")).Source.OriginalString);
-            Assert.Contains("WebBrowserTask: Uri=http://www.example.com/food", Phone.Do("back", "wait 0.5", "swipe pivotClub left", "wait 1", "tap imgAdvImage"));
-            string screen = Phone.Do("swipe pivotClub left", "wait 1", "tap imgAdvImage", "screen");
+            Assert.Contains("Pivot pivotClub items=4 selected=1", Phone.Do("tap imgAdvImage", "screen"));
+            Phone.Until("imgAdvImage src=");
+            string screen = Phone.Until("WebBrowser advWebBrowser url=http://www.example.com/quicktransfer/travel", "tap imgAdvImage");
+            Assert.Contains("page /Views/ClubAdvPage.xaml?Url=www.example.com/quicktransfer/travel&Title=旅行", screen);
+            Phone.Do("back", "wait 0.5", "swipe pivotClub left");
+            Phone.Until("imgAdvImage src=");
+            Assert.Contains("WebBrowserTask: Uri=http://www.example.com/food", Phone.Do("tap imgAdvImage"));
+            Phone.Do("swipe pivotClub left");
+            Phone.Until("imgAdvImage src=");
+            screen = Phone.Do("tap imgAdvImage", "screen");
             Assert.Contains("ToggleButton butJoinNow \"Join now\" [x]", screen);
             Assert.Contains("Button butPhotos", screen);
         }
@@ -156,17 +172,16 @@ namespace QuickTransferTests
         public void J32_SearchByAccountIdPhoneNumberAndText()
         {
             Phone.Go("/Views/ClubSearchPage.xaml");
-            Assert.Equal(3, Pictures(Phone.Do("type txtSearchContent 9001", "tap search", "wait 1.5", "screen")));
-            Assert.Equal(3, Pictures(Phone.Do("swipe pivotSearchType left", "type txtSearchContent 13900000002", "tap search", "wait 1.5", "screen")));
-            Assert.Equal(1, Pictures(Phone.Do("swipe pivotSearchType left", "type txtSearchContent 小猫", "tap search", "wait 1.5", "screen")));
+            Assert.Equal(3, Pictures(ScreenWith(3, "type txtSearchContent 9001", "tap search")));
+            Assert.Equal(3, Pictures(ScreenWith(3, "swipe pivotSearchType left", "type txtSearchContent 13900000002", "tap search")));
+            Assert.Equal(1, Pictures(ScreenWith(1, "swipe pivotSearchType left", "type txtSearchContent 小猫", "tap search")));
             Assert.Contains("page /Views/ClubImagePage.xaml?PictureId=9", Phone.Do("tap Image", "wait 0.5", "screen"));
         }
 
         [Fact]
         public void J33_ViewPictureCountsUploaderAndCaption()
         {
-            Phone.Go("/Views/ClubImagePage.xaml?PictureId=8");
-            string screen = Phone.Do("wait 1", "screen");
+            string screen = Picture(8);
             Assert.Contains(string.Format(Language.CLUBIMG_WND_VIEW, (int)Counter(8)["Views"]), screen);
             Assert.Contains(string.Format(Language.CLUBIMG_WND_ID, 9001), screen);
             Assert.Contains(string.Format(Language.CLUBIMG_WND_FROM_NUMBER, "13900000001"), screen);
@@ -177,10 +192,9 @@ namespace QuickTransferTests
         public void J34_LikeRaisesTheCountAndShowsLiked()
         {
             Me();
-            Phone.Go("/Views/ClubImagePage.xaml?PictureId=7");
+            Picture(7);
             int likes = (int)Counter(7)["Likes"];
-            string screen = Phone.Do("wait 1", "tap butEnjoy", "wait 1", "screen");
-            Assert.Contains(string.Format(Language.CLUBIMG_WND_ENJOY, likes + 1), screen);
+            string screen = Phone.Until(string.Format(Language.CLUBIMG_WND_ENJOY, likes + 1), "tap butEnjoy");
             Assert.Contains("Button butHadEnjoy \"Liked\" disabled", screen);
             Assert.Contains(ME, Counter(7)["LikedBy"].ToJsonString());
         }
@@ -190,8 +204,8 @@ namespace QuickTransferTests
         {
             string library = Environment.GetEnvironmentVariable("QT_PICTURES");
             int before = Directory.GetFiles(library).Length;
-            Phone.Go("/Views/ClubImagePage.xaml?PictureId=6");
-            Assert.Contains(Language.CLUBIMG_MSG_SAVE_SUCCESS, Phone.Do("wait 1", "tap butSave"));
+            Picture(6);
+            Assert.Contains(Language.CLUBIMG_MSG_SAVE_SUCCESS, Phone.Do("tap butSave"));
             string saved = Directory.GetFiles(library).OrderBy(File.GetLastWriteTimeUtc).Last();
             Assert.Equal(before + 1, Directory.GetFiles(library).Length);
             Assert.Equal(File.ReadAllBytes(Path.Combine(Phone.Repo, "stubs", "Server", "data", "clubs", "pic_6.jpg")), File.ReadAllBytes(saved));
@@ -202,10 +216,11 @@ namespace QuickTransferTests
         public void J36_ForwardToPhoneReceivers()
         {
             Me();
-            Phone.Go("/Views/ClubImagePage.xaml?PictureId=4");
+            Picture(4);
             int resends = (int)Counter(4)["Resends"];
-            Assert.Contains("&PID=4", Phone.Do("wait 1", "tap butResend", "wait 0.5", "screen"));
-            Phone.Do("type txtInputPhone 13830000002", "key txtInputPhone enter", "answer cancel", "tap butSend", "wait 2");
+            Assert.Contains("&PID=4", Phone.Do("tap butResend", "wait 0.5", "screen"));
+            Phone.Do("type txtInputPhone 13830000002", "key txtInputPhone enter", "answer cancel");
+            Phone.Until(Language.INFO_TIP_NEEDSENDSMS, "tap butSend");
             JsonNode messages = JsonNode.Parse(File.ReadAllText(Path.Combine(Phone.Home, "server", "state.json")))["Messages"];
             JsonNode sent = messages.AsObject().Select(m => m.Value).Last(m => (string)m["Sender"] == ME);
             Assert.Equal(4, (int)sent["PictureId"]);
@@ -217,8 +232,8 @@ namespace QuickTransferTests
         public void J37_ShareOpensSharingWithTheCaption()
         {
             Me();
-            Phone.Go("/Views/ClubImagePage.xaml?PictureId=5");
-            Assert.Matches("page /Views/WeiboSharingPage.xaml\\?imgPath=\\S+&message=海边 beach day", Phone.Do("wait 1", "tap butShare", "wait 0.5", "screen"));
+            Picture(5);
+            Assert.Matches("page /Views/WeiboSharingPage.xaml\\?imgPath=\\S+&message=海边 beach day", Phone.Do("tap butShare", "wait 0.5", "screen"));
         }
 
         [Fact]
@@ -238,11 +253,10 @@ namespace QuickTransferTests
             try
             {
                 Clubs();
-                string output = Phone.Do("tap butJoinNow", "select pivotClub 3", "wait 1", "tap imgAdvImage", "screen");
+                string output = Phone.Do("tap butJoinNow", "select pivotClub 3") + Phone.Until("imgAdvImage src=") + Phone.Do("tap imgAdvImage", "screen");
                 Assert.Contains("ToggleButton butJoinNow \"Join now\" [ ]", output);
                 Assert.DoesNotContain("butPhotos", output);
-                Phone.Go("/Views/ClubImagePage.xaml?PictureId=1");
-                output += Phone.Do("wait 1", "tap butEnjoy", "tap butResend", "tap butShare", "screen");
+                output += Picture(1) + Phone.Do("tap butEnjoy", "tap butResend", "tap butShare", "screen");
                 Assert.Equal(5, Regex.Matches(output, Language.CLUB_MSG_LOGINFIRST).Count);
                 Assert.Contains("page /Views/ClubImagePage.xaml?PictureId=1", output);
             }
@@ -261,8 +275,8 @@ namespace QuickTransferTests
             try
             {
                 Phone.Go("/Views/FacesPage.xaml?PhoneNumber=13830000002", Language.INFO_TIP_MSG_CERTIGIERERROR);
-                Phone.Go("/Views/ClubImagePage.xaml?PictureId=7");
-                string screen = Phone.Until(Language.CLUBIMG_MSG_SET_ENJOY_FAILED, "wait 1", "tap butEnjoy") + Phone.Do("screen");
+                Picture(7);
+                string screen = Phone.Until(Language.CLUBIMG_MSG_SET_ENJOY_FAILED, "tap butEnjoy") + Phone.Do("screen");
                 Assert.Contains("Button butEnjoy \"Like\"" + Environment.NewLine, screen);
                 Phone.Go("/Views/ClubImagePage.xaml?PictureId=999999", Language.CLUB_MSG_NET_ERROR);
                 Phone.Until("page /Views/ClubImagePage.xaml?PictureId=7");
@@ -278,7 +292,7 @@ namespace QuickTransferTests
         {
             Phone.Go("/Views/ClubSearchPage.xaml");
             Assert.DoesNotContain("MessageBox", Phone.Do("tap search", "wait 1"));
-            Assert.Contains(Language.SEARCH_WND_NO_IMAGE, Phone.Do("type txtSearchContent nothing-like-this", "tap search", "wait 1"));
+            Phone.Until(Language.SEARCH_WND_NO_IMAGE, "type txtSearchContent nothing-like-this", "tap search");
         }
         #endregion
     }

@@ -1,6 +1,8 @@
 // Stands in for the phone's Microsoft.Phone.Controls.Pivot: a selector of PivotItems (given or made from ItemsSource + ItemTemplate);
-// changing the selection raises SelectionChanged, and LoadedPivotItem once the pivot is loaded. The device's swipe moves it.
+// changing the selection raises SelectionChanged, and LoadedPivotItem once the pivot is loaded. The device's swipe moves it;
+// its screen shows the header of each item made from ItemsSource (HeaderTemplate built on the item, or the item's text).
 using System;
+using System.Collections.Generic;
 using System.Collections.Specialized;
 using System.Windows;
 using System.Windows.Controls;
@@ -14,7 +16,23 @@ namespace Microsoft.Phone.Controls
         public event EventHandler<PivotItemEventArgs> LoadedPivotItem;
         #endregion
 
+        #region Properties
+        public DataTemplate HeaderTemplate { get; set; }
+        #endregion
+
         #region Methods
+        internal IEnumerable<UIElement> Headers()
+        {
+            foreach (object item in Items)
+            {
+                if (item is PivotItem)
+                    continue;
+                FrameworkElement header = HeaderTemplate == null ? new TextBlock { Text = item.ToString() } : (FrameworkElement)HeaderTemplate.LoadContent();
+                header.DataContext = item;
+                yield return header;
+            }
+        }
+
         protected override DependencyObject GetContainerForItemOverride()
         {
             return new PivotItem();

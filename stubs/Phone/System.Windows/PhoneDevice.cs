@@ -331,7 +331,7 @@ namespace System.Windows
             if (block != null)
                 return block.Text;
             ContentControl cc = e as ContentControl;
-            return cc != null && cc.Content != null && !(cc.Content is UIElement) ? cc.Content.ToString() : null;
+            return cc != null && cc.ContentTemplate == null && cc.Content != null && !(cc.Content is UIElement) ? cc.Content.ToString() : null;
         }
 
         public string Screen()
@@ -376,7 +376,7 @@ namespace System.Windows
                     sb.Append(' ').Append(name);
                 sb.AppendLine(state);
             }
-            foreach (UIElement child in Children(e))
+            foreach (UIElement child in e is Pivot ? ((Pivot)e).Headers().Concat(Children(e)) : Children(e))
                 Dump(sb, child, print ? depth + 1 : depth);
         }
 
@@ -403,6 +403,9 @@ namespace System.Windows
                 BitmapSource source = image.Source as BitmapSource;
                 s.Append(" src=").Append(bitmap != null && bitmap.UriSource != null ? bitmap.UriSource.OriginalString : source != null ? source.PixelWidth + "x" + source.PixelHeight : "image");
             }
+            WebBrowser browser = e as WebBrowser;
+            if (browser != null && browser.Source != null)
+                s.Append(" url=").Append(browser.Source.OriginalString);
             Selector selector = e as Selector;
             if (selector != null)
                 s.Append(" items=").Append(selector.Items.Count).Append(" selected=").Append(selector.SelectedIndex);
