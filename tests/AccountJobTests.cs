@@ -307,9 +307,14 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void SettingsErrors_NoNetworkForProfileNicknameAndFeedback()
+        public void SettingsErrors_RefusedProfileAndNoNetworkForProfileNicknameAndFeedback()
         {
             LogOn(Shared);
+            string cert = VariableParam.m_CertigierID;
+            VariableParam.m_CertigierID = "expired";
+            Phone.Until(Box(MSGBOX_WND_MSGERROR, ERR_TIPMSG_PROTOCOLFAULT), "tap settings");
+            VariableParam.m_CertigierID = cert;
+            Phone.Do("back");
             NoNetwork(Box(MSGBOX_WND_MSGINFO, WEIBOBING_MSG_NET_ERROR), "tap settings");
             NoNetwork(Box("", SET_WND_EDIT_FAILED), "type txtUserName Morpheus", "tap butEdit");
             NoNetwork(Box(MSGBOX_WND_MSGINFO, WEIBOBING_MSG_NET_ERROR), "tap butFeedback", "wait 0.5", "type txtFeedback offline", "tap commit");

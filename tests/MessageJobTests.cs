@@ -146,7 +146,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J14_SendRefusesNoInvalidOrTooManyReceivers()
+        public void J14_SendRefusesNoInvalidOrTooManyReceiversOrAnExpiredLogon()
         {
             SendPage();
             Assert.Contains(Box(Language.SEND_WND_TIP_INPUTPHONE), Phone.Do("tap butSend", "wait 0.5"));
@@ -160,6 +160,10 @@ namespace QuickTransferTests
             shown = Phone.Do("type txtInputPhone 13820000399", "screen");
             Assert.Contains(Box(string.Format(Language.INFO_TIP_MSG_RECEIVEREFULL, 20)), shown);
             Assert.Contains("lstPhoneNumber items=20", shown);
+            string cert = VariableParam.m_CertigierID;
+            VariableParam.m_CertigierID = "expired";
+            Phone.Until("MessageBox: " + Language.MSGBOX_WND_MSGERROR + ": " + Language.INFO_TIP_MSG_CERTIGIERERROR, "tap butSend");
+            VariableParam.m_CertigierID = cert;
         }
 
         [Fact]

@@ -29,8 +29,8 @@ namespace QuickTransferTests
             Phone.Go("/MainPage.xaml?Abort=true");
             string path = Regex.Match(Phone.Do("tap tilePhoto", "photo " + Sample, "wait 0.5", "screen"), "ImagePath=(\\S+)").Groups[1].Value;
             Phone.Go("/Views/SendImagePage.xaml?ClubMode=Gone&ClubId=99&ImagePath=" + path);
-            string output = Phone.Do("tap butSend", "wait 1", "hold imgImage", "screen");
-            Assert.Contains("page /UnPassVerifyPage.xaml", output);
+            Phone.Until("page /UnPassVerifyPage.xaml", "tap butSend");
+            string output = Phone.Do("hold imgImage", "screen");
             Assert.Contains("imgImage src=/ThemesPackage;component/Themes_Normal/Images/ImgNoImage.png", output);
             Assert.Contains("labMessage \"" + Language.SEND_WND_UPLOAD_FAILED + "\"", output);
             output = Phone.Do("back", "wait 0.3", "screen");
