@@ -4,9 +4,7 @@ using System.Linq;
 using System.Net.Http;
 using System.Text.Json.Nodes;
 using System.Text.RegularExpressions;
-using System.Windows;
 using LanguagePackage;
-using Microsoft.Phone.Controls;
 using QuickTransferLibV2.Configs;
 
 namespace QuickTransferTests

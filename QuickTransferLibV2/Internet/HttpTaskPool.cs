@@ -19,15 +19,15 @@ namespace QuickTransferLibV2.Internet
         #region Methods
         public static void CreateHttpTransferTask(TransferType type, string serverUrl, string localPath, long taskId, ProgressChangedEventHandler onProgress, RunWorkerCompletedEventHandler onCompleted)
         {
-            HttpTransferTask task = new HttpTransferTask(new TaskContext { Type = type, ServerURL = serverUrl, LocalPath = localPath, TaskId = taskId }, onProgress, onCompleted);
+            HttpTransferTask task;
             lock (m_Tasks)
             {
-                HttpTransferTask running;
-                if (m_Tasks.TryGetValue(taskId, out running))
+                if (m_Tasks.TryGetValue(taskId, out task))
                 {
-                    running.Join(onProgress, onCompleted);
+                    task.Join(onProgress, onCompleted);
                     return;
                 }
+                task = new HttpTransferTask(new TaskContext { Type = type, ServerURL = serverUrl, LocalPath = localPath, TaskId = taskId }, onProgress, onCompleted);
                 m_Tasks[taskId] = task;
             }
             Task.Run(async () =>
