@@ -21,6 +21,7 @@ namespace QuickTransferTests
         private const string PWD = "club1234";
         private static readonly HttpClient s_Http = new HttpClient();
         private static bool s_Registered;
+        private static string s_Uploader;
         private readonly LanguageLocation m_Language = VariableParam.m_LocationLanguage;
         private readonly UserInfo m_User = GlobalConfigInstance.LogonUserInfo.CurrentUserInfo;
         #endregion
@@ -56,6 +57,23 @@ namespace QuickTransferTests
         private static JsonNode Post(string name, JsonObject req)
         {
             return JsonNode.Parse(s_Http.PostAsync(Phone.Server.BaseUrl + name, new StringContent(req.ToJsonString())).Result.Content.ReadAsStringAsync().Result);
+        }
+
+        /// <summary>
+        /// Uploads the sample picture into the club as another member does; returns the file the server keeps it in.
+        /// </summary>
+        private static string Upload(int clubId, string text)
+        {
+            if (s_Uploader == null)
+            {
+                string other = "13830000009";
+                Post("GetVerifyCode", new JsonObject { ["_phoneNumber"] = other });
+                Post("VerifyCode", new JsonObject { ["_phoneNumber"] = other, ["_verifyCode"] = Phone.LastCode(other) });
+                Post("SetPassword", new JsonObject { ["_phoneNumber"] = other, ["_password"] = PWD });
+                s_Uploader = (string)Post("Logon", new JsonObject { ["_phoneNumber"] = other, ["_password"] = PWD })["_logonValue"]["_registerInfo"]["_certigierID"];
+            }
+            JsonNode resp = Post("ClubUploadPic", new JsonObject { ["_certigierID"] = s_Uploader, ["_clubId"] = clubId, ["_fileName"] = "p.jpg", ["_pictureContent"] = text, ["_imageData"] = Convert.ToBase64String(File.ReadAllBytes(Sample(1))) });
+            return Path.Combine(Phone.Home, "server", "clubs", "pic_" + (long)resp["_pictureId"] + ".jpg");
         }
 
         private static JsonNode Counter(int pictureId)
@@ -111,17 +129,11 @@ namespace QuickTransferTests
         [Fact]
         public void J29_BrowseClubsSortAndPageOnScroll()
         {
-            string other = "13830000009";
-            Post("GetVerifyCode", new JsonObject { ["_phoneNumber"] = other });
-            Post("VerifyCode", new JsonObject { ["_phoneNumber"] = other, ["_verifyCode"] = Phone.LastCode(other) });
-            Post("SetPassword", new JsonObject { ["_phoneNumber"] = other, ["_password"] = PWD });
-            string cert = (string)Post("Logon", new JsonObject { ["_phoneNumber"] = other, ["_password"] = PWD })["_logonValue"]["_registerInfo"]["_certigierID"];
-            string image = Convert.ToBase64String(File.ReadAllBytes(Sample(1)));
             for (int i = 0; i < 22; i++)
             {
-                Post("ClubUploadPic", new JsonObject { ["_certigierID"] = cert, ["_clubId"] = 2, ["_fileName"] = "p.jpg", ["_pictureContent"] = "page " + i, ["_imageData"] = image });
+                Upload(2, "page " + i);
             }
-            string screen = Clubs();
+            string screen = Clubs() + Phone.Until("pivotClub items=4", "screen");
             Assert.Matches("Pivot pivotClub items=4 selected=0\\s+TextBlock \"随手拍\"\\s+TextBlock \"旅行\"\\s+TextBlock \"美食\"\\s+TextBlock \"宠物\"\\s+PivotItem", screen);
             Assert.Contains("RadioButton radMostNew \"Newest\" [x]", Phone.Do("tap radMostNew", "screen"));
             Phone.Until(() => !Phone.Do("screen").Contains("progressOverlay"));
@@ -130,6 +142,10 @@ namespace QuickTransferTests
             Assert.Contains("RadioButton radMostHot \"Hottest\" [x]", screen);
             Assert.Equal(20, Pictures(screen));
             Assert.Equal(25, Pictures(ScreenWith(25, "flick ListBox up")));
+            // a picture the server has lost is skipped and the ones after it still come
+            Upload(3, "kept");
+            File.Delete(Upload(3, "lost"));
+            Assert.Equal(3, Pictures(ScreenWith(3, "select pivotClub 2")));
         }
 
         [Fact]
@@ -140,7 +156,7 @@ namespace QuickTransferTests
             Assert.Contains("Pivot pivotClub items=4 selected=1", Phone.Do("tap imgAdvImage", "screen"));
             Phone.Until("imgAdvImage src=");
             string screen = Phone.Until("WebBrowser advWebBrowser url=http://www.example.com/quicktransfer/travel", "tap imgAdvImage");
-            Assert.Contains("page /Views/ClubAdvPage.xaml?Url=www.example.com/quicktransfer/travel&Title=旅行", screen);
+            Assert.Contains("page /Views/ClubAdvPage.xaml?Url=" + Uri.EscapeDataString("www.example.com/quicktransfer/travel") + "&Title=" + Uri.EscapeDataString("旅行"), screen);
             Phone.Do("back", "wait 0.5", "swipe pivotClub left");
             Phone.Until("imgAdvImage src=");
             Assert.Contains("WebBrowserTask: Uri=http://www.example.com/food", Phone.Do("tap imgAdvImage"));
@@ -172,7 +188,11 @@ namespace QuickTransferTests
             Phone.Go("/Views/ClubSearchPage.xaml");
             Assert.Equal(3, Pictures(ScreenWith(3, "type txtSearchContent 9001", "tap search")));
             Assert.Equal(3, Pictures(ScreenWith(3, "swipe pivotSearchType left", "type txtSearchContent 13900000002", "tap search")));
-            Assert.Equal(1, Pictures(ScreenWith(1, "swipe pivotSearchType left", "type txtSearchContent 小猫", "tap search")));
+            // a picture the server has lost is skipped and the ones after it still come
+            Upload(4, "lost and found");
+            File.Delete(Upload(4, "lost and found"));
+            Assert.Equal(1, Pictures(ScreenWith(1, "swipe pivotSearchType left", "type txtSearchContent lost and found", "tap search")));
+            Assert.Equal(1, Pictures(ScreenWith(1, "type txtSearchContent 小猫", "tap search")));
             Assert.Contains("page /Views/ClubImagePage.xaml?PictureId=9", Phone.Do("tap Image", "wait 0.5", "screen"));
         }
 
@@ -231,7 +251,7 @@ namespace QuickTransferTests
         {
             Me();
             Picture(5);
-            Assert.Matches("page /Views/WeiboSharingPage.xaml\\?imgPath=\\S+&message=海边 beach day", Phone.Do("tap butShare", "wait 0.5", "screen"));
+            Assert.Matches("page /Views/WeiboSharingPage.xaml\\?imgPath=\\S+&message=" + Regex.Escape(Uri.EscapeDataString("海边 beach day")), Phone.Do("tap butShare", "wait 0.5", "screen"));
         }
 
         [Fact]

@@ -83,7 +83,7 @@ namespace QuickTransferV2
             if (Orientation == PageOrientation.Portrait || Orientation == PageOrientation.PortraitDown || Orientation == PageOrientation.PortraitUp)
             {
                 MainCanvas.Width = 480;
-                MainCanvas.Height = 768;
+                MainCanvas.Height = 800;
             }
             else
             {
@@ -109,14 +109,14 @@ namespace QuickTransferV2
                 else
                 {
                     gridStoryboardOut.Begin();
-                    // The Collapsed state is set in a queued callback after the fade-out is
-                    // started, rather than at once, so the overlay is not removed before its 0.3 s
-                    // fade.
-                    Dispatcher.BeginInvoke(() =>
+                    // The Collapsed state is set 0.3 s after the fade-out is started, rather than at
+                    // once, so the overlay is not removed before its fade; the wait runs off the UI
+                    // thread so the fade can play.
+                    new System.Threading.Thread(() =>
                     {
                         System.Threading.Thread.Sleep(300);
-                        gridShareInfo.Visibility = Visibility.Collapsed;
-                    });
+                        Dispatcher.BeginInvoke(() => gridShareInfo.Visibility = Visibility.Collapsed);
+                    }).Start();
                 }
             }
             m_bNeedHideControl = true;
@@ -245,7 +245,7 @@ namespace QuickTransferV2
 
             // _pictureContent has already been decoded from Base64 in
             // proGetClubPicDetailRespCallback, so plain text is passed as the message.
-            Uri uri = new Uri("/Views/WeiboSharingPage.xaml?imgPath=" + m_ImageIsoPath +"&message="+ m_info._pictureContent, UriKind.Relative);
+            Uri uri = new Uri("/Views/WeiboSharingPage.xaml?imgPath=" + m_ImageIsoPath +"&message="+ Uri.EscapeDataString(m_info._pictureContent), UriKind.Relative);
             this.NavigationService.Navigate(uri);
         }
 
@@ -385,7 +385,14 @@ namespace QuickTransferV2
                 if (GlobalConfigInstance.m_IsolatedStorage.FileExists(fname))
                 {
                     //read from local file
-                    ShowClubImage(fname);
+                    if (!ShowClubImage(fname))
+                    {
+                        MessageBox.Show(LanguagePackage.Language.CLUB_MSG_LOAD_IMAGE_FAILED);
+                        if (this.NavigationService.CanGoBack)
+                        {
+                            this.NavigationService.GoBack();
+                        }
+                    }
                 }
                 else
                 {
@@ -465,10 +472,12 @@ namespace QuickTransferV2
         /// </summary>
         private void DownloadFileCallback(IAsyncResult result)
         {
+            HttpWebResponse response = null;
+            IsolatedStorageFileStream fstream = null;
             try
             {
                 HttpWebRequest request = (HttpWebRequest)result.AsyncState;
-                HttpWebResponse response = request.EndGetResponse(result) as HttpWebResponse;
+                response = request.EndGetResponse(result) as HttpWebResponse;
 
                 Stream stream = response.GetResponseStream();
                 BinaryReader reader = new BinaryReader(stream);
@@ -478,7 +487,7 @@ namespace QuickTransferV2
                 string fname = HelperFile.GetShareImagePath(m_info._imageURL, bFullPath: false);
 
                 IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication();
-                IsolatedStorageFileStream fstream = storage.OpenFile(fname, FileMode.Create, FileAccess.Write);
+                fstream = storage.OpenFile(fname, FileMode.Create, FileAccess.Write);
 
                 long contentLen = 0;
                 byte[] data = new byte[1024];
@@ -498,13 +507,13 @@ namespace QuickTransferV2
                             Logger.LoggerToFile(LOGGER_LEVEL.eLOGGER_LEVEL_ERROR, ex.Message);
 
                             // A partly written file is deleted, because its existence alone is
-                            // taken as a complete cached image.
+                            // taken as a complete cached image; the failure is then reported below.
                             fstream.Close();
                             if (storage.FileExists(fname))
                             {
                                 storage.DeleteFile(fname);
                             }
-                            return;
+                            throw;
                         }
                     }
                 } while (readLen > 0 && (response.ContentLength < 0 || contentLen < response.ContentLength));
@@ -514,11 +523,16 @@ namespace QuickTransferV2
                 //read from local file
                 base.Dispatcher.BeginInvoke(() =>
                 {
+                    bool loaded = false;
                     try
                     {
-                        ShowClubImage(fname);
+                        loaded = ShowClubImage(fname);
                     }
                     catch
+                    {
+                    }
+                    // A picture that cannot be read or decoded shows the failure.
+                    if (!loaded)
                     {
                         MessageBox.Show(LanguagePackage.Language.CLUB_MSG_LOAD_IMAGE_FAILED);
                         if (this.NavigationService.CanGoBack)
@@ -531,6 +545,16 @@ namespace QuickTransferV2
             catch
             {
                 Logger.LoggerToFile(LOGGER_LEVEL.eLOGGER_LEVEL_ERROR, "download image failed");
+                // A partly written file is closed and deleted, as on a failed write above.
+                if (fstream != null)
+                {
+                    fstream.Close();
+                    string fname = HelperFile.GetShareImagePath(m_info._imageURL, bFullPath: false);
+                    if (GlobalConfigInstance.m_IsolatedStorage.FileExists(fname))
+                    {
+                        GlobalConfigInstance.m_IsolatedStorage.DeleteFile(fname);
+                    }
+                }
                 // Any failure before the image is stored, including a network error, shows a
                 // message and leaves the page if it can.
                 Dispatcher.BeginInvoke(() =>
@@ -541,6 +565,14 @@ namespace QuickTransferV2
                         this.NavigationService.GoBack();
                     }
                 });
+            }
+            finally
+            {
+                // The response and its stream are closed however the download ends.
+                if (response != null)
+                {
+                    response.Close();
+                }
             }
             // Queued after the success or failure callbacks above, so the overlay is hidden after
             // they run.

@@ -59,7 +59,7 @@ namespace QuickTransferV2
         {
             ApplicationBar = new ApplicationBar();
 
-            this.ApplicationBar.Opacity = 50;
+            this.ApplicationBar.Opacity = 0.5;
             this.ApplicationBar.BackgroundColor = Color.FromArgb(255, 20, 20, 20);
             this.ApplicationBar.ForegroundColor = Colors.White;
 
@@ -244,7 +244,7 @@ namespace QuickTransferV2
 
                 case 1:
                     // 活动类型，此处打开带WebBrowser的内部页面
-                    Uri uri = new Uri("/Views/ClubAdvPage.xaml?Url=" + clubContent.AdvImage._advExtrenInfo + "&Title=" + clubContent.HeadTitle, UriKind.Relative);
+                    Uri uri = new Uri("/Views/ClubAdvPage.xaml?Url=" + Uri.EscapeDataString(clubContent.AdvImage._advExtrenInfo) + "&Title=" + Uri.EscapeDataString(clubContent.HeadTitle), UriKind.Relative);
                     this.NavigationService.Navigate(uri);
                     break;
 
@@ -383,6 +383,11 @@ namespace QuickTransferV2
                     );
                 clubDetailProtocol.ProtocolRun();
             }
+            else
+            {
+                // Later visits go on with any pictures still queued for the club.
+                this.DownloadImageFromList();
+            }
 
             // 关联Pivot滑动时事件
             PivotItem obj = (PivotItem)pivotClub.ItemContainerGenerator.
@@ -395,8 +400,9 @@ namespace QuickTransferV2
             {
                 if (scroll.Orientation == System.Windows.Controls.Orientation.Vertical)
                 {
-                    // A handler is attached each time a pivot item loads, so revisiting an item
-                    // adds another handler to the same scroll bar.
+                    // A pivot item loads on each visit, so the handler is taken off before it is
+                    // attached, and the scroll bar keeps one.
+                    scroll.ValueChanged -= new RoutedPropertyChangedEventHandler<double>(ListBoxScrollBar_ValueChanged);
                     scroll.ValueChanged += new RoutedPropertyChangedEventHandler<double>(ListBoxScrollBar_ValueChanged);
                 }
             }
@@ -722,23 +728,26 @@ namespace QuickTransferV2
             // 先把原始的Pivot对象保存下来, 一定是主线程调用
             ClubContent clubContent = null;
             // This assignment runs later on the UI thread, so clubContent can still be null when
-            // the code below runs on the response thread.
+            // the code below runs on the response thread. It is the club the banner was asked
+            // for, which may no longer be the one shown.
             this.Dispatcher.BeginInvoke(() =>
             {
-                clubContent = this.m_ClubItemViewMode.ClubPivotItem[this.pivotClub.SelectedIndex];
+                clubContent = this.m_ClubItemViewMode.ClubPivotItem[((ClubAdvInfo)result.AsyncState).PivotId];
             }
             );
 
+            HttpWebResponse response = null;
+            IsolatedStorageFileStream writerStream = null;
             try
             {
                 ClubAdvInfo info = (ClubAdvInfo)result.AsyncState;
                 HttpWebRequest request = info.Request;
-                HttpWebResponse response = request.EndGetResponse(result) as HttpWebResponse;
+                response = request.EndGetResponse(result) as HttpWebResponse;
                 Stream responseStream = response.GetResponseStream();
                 BinaryReader reader = new BinaryReader(responseStream);
 
                 IsolatedStorageFile myIsolatedStorage = IsolatedStorageFile.GetUserStoreForApplication();
-                IsolatedStorageFileStream writerStream = myIsolatedStorage.OpenFile(info._advImagePath, FileMode.Create, FileAccess.ReadWrite);
+                writerStream = myIsolatedStorage.OpenFile(info._advImagePath, FileMode.Create, FileAccess.ReadWrite);
 
                 long write_len = 0;
                 byte[] buffer = new byte[1024];
@@ -772,7 +781,7 @@ namespace QuickTransferV2
                         }
                     }
 
-                } while (write_len < response.ContentLength);
+                } while (len > 0 && (response.ContentLength < 0 || write_len < response.ContentLength));
 
                 writerStream.Flush();
                 writerStream.Close();
@@ -802,16 +811,30 @@ namespace QuickTransferV2
                 }
                 );
             }
+            finally
+            {
+                // The response and the file are closed however the download ends.
+                if (response != null)
+                {
+                    response.Close();
+                }
+                if (writerStream != null)
+                {
+                    writerStream.Close();
+                }
+            }
         }
 
         // 下载完成回调函数
         private void DownloadFileCallback(IAsyncResult result)
         {
+            HttpWebResponse response = null;
+            IsolatedStorageFileStream writerStream = null;
             try
             {
                 DownInfo info = (DownInfo)result.AsyncState;
                 HttpWebRequest request = info.Request;
-                HttpWebResponse response = request.EndGetResponse(result) as HttpWebResponse;
+                response = request.EndGetResponse(result) as HttpWebResponse;
                 Stream responseStream = response.GetResponseStream();
                 BinaryReader reader = new BinaryReader(responseStream);
 
@@ -819,7 +842,7 @@ namespace QuickTransferV2
                 // Writes to a ".dl" temporary name and renames only after the whole body has
                 // arrived, so a half-written file is never found under the final path and taken
                 // for a cached image.
-                IsolatedStorageFileStream writerStream = myIsolatedStorage.OpenFile(info.Info._pictureImagePath + ".dl", FileMode.Create, FileAccess.ReadWrite);
+                writerStream = myIsolatedStorage.OpenFile(info.Info._pictureImagePath + ".dl", FileMode.Create, FileAccess.ReadWrite);
 
                 long write_len = 0;
                 byte[] buffer = new byte[1024];
@@ -844,13 +867,13 @@ namespace QuickTransferV2
                                 myIsolatedStorage.DeleteFile(info.Info._pictureImagePath + ".dl");
                             }
                             // On a write failure the broken file is removed and the queue moves on
-                            // to the next image.
-                            DownloadImageFromList();
+                            // to the next image, on the UI thread that owns the pivot.
+                            this.Dispatcher.BeginInvoke(() => this.DownloadImageFromList());
                             return;
                         }
                     }
 
-                } while (write_len < response.ContentLength);
+                } while (len > 0 && (response.ContentLength < 0 || write_len < response.ContentLength));
 
                 writerStream.Flush();
                 writerStream.Close();
@@ -885,12 +908,33 @@ namespace QuickTransferV2
                             // AdvCollection.
                             this.DownloadImageFromList();
                         }
+                        else
+                        {
+                            // The user has moved to another club: the picture goes back to the head
+                            // of its own club's queue, which goes on when that club is shown again.
+                            this.m_ClubItemViewMode.ClubPivotItem[info.PivotId]._clubDetialList.Insert(0, new ClubDetailCotent { _pictureId = info.Info._pictureId, _pictureName = info.Info._pictureName,
+                                _pictureImageURL = info.Info._pictureImageURL, _pictureWidth = info.Info._pictureWidth, _pictureHeigh = info.Info._pictureHeigh });
+                        }
                     }
                     );
             }
             catch
             {
                 Logger.LoggerToFile(LOGGER_LEVEL.MINOR, "download image error");
+                // A picture that cannot be fetched is skipped and the queue moves on to the next.
+                this.Dispatcher.BeginInvoke(() => this.DownloadImageFromList());
+            }
+            finally
+            {
+                // The response and the file are closed however the download ends.
+                if (response != null)
+                {
+                    response.Close();
+                }
+                if (writerStream != null)
+                {
+                    writerStream.Close();
+                }
             }
         }
 
@@ -950,7 +994,7 @@ namespace QuickTransferV2
 
                 this.Dispatcher.BeginInvoke(() =>
                 {
-                    Uri uri = new Uri("/Views/SendImagePage.xaml?ClubMode=" + this.m_ClubItemViewMode.ClubPivotItem[this.pivotClub.SelectedIndex].HeadTitle
+                    Uri uri = new Uri("/Views/SendImagePage.xaml?ClubMode=" + Uri.EscapeDataString(this.m_ClubItemViewMode.ClubPivotItem[this.pivotClub.SelectedIndex].HeadTitle)
                         + "&ClubId=" + this.m_ClubItemViewMode.ClubPivotItem[this.pivotClub.SelectedIndex].ClubID + "&ImagePath=" + filePath, UriKind.Relative);
                     this.NavigationService.Navigate(uri);
                 }
@@ -981,11 +1025,23 @@ namespace QuickTransferV2
                     {
                         // Read JpeInfo for Exif orientation
                         ExifLib.JpegInfo jpgInfo = ExifLib.ExifReader.ReadJpeg(e.ChosenPhoto, e.OriginalFileName);
+                        e.ChosenPhoto.Seek(0, SeekOrigin.Begin);
 
                         // Save Pictures
                         BitmapImage bf = new BitmapImage();
                         bf.CreateOptions = BitmapCreateOptions.None;
-                        bf.SetSource(e.ChosenPhoto);
+                        try
+                        {
+                            bf.SetSource(e.ChosenPhoto);
+                        }
+                        catch
+                        {
+                            MessageBox.Show(Language.CLUB_MSG_LOAD_IMAGE_FAILED);
+                            isolatedFileStream.Close();
+                            GlobalConfigInstance.m_IsolatedStorage.DeleteFile(filePath);
+                            this.butCamara.IsEnabled = true;
+                            return;
+                        }
 
                         WriteableBitmap wf = null;
                         if (bf.PixelWidth * bf.PixelHeight > 786432)
@@ -1022,7 +1078,7 @@ namespace QuickTransferV2
 
                 this.Dispatcher.BeginInvoke(() =>
                 {
-                    Uri uri = new Uri("/Views/SendImagePage.xaml?ClubMode=" + this.m_ClubItemViewMode.ClubPivotItem[this.pivotClub.SelectedIndex].HeadTitle
+                    Uri uri = new Uri("/Views/SendImagePage.xaml?ClubMode=" + Uri.EscapeDataString(this.m_ClubItemViewMode.ClubPivotItem[this.pivotClub.SelectedIndex].HeadTitle)
                         + "&ClubId=" + this.m_ClubItemViewMode.ClubPivotItem[this.pivotClub.SelectedIndex].ClubID + "&ImagePath=" + filePath, UriKind.Relative);
                     this.NavigationService.Navigate(uri);
                 }

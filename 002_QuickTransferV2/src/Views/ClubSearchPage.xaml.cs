@@ -149,6 +149,8 @@ namespace QuickTransferV2
             {
                 if (item.Orientation == Orientation.Vertical)
                 {
+                    // Each search comes here, so the handler is taken off before it is attached.
+                    item.ValueChanged -= ListBoxScrollBar_ValueChanged;
                     item.ValueChanged += ListBoxScrollBar_ValueChanged;
                 }
             }
@@ -396,17 +398,19 @@ namespace QuickTransferV2
 
         private void DownloadFileCallback(IAsyncResult result)
         {
+            HttpWebResponse response = null;
+            IsolatedStorageFileStream fsDown = null;
             try
             {
                 DownInfo info = (DownInfo)result.AsyncState;
                 HttpWebRequest request = info.Request;
-                HttpWebResponse response = request.EndGetResponse(result) as HttpWebResponse;
+                response = request.EndGetResponse(result) as HttpWebResponse;
                 //以二进制方式读取流
                 Stream responseStream = response.GetResponseStream();
                 BinaryReader br = new BinaryReader(responseStream);
 
                 IsolatedStorageFile myIsolatedStorage = IsolatedStorageFile.GetUserStoreForApplication();
-                IsolatedStorageFileStream fsDown = myIsolatedStorage.OpenFile(info.Info._pictureImagePath + ".dl", System.IO.FileMode.Create, FileAccess.ReadWrite);
+                fsDown = myIsolatedStorage.OpenFile(info.Info._pictureImagePath + ".dl", System.IO.FileMode.Create, FileAccess.ReadWrite);
 
                 long downSize = 0;
 
@@ -435,13 +439,13 @@ namespace QuickTransferV2
                             }
 
                             // A failed write abandons this picture and moves on to the next one so
-                            // the rest of the list still loads.
-                            DownloadImageFromList();
+                            // the rest of the list still loads, on the UI thread that owns the lists.
+                            Dispatcher.BeginInvoke(() => DownloadImageFromList());
                             return;
                         }
                     }
 
-                } while (downSize < response.ContentLength);
+                } while (nSize > 0 && (response.ContentLength < 0 || downSize < response.ContentLength));
 
                 fsDown.Flush();
                 fsDown.Close();
@@ -477,15 +481,42 @@ namespace QuickTransferV2
 
                         DownloadImageFromList();
                     }
+                    else
+                    {
+                        // The user has moved to another pivot: the picture goes back to the head of
+                        // its own pivot's list, which goes on when that pivot is shown again.
+                        m_PivotSearch[info.PivotId]._clubDetialList.Insert(0, new ClubDetailCotent { _pictureId = info.Info._pictureId, _pictureName = info.Info._pictureName,
+                            _pictureImageURL = info.Info._pictureImageURL, _pictureWidth = info.Info._pictureWidth, _pictureHeigh = info.Info._pictureHeigh });
+                    }
                 });
             }
             catch
             {
-                // Any failure outside the write loop is only logged, and DownloadImageFromList is
-                // not called, so the remaining pictures in the list are not fetched.
+                // A picture that cannot be fetched is skipped and the rest of the list still loads.
                 Logger.LoggerToFile(LOGGER_LEVEL.eLOGGER_LEVEL_ERROR, "download image error");
+                Dispatcher.BeginInvoke(() => DownloadImageFromList());
+            }
+            finally
+            {
+                // The response and the file are closed however the download ends.
+                if (null != response)
+                {
+                    response.Close();
+                }
+                if (null != fsDown)
+                {
+                    fsDown.Close();
+                }
             }
 
+        }
+
+        /// <summary>
+        /// A pivot shown again goes on with the pictures still listed for it.
+        /// </summary>
+        private void pivotSearchType_LoadedPivotItem(object sender, PivotItemEventArgs e)
+        {
+            DownloadImageFromList();
         }
 
         private void ListBoxScrollBar_ValueChanged(object sender, RoutedEventArgs e)

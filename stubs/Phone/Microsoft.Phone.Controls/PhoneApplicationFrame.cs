@@ -1,6 +1,6 @@
 // Stands in for the phone's Microsoft.Phone.Controls.PhoneApplicationFrame: maps page URIs to page classes (via the packed XAML's
 // x:Class, else the class named like the file), keeps the back stack and calls the page navigation overrides. Navigations run
-// on the UI dispatcher, as on the phone.
+// on the UI dispatcher, as on the phone; a page reads its query values unescaped.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
@@ -114,7 +114,7 @@ namespace Microsoft.Phone.Controls
                     if (pair.Length > 0)
                     {
                         int eq = pair.IndexOf('=');
-                        query[eq < 0 ? pair : pair.Substring(0, eq)] = eq < 0 ? "" : pair.Substring(eq + 1);
+                        query[eq < 0 ? pair : pair.Substring(0, eq)] = eq < 0 ? "" : Uri.UnescapeDataString(pair.Substring(eq + 1));
                     }
                 }
             }
