@@ -281,6 +281,9 @@ namespace QuickTransferTests
             shown = shown.Substring(shown.LastIndexOf("page /"));
             Assert.Contains("labPhoneNumber \"13810000146\"", shown);
             Assert.Contains("txtUserName \"Neo46\"", shown);
+            // without a nickname anywhere, the name the phone's contacts give the number
+            LogOn("13900000003");
+            Phone.Until("txtUserName \"Carol Wu\"", "tap settings");
         }
 
         [Fact]

@@ -3,6 +3,7 @@ using System.IO.IsolatedStorage;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Media;
+using System.Windows.Media.Imaging;
 using LanguagePackage;
 
 namespace QuickTransferTests
@@ -44,6 +45,19 @@ namespace QuickTransferTests
             Phone.Register("13840000048", "abc123");
             Phone.Go("/MainPage.xaml?Abort=true");
             Assert.Contains("page /Views/CutImagePage.xaml?ImagePath=/SendImage/", Phone.Do("tap settings", "wait 0.5", "tap imgUserHead", "tap butPhotos", "photo " + Sample, "wait 0.5", "screen"));
+            // an earlier icon, larger than the new one, is replaced whole
+            WriteableBitmap earlier = new WriteableBitmap(310, 310);
+            System.Random noise = new System.Random(48);
+            for (int i = 0; i < earlier.Pixels.Length; i++)
+            {
+                earlier.Pixels[i] = noise.Next();
+            }
+            long earlierLength;
+            using (IsolatedStorageFileStream file = IsolatedStorageFile.GetUserStoreForApplication().OpenFile("/HeadIcon/13840000048.jpg", FileMode.Create))
+            {
+                earlier.SaveJpeg(file, 310, 310, 0, 80);
+                earlierLength = file.Length;
+            }
             string output = Phone.Do("tap butOK", "wait 0.5", "screen");
             Assert.Contains("page /Views/SettingPage.xaml?SetHeadIcon=/HeadIcon/13840000048.jpg", output);
             Assert.Contains("imgUserHead src=110x110", output);
@@ -55,6 +69,7 @@ namespace QuickTransferTests
                 file.Read(icon, 0, icon.Length);
             }
             Assert.Contains(Directory.GetFiles(Path.Combine(Phone.Home, "server", "heads")), head => File.ReadAllBytes(head).SequenceEqual(icon));
+            Assert.True(icon.Length < earlierLength);
         }
 
         [Fact]

@@ -39,7 +39,7 @@ namespace QuickTransferV2
         private int m_CurrentPeriod = GlobalConfigInstance.AdminConfigViewModel.AllAdminConfigInfo.VerifyCodePeriod;    //当前可发送验证码倒计时
         private DispatcherTimer m_CounterTimer = new DispatcherTimer();     //定时器
 
-        private string m_LocationCode = string.Empty;       //带有+的国家电话区号
+        private string m_LocationCode = "86";       //带有+的国家电话区号
 
         /// <summary>
         /// The countdown tick is set up here but the timer only starts once a phone number arrives
@@ -113,9 +113,9 @@ namespace QuickTransferV2
             m_AppBarNext.IsEnabled = false;
 
             string PhoneNumber = string.Empty;
-            // With no location code the number sent stays empty. Country code 86 sends the bare
-            // number, and any other code gets a "00" international prefix. For example, location
-            // "44" and number "7700900123" become "00447700900123".
+            // Without a Location in the query the code is 86, as the label shows. Country code 86
+            // sends the bare number, and any other code gets a "00" international prefix. For
+            // example, location "44" and number "7700900123" become "00447700900123".
             if (!string.IsNullOrEmpty(m_LocationCode))
             {
                 if (m_LocationCode != "86")
@@ -276,7 +276,7 @@ namespace QuickTransferV2
         {
             Dispatcher.BeginInvoke(() =>
             {
-                m_AppBarNext.IsEnabled = true;
+                m_AppBarNext.IsEnabled = RegexFormat.IsVerifyCode(txtVerifyCode.Text);
                 
             });
 

@@ -89,11 +89,9 @@ namespace QuickTransferV2
             bitmap.Render(Application.Current.RootVisual, trans);
 
             bitmap.Invalidate();
-            // One icon file per user name; saving again for the same user reuses that path.
+            // One icon file per user name; saving again for the same user replaces that file.
             string path = "/HeadIcon/" + GlobalConfigInstance.LogonUserInfo.CurrentUserInfo.UserName + ".jpg";
-            // OpenOrCreate does not truncate, so a new JPEG shorter than the old file would leave
-            // the old bytes at the tail.
-            using (Stream ddd = GlobalConfigInstance.m_IsolatedStorage.OpenFile(path, System.IO.FileMode.OpenOrCreate))
+            using (Stream ddd = GlobalConfigInstance.m_IsolatedStorage.OpenFile(path, System.IO.FileMode.Create))
             {
                 // Saved at quality 80 with the same 310x310 size, so no resampling happens.
                 bitmap.SaveJpeg(ddd, 310, 310, 0, 80);

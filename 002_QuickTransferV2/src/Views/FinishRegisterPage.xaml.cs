@@ -18,7 +18,7 @@ namespace QuickTransferV2
     {
         private string m_RegPhoneNumber = string.Empty;
         private string m_RegPassword = string.Empty;
-        private string m_LocationCode = string.Empty;
+        private string m_LocationCode = "86";
         private bool m_bCancelProtocol = false;
         private LogonProtocol m_proLogon = null;
 
@@ -82,9 +82,9 @@ namespace QuickTransferV2
             string strPhoneNumber = string.Empty;
             if (!string.IsNullOrEmpty(m_LocationCode))
             {
-                // Code 86 sends the bare number; any other code gets an international prefix, e.g.
-                // location 44 with 7700900123 gives 00447700900123. With no location code the
-                // number stays empty.
+                // Code 86 (also without a Location in the query) sends the bare number; any other
+                // code gets an international prefix, e.g. location 44 with 7700900123 gives
+                // 00447700900123.
                 if (m_LocationCode != "86")
                 {
                     strPhoneNumber = "00" + m_LocationCode + m_RegPhoneNumber;

@@ -256,9 +256,11 @@ namespace QuickTransferV2
         private void pwdPassword_PasswordChanged(object sender, RoutedEventArgs e)
         {
             string strUseName = butSelectLocation.Content.ToString() + txtPhoneNumber.Text;
-            // The phone check runs on the code and number together, e.g. "+86" + "13800000000".
-            bool bFaultusing = RegexFormat.IsPhoneNumber(strUseName, true) && RegexFormat.IsVauledPassword(pwdPassword.Password);
-            butLogon.IsEnabled = bFaultusing;
+            // The phone check runs on the code and number together, e.g. "+86" + "13800000000";
+            // for code 86 the Chinese telephone format passes too, as in txtPhoneNumber_TextChanged.
+            bool bFaultusing = RegexFormat.IsPhoneNumber(strUseName, true)
+                || (RegexFormat.RemoveUnNumberChars(butSelectLocation.Content.ToString()).StartsWith("86") && RegexFormat.IsChineseTelephone(txtPhoneNumber.Text));
+            butLogon.IsEnabled = bFaultusing && RegexFormat.IsVauledPassword(pwdPassword.Password);
         }
 
         private void txtPhoneNumber_TextChanged(object sender, TextChangedEventArgs e)

@@ -24,7 +24,7 @@ namespace QuickTransferV2
         SetPasswordProtocol m_proSetPassword;
 
         string m_RegPhoneNumber = string.Empty;
-        string m_LocationCode = string.Empty;
+        string m_LocationCode = "86";
         bool m_bCancelProtocol = false;
 
         public SetPasswordPage()
@@ -56,9 +56,9 @@ namespace QuickTransferV2
             m_AppBarNext.IsEnabled = false;
 
             string strNumberForSubmit = string.Empty;
-            // With no location code the submitted number stays empty. Otherwise a code other than
-            // "86" is prefixed with "00", e.g. code "44" and number "7700" become "00447700"; for
-            // "86" the bare number is sent.
+            // Without a Location in the query the code is 86. A code other than "86" is prefixed
+            // with "00", e.g. code "44" and number "7700" become "00447700"; for "86" the bare
+            // number is sent.
             if (!string.IsNullOrEmpty(m_LocationCode))
             {
                 if (m_LocationCode != "86")
@@ -112,7 +112,7 @@ namespace QuickTransferV2
                         progressOverlay.Visibility = Visibility.Collapsed;
                         // The FinishRegisterPage query is built from txtPassword's text, not from
                         // pwdPassword.
-                        NavigationService.Navigate(new Uri("/Views/FinishRegisterPage.xaml?PhoneNumber=" + m_RegPhoneNumber + "&Password=" + txtPassword.Text + "&Location=" + m_LocationCode, UriKind.Relative));
+                        NavigationService.Navigate(new Uri("/Views/FinishRegisterPage.xaml?PhoneNumber=" + m_RegPhoneNumber + "&Password=" + Uri.EscapeDataString(txtPassword.Text) + "&Location=" + m_LocationCode, UriKind.Relative));
                     }));
             }
             else

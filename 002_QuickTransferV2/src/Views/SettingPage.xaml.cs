@@ -121,11 +121,10 @@ namespace QuickTransferV2
                         //若通信录里有用户名，则以通信录中的为准，保存至本地
                         string personName = HelperContacts.GetUserNameByPhone(HelperPhoneNumber.FormatPhoneNumber(GlobalConfigInstance.LogonUserInfo.CurrentUserInfo.UserName), true);
 
-                        // Only digits are kept from the contact name. If what remains, minus the
-                        // location prefix, equals the user's own number, the contact had no real
+                        // Only the digits of the contact name are compared. If they, minus the
+                        // location prefix, equal the user's own number, the contact had no real
                         // name and the text box is left unchanged.
-                        personName = RegexFormat.RemoveUnNumberChars( personName );
-                        if (HelperPhoneNumber.RemoveLocationNumber(personName) !=GlobalConfigInstance.LogonUserInfo.CurrentUserInfo.UserName)
+                        if (HelperPhoneNumber.RemoveLocationNumber(RegexFormat.RemoveUnNumberChars( personName )) !=GlobalConfigInstance.LogonUserInfo.CurrentUserInfo.UserName)
                         {
                             txtUserName.Text = personName;
 
@@ -506,10 +505,22 @@ namespace QuickTransferV2
                         // rotation below is applied to the pixels so the saved JPEG displays
                         // upright without relying on the tag.
                         ExifLib.JpegInfo info = ExifLib.ExifReader.ReadJpeg(e.ChosenPhoto, e.OriginalFileName);
+                        e.ChosenPhoto.Seek(0, SeekOrigin.Begin);
 
                         var bmp = new BitmapImage();
                         bmp.CreateOptions = BitmapCreateOptions.None;
-                        bmp.SetSource(e.ChosenPhoto);
+                        try
+                        {
+                            bmp.SetSource(e.ChosenPhoto);
+                        }
+                        catch
+                        {
+                            MessageBox.Show(LanguagePackage.Language.CLUB_MSG_LOAD_IMAGE_FAILED);
+                            imageFileStream.Close();
+                            GlobalConfigInstance.m_IsolatedStorage.DeleteFile(filePath);
+                            butCamara.IsEnabled = true;
+                            return;
+                        }
 
                         var writeable = new WriteableBitmap(bmp);
 
