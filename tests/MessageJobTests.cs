@@ -5,6 +5,7 @@ using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
+using System.Security.Cryptography;
 using System.Text.Json.Nodes;
 using LanguagePackage;
 using Microsoft.Phone.Notification;
@@ -125,6 +126,25 @@ namespace QuickTransferTests
             Me();
             Phone.Go("/MainPage.xaml?Abort=true");
             Assert.Contains("page /Views/SendImagePage.xaml?ImagePath=/SendImage/1C64316B224697534E4FAC2AD8F55C048F7B61BE.jpg", Phone.Do("tap tileCamara", "photo " + Sample(2), "wait 0.5", "screen"));
+        }
+
+        [Fact]
+        public void J12_J28_J48_CameraPhotoThatCannotBeDecodedIsRefusedAndLeavesNoFile()
+        {
+            Me();
+            SendFrom("13820000114", "j12 note");
+            string bad = Path.Combine(Phone.Home, "bad.jpg");
+            File.WriteAllText(bad, "not a picture");
+            string cached = "/SendImage/" + Convert.ToHexString(SHA1.HashData(File.ReadAllBytes(bad))) + ".jpg";
+            Phone.Go("/Views/MessageHistoryPage.xaml");
+            string shown = Phone.Do("tap butCamara", "photo " + bad, "wait 0.3", "screen");
+            Phone.Go("/Views/MessagePage.xaml?PhoneNumber=13820000114");
+            shown += Phone.Do("tap imgMessage#0", "wait 0.5", "tap LayoutRoot", "tap butCamara", "photo " + bad, "wait 0.3", "screen");
+            Phone.Go("/Views/SettingPage.xaml");
+            shown += Phone.Do("tap imgUserHead", "tap butCamara", "photo " + bad, "wait 0.3");
+            Assert.Equal(3, shown.Split("MessageBox: : " + Language.CLUB_MSG_LOAD_IMAGE_FAILED).Length - 1);
+            Assert.DoesNotMatch("butCamara[^\n]* disabled", shown);
+            Assert.False(GlobalConfigInstance.m_IsolatedStorage.FileExists(cached));
         }
 
         [Fact]

@@ -1,6 +1,8 @@
 using System;
 using System.IO;
 using System.Text.RegularExpressions;
+using System.Windows;
+using Microsoft.Phone.Controls;
 using LanguagePackage;
 using QuickTransferLibV2.Configs;
 
@@ -54,11 +56,12 @@ namespace QuickTransferTests
         {
             Start("13840000026", false);
             Phone.Go("/MainPage.xaml?Abort=true");
-            Phone.Do("tap tilePhoto", "photo " + Path.Combine(Phone.Home, "pictures", "sample_1.jpg"), "wait 0.5", "type txtInputPhone 13849999926", "type txtMessage look");
+            Phone.Do("tap tilePhoto", "photo " + Path.Combine(Phone.Home, "pictures", "sample_1.jpg"), "wait 0.5", "type txtInputPhone 13849999926", "type txtMessage fish & chips");
             Phone.Until("page /Views/MessagePage.xaml?MessageId=", "tap butSend");
             string output = Phone.Do("tap imgMessage", "wait 0.5", "tap LayoutRoot", "tap butShare", "wait 0.5", "screen");
-            Assert.Matches("page /Views/WeiboSharingPage.xaml\\?imgPath=/SendImage/\\w+\\.jpg&message=look", output);
+            Assert.Matches("page /Views/WeiboSharingPage.xaml\\?imgPath=/SendImage/\\w+\\.jpg&message=", output);
             Assert.Matches("MainListBox items=1 selected=-1\\s+TextBlock \"share to Facebook\"", output);
+            Assert.Equal("fish & chips", ((PhoneApplicationPage)((QuickTransferV2.App)Application.Current).RootFrame.Content).NavigationContext.QueryString["message"]);
         }
 
         [Fact]

@@ -150,16 +150,12 @@ namespace QuickTransferV2
             }
 
             //根据需求改变图像状态
-            if (!(m_bIsManauleChangeImage))
-            {
-                // When a swipe has already set the source, only the storyboard restarts and the
-                // swiped image keeps its full cycle.
-                imgShowImage.Source = image;
-            }
+            // A swipe restarts the storyboard with its image, so that image has had its full
+            // cycle by now and the one just fetched is shown, keeping the shown image and the
+            // collection's index together.
+            imgShowImage.Source = image;
 
             trexStoryboard.Begin();
-            // The manual flag holds for exactly one completion, then the automatic advance
-            // resumes.
             m_bIsManauleChangeImage = false;
         }
 
@@ -300,6 +296,9 @@ namespace QuickTransferV2
             catch (Exception ee)
             {
                 Logger.LoggerToFile(LOGGER_LEVEL.eLOGGER_LEVEL_ERROR, ee.Message);
+                // The slideshow goes on and a later tap or hold is taken again.
+                m_IsProcessTap = false;
+                trexStoryboard.Begin();
             }
         }
 
@@ -311,7 +310,6 @@ namespace QuickTransferV2
             {
                 return;
             }
-            m_IsProcessTap = true;
 
             //还没有创建使用者，忽略
             if (GlobalConfigInstance.LogonUserInfo.CurrentUserInfo == null)
@@ -323,6 +321,7 @@ namespace QuickTransferV2
             {
                 return;
             }
+            m_IsProcessTap = true;
 
             //进入发送图像页面
             trexStoryboard.Pause();
@@ -483,12 +482,24 @@ namespace QuickTransferV2
 
                     //读取图像旋转信息
                     var jpegInfo = ExifReader.ReadJpeg(e.ChosenPhoto, e.OriginalFileName);
+                    e.ChosenPhoto.Seek(0, SeekOrigin.Begin);
 
                     var image = new Media.BitmapImage();
                     // BitmapCreateOptions.None decodes immediately, so PixelWidth and PixelHeight
                     // are valid right after SetSource.
                     image.CreateOptions = Media.BitmapCreateOptions.None;
-                    image.SetSource(e.ChosenPhoto);
+                    try
+                    {
+                        image.SetSource(e.ChosenPhoto);
+                    }
+                    catch
+                    {
+                        MessageBox.Show(LanguagePackage.Language.CLUB_MSG_LOAD_IMAGE_FAILED);
+                        isolateFile.Close();
+                        GlobalConfigInstance.m_IsolatedStorage.DeleteFile(filePath);
+                        tileCamara.IsEnabled = true;
+                        return;
+                    }
                     Media.WriteableBitmap writeableBitmap=null;
 
                     // 786432 pixels is 1024 × 768. Anything larger is shrunk through

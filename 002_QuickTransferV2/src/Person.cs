@@ -71,6 +71,7 @@ namespace QuickTransferV2
                         {
                             headImg = new BitmapImage();
                             headImg.SetSource(objStream);
+                            objStream.Close();
                         }
                         else
                         {

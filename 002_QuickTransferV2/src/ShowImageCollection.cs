@@ -39,7 +39,10 @@ namespace QuickTransferV2
         public ShowImageCollection()
         {
             BitmapImage bitMap = new BitmapImage();
-            bitMap.SetSource(PhotosInMediaLibrary[GetIndex(true)].GetImage());
+            using (Stream stream = PhotosInMediaLibrary[GetIndex(true)].GetImage())
+            {
+                bitMap.SetSource(stream);
+            }
 
             BitmapImage afterZoomedBitmapImage = bitMap.GetFixWidthZoomImage(357, false);
 
@@ -78,7 +81,10 @@ namespace QuickTransferV2
             try
             {
                 BitmapImage bitMap = new BitmapImage();
-                bitMap.SetSource(PhotosInMediaLibrary[GetIndex(bNext)].GetImage());
+                using (Stream stream = PhotosInMediaLibrary[GetIndex(bNext)].GetImage())
+                {
+                    bitMap.SetSource(stream);
+                }
 
                 BitmapImage afterZoomedBitmapImage = bitMap.GetFixWidthZoomImage(357, false);
 
@@ -117,25 +123,36 @@ namespace QuickTransferV2
 
             if (!GlobalConfigInstance.m_IsolatedStorage.FileExists(filePath))
             {
-                using (IsolatedStorageFileStream rs = GlobalConfigInstance.m_IsolatedStorage.CreateFile(filePath))
+                try
                 {
-                    BitmapImage picture = new BitmapImage();
-                    picture.CreateOptions = BitmapCreateOptions.None;
-                    picture.SetSource(srcStream);
-                    WriteableBitmap writeableBitmap = null;
-
-                    if (picture.PixelWidth * picture.PixelHeight > 768 * 1024)
+                    using (IsolatedStorageFileStream rs = GlobalConfigInstance.m_IsolatedStorage.CreateFile(filePath))
                     {
-                        writeableBitmap = picture.GetZoomWritableImage(768, false);
+                        BitmapImage picture = new BitmapImage();
+                        picture.CreateOptions = BitmapCreateOptions.None;
+                        picture.SetSource(srcStream);
+                        WriteableBitmap writeableBitmap = null;
+
+                        if (picture.PixelWidth * picture.PixelHeight > 768 * 1024)
+                        {
+                            writeableBitmap = picture.GetZoomWritableImage(768, false);
+                        }
+                        else
+                        {
+                            writeableBitmap = new WriteableBitmap(picture);
+                        }                    
+
+                        writeableBitmap.SaveJpeg(rs, writeableBitmap.PixelWidth, writeableBitmap.PixelHeight, 0, 85);
                     }
-                    else
-                    {
-                        writeableBitmap = new WriteableBitmap(picture);
-                    }                    
-
-                    writeableBitmap.SaveJpeg(rs, writeableBitmap.PixelWidth, writeableBitmap.PixelHeight, 0, 85);
+                }
+                catch
+                {
+                    // A file left by a failed decode or save would pass the check above next time.
+                    srcStream.Close();
+                    GlobalConfigInstance.m_IsolatedStorage.DeleteFile(filePath);
+                    throw;
                 }
             }
+            srcStream.Close();
 
             return filePath;
         }

@@ -65,7 +65,10 @@ namespace QuickTransferLibV2.Misc
                 return null;
             }
             BitmapImage image = new BitmapImage();
-            image.SetSource(stream);
+            using (stream)
+            {
+                image.SetSource(stream);
+            }
             return image;
         }
 

@@ -25,6 +25,11 @@ namespace QuickTransferV2
         /// </summary>
         private FaceThumbCollection m_faceThubmCollection = new FaceThumbCollection();
         private FaceListProtocol m_proFaceList;
+        /// <summary>
+        /// The handlers this page keeps on the shared view model, taken off when the page is left.
+        /// </summary>
+        private FaceContentViewModel.FaceThumbDownloadCompleted m_FaceThumbHandler;
+        private FaceContentViewModel.FaceImageDownloadCompleted m_FaceImageHandler;
         
         public FacesPage()
         {
@@ -88,13 +93,12 @@ namespace QuickTransferV2
                 {
                     this.Dispatcher.BeginInvoke(() =>
                     {
-                        // A new handler is attached on every successful response and is never
-                        // detached, so repeated loads on the same view model add each thumbnail
-                        // once per attached handler.
-                        GlobalConfigInstance.FaceViewModel.OnFaceThumbDownloadCompleted += ((FaceContent sender) =>
+                        // The handler is kept in a field, so leaving the page can detach it.
+                        m_FaceThumbHandler = ((FaceContent sender) =>
                         {
                             AddNewFaceThumb(sender);
                         });
+                        GlobalConfigInstance.FaceViewModel.OnFaceThumbDownloadCompleted += m_FaceThumbHandler;
 
                         GlobalConfigInstance.FaceViewModel.UpdataFaces(respContent);
                     });
@@ -161,9 +165,10 @@ namespace QuickTransferV2
 
                     this.Dispatcher.BeginInvoke(() =>
                     {
-                        // Every tap adds another handler, so the filter on ImagePath is what keeps
-                        // a download for a different face from triggering navigation.
-                        GlobalConfigInstance.FaceViewModel.OnFaceImageDownloadCompleted += new FaceContentViewModel.FaceImageDownloadCompleted((FaceContent faceContent) =>
+                        // A tap replaces the handler of an earlier tap, and the filter on ImagePath
+                        // keeps a download for a different face from triggering navigation.
+                        GlobalConfigInstance.FaceViewModel.OnFaceImageDownloadCompleted -= m_FaceImageHandler;
+                        m_FaceImageHandler = new FaceContentViewModel.FaceImageDownloadCompleted((FaceContent faceContent) =>
                         {
                             if (faceContent.ImagePath != itemInfo.ImagePath)
                                 return;
@@ -198,6 +203,7 @@ namespace QuickTransferV2
                                 }
                             });
                         });
+                        GlobalConfigInstance.FaceViewModel.OnFaceImageDownloadCompleted += m_FaceImageHandler;
 
                         GlobalConfigInstance.FaceViewModel.DownloadFaceImage(itemInfo.AutoId);
                     });
@@ -217,9 +223,11 @@ namespace QuickTransferV2
         {
             base.OnNavigatedFrom(e);
 
-            // Pending face downloads are cancelled when leaving, so completion handlers do not
-            // navigate from a page that is no longer shown.
+            // Pending face downloads are cancelled when leaving, and the page's handlers are
+            // detached, so completion handlers do not navigate from a page that is no longer shown.
             GlobalConfigInstance.FaceViewModel.CancelDownload(true);
+            GlobalConfigInstance.FaceViewModel.OnFaceThumbDownloadCompleted -= m_FaceThumbHandler;
+            GlobalConfigInstance.FaceViewModel.OnFaceImageDownloadCompleted -= m_FaceImageHandler;
         }
     }
 }

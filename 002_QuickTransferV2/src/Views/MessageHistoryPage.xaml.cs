@@ -165,8 +165,7 @@ namespace QuickTransferV2
             chkNewMessage.IsChecked = false;
 
             // Same caching and scaling as the photo picker, but the EXIF orientation is applied
-            // after scaling. The decode here has no try/catch, so a decode failure would leave an
-            // empty cached file.
+            // after scaling. A decode failure deletes the half-created file, as in the picker.
             if (e.TaskResult == TaskResult.OK)
             {
                 //读取图片数据计算hash值用于文件名
@@ -183,13 +182,25 @@ namespace QuickTransferV2
                     using (System.IO.IsolatedStorage.IsolatedStorageFileStream isoFileStream = GlobalConfigInstance.m_IsolatedStorage.CreateFile(filePath))
                     {
                         // EXIF is read before SetSource while the stream is still at position 0
-                        // after the rewind.
+                        // after the rewind, and the stream is rewound again for the decoder.
                         ExifLib.JpegInfo info = ExifLib.ExifReader.ReadJpeg(e.ChosenPhoto, e.OriginalFileName);
+                        e.ChosenPhoto.Seek(0, SeekOrigin.Begin);
 
                         BitmapImage sourceImage = new BitmapImage();
                         //返回没有经过缩放去锯齿处理前的图像
                         sourceImage.CreateOptions = BitmapCreateOptions.None;
-                        sourceImage.SetSource(e.ChosenPhoto);
+                        try
+                        {
+                            sourceImage.SetSource(e.ChosenPhoto);
+                        }
+                        catch
+                        {
+                            MessageBox.Show(LanguagePackage.Language.CLUB_MSG_LOAD_IMAGE_FAILED);
+                            isoFileStream.Close();
+                            GlobalConfigInstance.m_IsolatedStorage.DeleteFile(filePath);
+                            butCamara.IsEnabled = true;
+                            return;
+                        }
 
                         //分辨率调整到786432
                         WriteableBitmap outImage = null;

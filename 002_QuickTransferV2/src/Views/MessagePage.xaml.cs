@@ -282,6 +282,13 @@ namespace QuickTransferV2
             m_CounterTimer.Start();
         }
 
+        protected override void OnNavigatedFrom(NavigationEventArgs e)
+        {
+            base.OnNavigatedFrom(e);
+            // The timer is stopped while the page is not shown; OnNavigatedTo starts it again.
+            m_CounterTimer.Stop();
+        }
+
         private void  CheckReceiverStatus(MessageContent currentMsg)
         {
             PreSendImageProtocol protocol = new PreSendImageProtocol(VariableParam.m_CertigierID, 0,
@@ -480,9 +487,21 @@ namespace QuickTransferV2
                         // saved JPEG can be turned upright. Only the 180, 90 and 270 degree cases
                         // are rotated. The other orientations are saved as decoded.
                         JpegInfo jinfo = ExifReader.ReadJpeg(e.ChosenPhoto, e.OriginalFileName);
+                        e.ChosenPhoto.Seek(0, SeekOrigin.Begin);
                         BitmapImage bitmap = new BitmapImage();
                         bitmap.CreateOptions = BitmapCreateOptions.None;
-                        bitmap.SetSource(e.ChosenPhoto);
+                        try
+                        {
+                            bitmap.SetSource(e.ChosenPhoto);
+                        }
+                        catch
+                        {
+                            MessageBox.Show(LanguagePackage.Language.CLUB_MSG_LOAD_IMAGE_FAILED);
+                            fs.Close();
+                            GlobalConfigInstance.m_IsolatedStorage.DeleteFile(filePath);
+                            butCamara.IsEnabled = true;
+                            return;
+                        }
                         WriteableBitmap wbitmap = null;
                         if (bitmap.PixelWidth * bitmap.PixelHeight > 786432)
                         {

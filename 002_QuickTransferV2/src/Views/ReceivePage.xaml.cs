@@ -75,13 +75,13 @@ namespace QuickTransferV2
                 else
                 {
                     this.gridStoryboardOut.Begin();
-                    // The sleep runs on the UI thread and blocks it for a second before the panel
-                    // collapses.
-                    this.Dispatcher.BeginInvoke(() => 
+                    // The panel collapses a second later; the wait runs off the UI thread so the
+                    // fade-out can play.
+                    new System.Threading.Thread(() =>
                     {
                         System.Threading.Thread.Sleep(1000);
-                        this.gridShareInfo.Visibility = Visibility.Collapsed;
-                    });
+                        this.Dispatcher.BeginInvoke(() => this.gridShareInfo.Visibility = Visibility.Collapsed);
+                    }).Start();
                 }
             }
 
@@ -304,13 +304,25 @@ namespace QuickTransferV2
                     using (IsolatedStorageFileStream rs = GlobalConfigInstance.m_IsolatedStorage.CreateFile(filePath))
                     {
                         var exifReader = ExifLib.ExifReader.ReadJpeg(e.ChosenPhoto, e.OriginalFileName);
+                        e.ChosenPhoto.Seek(0, SeekOrigin.Begin);
 
                         BitmapImage src = new BitmapImage();
                         // None disables delayed creation, so PixelWidth and PixelHeight are
                         // available straight after SetSource.
                         src.CreateOptions = BitmapCreateOptions.None;
 
-                        src.SetSource(e.ChosenPhoto);
+                        try
+                        {
+                            src.SetSource(e.ChosenPhoto);
+                        }
+                        catch
+                        {
+                            MessageBox.Show(Language.CLUB_MSG_LOAD_IMAGE_FAILED);
+                            rs.Close();
+                            GlobalConfigInstance.m_IsolatedStorage.DeleteFile(filePath);
+                            this.butCamara.IsEnabled = true;
+                            return;
+                        }
                         WriteableBitmap writeableBitmap = null;
 
                         // Photos over 768*1024 pixels (786,432) are downscaled before saving.
@@ -371,8 +383,7 @@ namespace QuickTransferV2
         }
 
         /// <summary>
-        /// Same storage path as the camera, but without the EXIF rotation, and a decode failure is
-        /// handled.
+        /// Same storage path as the camera, but without the EXIF rotation.
         /// </summary>
         void photoChooserTask_Completed(object sender, PhotoResult e)
         {
@@ -464,7 +475,7 @@ namespace QuickTransferV2
         {
             if (this.m_CurrentMessage.ImagePath.IsVaildImagePath())
             {
-                Uri uri = new Uri("/Views/WeiboSharingPage.xaml?imgPath=" + m_CurrentMessage.ImagePath + "&message=" + m_CurrentMessage.TextMessage, UriKind.Relative);
+                Uri uri = new Uri("/Views/WeiboSharingPage.xaml?imgPath=" + m_CurrentMessage.ImagePath + "&message=" + Uri.EscapeDataString(m_CurrentMessage.TextMessage), UriKind.Relative);
                 this.NavigationService.Navigate(uri);
             }
         }

@@ -443,9 +443,8 @@ namespace QuickTransferV2
 
         private void butShare_Click(object sender, RoutedEventArgs e)
         {
-            // Path and message are appended without URL encoding, so an ampersand or question mark
-            // in the message splits the query.
-            Uri nextUri = new Uri("/Views/WeiboSharingPage.xaml?imgPath=" + m_ImagePath + "&message=" + txtMessage.Text, UriKind.Relative);
+            // The message is escaped, so an ampersand or question mark in it stays in the message.
+            Uri nextUri = new Uri("/Views/WeiboSharingPage.xaml?imgPath=" + m_ImagePath + "&message=" + Uri.EscapeDataString(txtMessage.Text), UriKind.Relative);
             NavigationService.Navigate(nextUri);
 
         }
