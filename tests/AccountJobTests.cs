@@ -239,7 +239,9 @@ namespace QuickTransferTests
             Phone.Do("type txtPhoneNumber 13810000108", "tap butRegister");
             string shown = Phone.Until("page /Views/SetPasswordPage.xaml", "type txtVerifyCode " + Code("13810000108", 1), "tap next");
             Assert.Contains("appbar button \"next\" disabled", shown);
-            shown = Phone.Until("page /Views/FinishRegisterPage.xaml?PhoneNumber=13810000108&Password=" + Password, "type txtPassword " + Password, "tap next");
+            // a password may hold the query's own characters
+            string password = "ab&c1234";
+            shown = Phone.Until("page /Views/FinishRegisterPage.xaml?PhoneNumber=13810000108&Password=" + Uri.EscapeDataString(password), "type txtPassword " + password, "tap next");
             Assert.Contains("txtPhoneNumber \"13810000108\"", shown);
             Phone.Until("page /FirstGuidPage.xaml", "tap butLogon");
             Phone.Until("labPhoneNumber \"13810000108\"", "back", "tap settings");
