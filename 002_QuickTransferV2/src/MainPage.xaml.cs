@@ -48,11 +48,6 @@ namespace QuickTransferV2
         /// image export is ignored.
         /// </summary>
         private static bool m_IsProcessTap = false;
-        /// <summary>
-        /// Set after a swipe has already put the new image on screen. It stops the next storyboard
-        /// completion from replacing that image a second time.
-        /// </summary>
-        private bool m_bIsManauleChangeImage = false;
         public ShowImageCollection m_ImageCollection = new ShowImageCollection();
 
         #region AppBar信息
@@ -156,7 +151,6 @@ namespace QuickTransferV2
             imgShowImage.Source = image;
 
             trexStoryboard.Begin();
-            m_bIsManauleChangeImage = false;
         }
 
         /// <summary>
@@ -356,7 +350,6 @@ namespace QuickTransferV2
                     return;
                 }
                 this.imgShowImage.Source = image;
-                m_bIsManauleChangeImage = true;
                 trexStoryboard.Begin();
            }
 

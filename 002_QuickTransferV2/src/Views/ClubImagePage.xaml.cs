@@ -474,6 +474,7 @@ namespace QuickTransferV2
         {
             HttpWebResponse response = null;
             IsolatedStorageFileStream fstream = null;
+            string fname = null;
             try
             {
                 HttpWebRequest request = (HttpWebRequest)result.AsyncState;
@@ -484,7 +485,7 @@ namespace QuickTransferV2
 
 
                 // The same URL-derived name as the cache check, so the next visit finds this file.
-                string fname = HelperFile.GetShareImagePath(m_info._imageURL, bFullPath: false);
+                fname = HelperFile.GetShareImagePath(m_info._imageURL, bFullPath: false);
 
                 IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication();
                 fstream = storage.OpenFile(fname, FileMode.Create, FileAccess.Write);
@@ -549,7 +550,6 @@ namespace QuickTransferV2
                 if (fstream != null)
                 {
                     fstream.Close();
-                    string fname = HelperFile.GetShareImagePath(m_info._imageURL, bFullPath: false);
                     if (GlobalConfigInstance.m_IsolatedStorage.FileExists(fname))
                     {
                         GlobalConfigInstance.m_IsolatedStorage.DeleteFile(fname);

@@ -255,15 +255,13 @@ namespace QuickTransferV2
 
         private void pwdPassword_PasswordChanged(object sender, RoutedEventArgs e)
         {
-            string strUseName = butSelectLocation.Content.ToString() + txtPhoneNumber.Text;
-            // The phone check runs on the code and number together, e.g. "+86" + "13800000000";
-            // for code 86 the Chinese telephone format passes too, as in txtPhoneNumber_TextChanged.
-            bool bFaultusing = RegexFormat.IsPhoneNumber(strUseName, true)
-                || (RegexFormat.RemoveUnNumberChars(butSelectLocation.Content.ToString()).StartsWith("86") && RegexFormat.IsChineseTelephone(txtPhoneNumber.Text));
-            butLogon.IsEnabled = bFaultusing && RegexFormat.IsVauledPassword(pwdPassword.Password);
+            butLogon.IsEnabled = IsVaildPhoneNumber() && RegexFormat.IsVauledPassword(pwdPassword.Password);
         }
 
-        private void txtPhoneNumber_TextChanged(object sender, TextChangedEventArgs e)
+        /// <summary>
+        /// The phone check runs on the code and number together, e.g. "+86" + "13800000000".
+        /// </summary>
+        private bool IsVaildPhoneNumber()
         {
             string strUseName = butSelectLocation.Content.ToString() + txtPhoneNumber.Text;
             bool bFaultusing = RegexFormat.IsPhoneNumber(strUseName, true);
@@ -275,6 +273,12 @@ namespace QuickTransferV2
             {
                 bFaultusing = bFaultusing || RegexFormat.IsChineseTelephone(txtPhoneNumber.Text);
             }
+            return bFaultusing;
+        }
+
+        private void txtPhoneNumber_TextChanged(object sender, TextChangedEventArgs e)
+        {
+            bool bFaultusing = IsVaildPhoneNumber();
             butLogon.IsEnabled = bFaultusing && RegexFormat.IsVauledPassword(pwdPassword.Password);
 
             // The password box and forgot-password link stay disabled until the number is valid.
