@@ -112,7 +112,7 @@ namespace QuickTransferTests
             {
                 output += Do("wait 0.25", "screen");
             }
-            Assert.Contains(text, output);
+            Assert.True(output.Contains(text), "Not found: " + text + "\n" + output);
             return output;
         }
 

@@ -176,6 +176,9 @@ namespace QuickTransferServer
             ctx.Response.StatusCode = status;
             ctx.Response.ContentType = type;
             ctx.Response.ContentLength64 = data.Length;
+            // One request a connection: HttpListener drops a kept-alive connection after 15 s idle, which can cut off
+            // a request that the client sends on it just then.
+            ctx.Response.KeepAlive = false;
             ctx.Response.OutputStream.Write(data, 0, data.Length);
             ctx.Response.Close();
         }
