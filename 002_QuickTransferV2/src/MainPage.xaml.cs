@@ -208,7 +208,7 @@ namespace QuickTransferV2
                     // be opened while global state is half built.
                     ApplicationBar.IsVisible = false;
                     var backgroundWorker = new BackgroundWorker();
-                    Popup m_SplashScreen = new Popup
+                    Popup splashPopup = new Popup
                     {
                         IsOpen = true,
                         Child = new SplashScreen(),
@@ -221,7 +221,7 @@ namespace QuickTransferV2
                     // the UI thread here, so the popup can be closed directly.
                     backgroundWorker.RunWorkerCompleted+= (s, args) =>
                                                               {
-                                                                  m_SplashScreen.IsOpen = false;
+                                                                  splashPopup.IsOpen = false;
                                                                   // The flag is set only after initialization has
                                                                   // finished. If the page is re-entered earlier, it
                                                                   // can start a second worker.
@@ -499,7 +499,7 @@ namespace QuickTransferV2
                     // GetZoomWritableImage with 768, and smaller images are copied unchanged.
                     if (image.PixelWidth * image.PixelHeight > 786432)
                     {
-                        writeableBitmap = (Media.WriteableBitmap)HelperImage.GetZoomWritableImage(image, 768,false);
+                        writeableBitmap = HelperImage.GetZoomWritableImage(image, 768,false);
                     }
                     else
                     {
@@ -507,19 +507,19 @@ namespace QuickTransferV2
                     }
 
                     //根据EXIF方向值执行图像旋转
-                    switch ((int)jpegInfo.Orientation)
+                    switch (jpegInfo.Orientation)
                     {
-                        case 6:
+                        case ExifOrientation.RightTop:
                             writeableBitmap = HelperImage.GetRotatedWriteableBitmap(writeableBitmap,
                                                                                     HelperImage.ROTATE_ANGLE.
                                                                                         ROTATE_90_DEGREE);
                             break;
-                        case 3:
+                        case ExifOrientation.BottomRight:
                             writeableBitmap = HelperImage.GetRotatedWriteableBitmap(writeableBitmap,
                                                                                     HelperImage.ROTATE_ANGLE.
                                                                                         ROTATE_180_DEGREE);
                             break;
-                        case 8:
+                        case ExifOrientation.LeftBottom:
                             writeableBitmap = HelperImage.GetRotatedWriteableBitmap(writeableBitmap,
                                                                                     HelperImage.ROTATE_ANGLE.
                                                                                         ROTATE_270_DEGREE);
@@ -607,7 +607,7 @@ namespace QuickTransferV2
 
                     if (image.PixelWidth * image.PixelHeight > 786432)
                     {
-                        writeableBitmap = (Media.WriteableBitmap)HelperImage.GetZoomWritableImage(image, 768, false);
+                        writeableBitmap = HelperImage.GetZoomWritableImage(image, 768, false);
                     }
                     else
                     {

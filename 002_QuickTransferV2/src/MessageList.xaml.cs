@@ -235,11 +235,11 @@ namespace QuickTransferV2
             var msgContent = (sender as FrameworkElement).DataContext as MessageItemContent;
             if (null != msgContent)
             {
-                var imagePath = GlobalConfigInstance.SendMsgViewModel.GetMessageContentById(msgContent.MessageId);
+                var message = GlobalConfigInstance.SendMsgViewModel.GetMessageContentById(msgContent.MessageId);
                 // Only messages with a valid image path raise the tap event; the full
                 // MessageContent is passed, not the list item.
-                if (null != imagePath && RegexFormat.IsVaildImagePath(imagePath.ImagePath) && null != OnMessageItemTap)
-                    OnMessageItemTap(imagePath);
+                if (null != message && RegexFormat.IsVaildImagePath(message.ImagePath) && null != OnMessageItemTap)
+                    OnMessageItemTap(message);
             }
         }
 

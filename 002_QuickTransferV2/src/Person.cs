@@ -143,12 +143,11 @@ namespace QuickTransferV2
         /// <returns></returns>
         public static int CompareByFirstName(object obj1, object obj2)
         {
-            Person um1 = (Person)obj1;
-            Person um2 = (Person)obj2;
+            Person person1 = (Person)obj1;
+            Person person2 = (Person)obj2;
             // Ordinal comparison on the full name; groups keep this order because people are added
             // after the sort.
-            int iComp = um1.FullName.CompareTo(um2.FullName);
-            return iComp;
+            return person1.FullName.CompareTo(person2.FullName);
         }
     }
 

@@ -51,8 +51,7 @@ namespace QuickTransferV2
             // message even for a duplicate number.
             if (this.ReceiversItems.Count >= 20)
             {
-                string str1 = string.Format(LanguagePackage.Language.INFO_TIP_MSG_RECEIVEREFULL, (Object)20);
-                MessageBox.Show(str1, LanguagePackage.Language.MSGBOX_WND_MSGINFO, MessageBoxButton.OK);
+                MessageBox.Show(string.Format(LanguagePackage.Language.INFO_TIP_MSG_RECEIVEREFULL, 20), LanguagePackage.Language.MSGBOX_WND_MSGINFO, MessageBoxButton.OK);
                 return AddReceiverResult.RESULT_Full;
             }
 
@@ -71,18 +70,17 @@ namespace QuickTransferV2
 
             if (existsQuery.Any())
             {
-                string s1 = string.Format(LanguagePackage.Language.INFO_TIP_MSG_RECEIVEREXISTS, (Object)phone);
                 return AddReceiverResult.RESULT_Exists;
             }
 
             // This is a case-insensitive substring match, not equality: adding "Ann" when "Anna"
             // and "Ann" exist appends 2, giving "Ann2".
-            var existsQuery1 = from v in this.ReceiversItems
+            var sameNameQuery = from v in this.ReceiversItems
                               where v.Name.ToUpper().IndexOf(name.ToUpper()) >= 0
                               select v;
-            if (existsQuery1.Any())
+            if (sameNameQuery.Any())
             {
-                name += existsQuery1.Count().ToString();
+                name += sameNameQuery.Count().ToString();
             }
 
 
@@ -127,9 +125,9 @@ namespace QuickTransferV2
         {
             string strReceivers = string.Empty;
 
-            foreach (ReceiverContact obj in this.ReceiversItems)
+            foreach (ReceiverContact receiver in this.ReceiversItems)
             {
-                strReceivers += obj.PhoneNumber + ",";
+                strReceivers += receiver.PhoneNumber + ",";
             }
 
             // Drops the trailing comma; an empty collection yields an empty string.

@@ -336,7 +336,7 @@ namespace QuickTransferV2
                 {
                     OAuthConfigruation.AccessToken = callback.Data;
                     // Stored as "key,secret" separated by a comma.
-                    GlobalConfigInstance.LogonUserInfo.SetUserWeiboBinding(GlobalConfigInstance.LogonUserInfo.CurrentUserInfo.UserName, WeiBoBindStatus.Tencent, true, ((Token)callback.Data).TokenKey + "," + ((Token)callback.Data).TokenSecret);
+                    GlobalConfigInstance.LogonUserInfo.SetUserWeiboBinding(GlobalConfigInstance.LogonUserInfo.CurrentUserInfo.UserName, WeiBoBindStatus.Tencent, true, callback.Data.TokenKey + "," + callback.Data.TokenSecret);
                     // On failure the overlay stays open so the user can retry or dismiss it with
                     // Back.
                     this.tencentOAuthControl.Visibility = Visibility.Collapsed;

@@ -490,7 +490,7 @@ namespace QuickTransferV2
                 IsolatedStorageFile storage = IsolatedStorageFile.GetUserStoreForApplication();
                 fstream = storage.OpenFile(fname, FileMode.Create, FileAccess.Write);
 
-                long contentLen = 0;
+                long writtenLen = 0;
                 byte[] data = new byte[1024];
                 int readLen = 0;
                 do
@@ -501,7 +501,7 @@ namespace QuickTransferV2
                         try
                         {
                             fstream.Write(data, 0, readLen);
-                            contentLen += readLen;
+                            writtenLen += readLen;
                         }
                         catch (Exception ex)
                         {
@@ -517,7 +517,7 @@ namespace QuickTransferV2
                             throw;
                         }
                     }
-                } while (readLen > 0 && (response.ContentLength < 0 || contentLen < response.ContentLength));
+                } while (readLen > 0 && (response.ContentLength < 0 || writtenLen < response.ContentLength));
                 fstream.Flush();
                 fstream.Close();
 
@@ -595,7 +595,7 @@ namespace QuickTransferV2
         /// </summary>
         private bool ImageCheckPostion()
         {
-            bool bResult = false;
+            bool bResultX = false;
             bool bResultY = false;
 
             // if has zoomed, zoom back
@@ -628,7 +628,7 @@ namespace QuickTransferV2
                 }
                 else
                 {
-                    bResult = true;
+                    bResultX = true;
                 }
             }
             else
@@ -658,7 +658,7 @@ namespace QuickTransferV2
                 translation.Y = (MainCanvas.Height - imgImage.Height * scale.ScaleY) / 2;
             }
 
-            return bResult ? bResultY : false;
+            return bResultX ? bResultY : false;
         }
 
         /// <summary>

@@ -270,10 +270,10 @@ namespace QuickTransferV2
                     if(this.m_ClubItemViewMode.ClubPivotItem[this.pivotClub.SelectedIndex].butJoinVisibility == System.Windows.Visibility.Visible)
                     {
                         // 取得所有的到达指定类型的子项列表
-                        PivotItem obj = (PivotItem)pivotClub.ItemContainerGenerator.
+                        PivotItem pivotItem = (PivotItem)pivotClub.ItemContainerGenerator.
                                             ContainerFromItem(pivotClub.SelectedItem);
                         List<System.Windows.Controls.Primitives.ToggleButton> list
-                            = HelperUIElement.GetVisualChildCollection<System.Windows.Controls.Primitives.ToggleButton>(obj);
+                            = HelperUIElement.GetVisualChildCollection<System.Windows.Controls.Primitives.ToggleButton>(pivotItem);
                         // 轮寻指定名字的子对象
                         foreach (System.Windows.Controls.Primitives.ToggleButton toggle in list)
                         {
@@ -306,12 +306,12 @@ namespace QuickTransferV2
             this.butCamara.Visibility = System.Windows.Visibility.Collapsed;
 
             // 每次切换Pivot时设置立即加入按钮的状态为“未选中”
-            PivotItem obj = (PivotItem)pivotClub.ItemContainerGenerator.
+            PivotItem pivotItem = (PivotItem)pivotClub.ItemContainerGenerator.
                                                 ContainerFromItem(pivotClub.SelectedItem);
-            if (obj != null)
+            if (pivotItem != null)
             {
                 List<System.Windows.Controls.Primitives.ToggleButton> list
-                    = HelperUIElement.GetVisualChildCollection<System.Windows.Controls.Primitives.ToggleButton>(obj);
+                    = HelperUIElement.GetVisualChildCollection<System.Windows.Controls.Primitives.ToggleButton>(pivotItem);
                 foreach (System.Windows.Controls.Primitives.ToggleButton toggle in list)
                 {
                     if (toggle.Name == "butJoinNow")
@@ -390,9 +390,9 @@ namespace QuickTransferV2
             }
 
             // 关联Pivot滑动时事件
-            PivotItem obj = (PivotItem)pivotClub.ItemContainerGenerator.
+            PivotItem pivotItem = (PivotItem)pivotClub.ItemContainerGenerator.
                                             ContainerFromItem(pivotClub.SelectedItem);
-            ListBox listbox = HelperUIElement.GetVisualChild<ListBox>(obj);
+            ListBox listbox = HelperUIElement.GetVisualChild<ListBox>(pivotItem);
             // 获得Listbox里面的ScrollBar
             List<System.Windows.Controls.Primitives.ScrollBar> scrollBalList = HelperUIElement.GetVisualChildCollection<System.Windows.Controls.Primitives.ScrollBar>(listbox);
             // 找到垂直ScrollBar, 关联监听动作
@@ -409,7 +409,7 @@ namespace QuickTransferV2
 
             // 寻找“立即加入”按钮,将状态置为“未选中”状态
             List<System.Windows.Controls.Primitives.ToggleButton> list
-                = HelperUIElement.GetVisualChildCollection<System.Windows.Controls.Primitives.ToggleButton>(obj);
+                = HelperUIElement.GetVisualChildCollection<System.Windows.Controls.Primitives.ToggleButton>(pivotItem);
             foreach (System.Windows.Controls.Primitives.ToggleButton toggle in list)
             {
                 if (toggle.Name == "butJoinNow")
@@ -509,8 +509,6 @@ namespace QuickTransferV2
         {
             if (ex == null && respContent != null && respContent._ResualtCode == 0 && respContent._message == "ok")
             {
-                IsolatedStorageFile myIsolatedStorage = IsolatedStorageFile.GetUserStoreForApplication();
-
                 // 取得当前Club
                 ClubContent clubContent = this.m_ClubItemViewMode.ClubPivotItem[this.pivotClub.SelectedIndex];
 
@@ -671,9 +669,9 @@ namespace QuickTransferV2
             image.Tap += new EventHandler<System.Windows.Input.GestureEventArgs>(lstClubImages_Tap);
 
             // 找到ListBox
-            PivotItem obj = (PivotItem)pivotClub.ItemContainerGenerator.
+            PivotItem pivotItem = (PivotItem)pivotClub.ItemContainerGenerator.
                                     ContainerFromItem(pivotClub.SelectedItem);
-            ListBox listbox = HelperUIElement.GetVisualChild<ListBox>(obj);
+            ListBox listbox = HelperUIElement.GetVisualChild<ListBox>(pivotItem);
 
             // 找到StackPanel
             StackPanel panelLeft = (StackPanel)listbox.FindName("m_LineLeftPanel");
@@ -1090,9 +1088,9 @@ namespace QuickTransferV2
         // 清空列表
         private void ClearImageList()
         {
-            PivotItem obj = (PivotItem)pivotClub.ItemContainerGenerator.
+            PivotItem pivotItem = (PivotItem)pivotClub.ItemContainerGenerator.
                                     ContainerFromItem(pivotClub.SelectedItem);
-            ListBox listbox = HelperUIElement.GetVisualChild<ListBox>(obj);
+            ListBox listbox = HelperUIElement.GetVisualChild<ListBox>(pivotItem);
 
             // Scrolls back to the top before the columns are emptied so the next page starts at
             // the top.

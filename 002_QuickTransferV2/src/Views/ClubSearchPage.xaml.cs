@@ -314,15 +314,15 @@ namespace QuickTransferV2
             // Each picture goes to the shortest column, with ties resolved left, then middle, then
             // right, which keeps the three columns balanced. The Height values are set to 0 in
             // ClubSearch so Math.Min starts from numbers.
-            double mixHeight = Math.Min(Math.Min(leftPanel.Height, middlePanel.Height), rightPanel.Height);
-            if (mixHeight == leftPanel.Height)
+            double minHeight = Math.Min(Math.Min(leftPanel.Height, middlePanel.Height), rightPanel.Height);
+            if (minHeight == leftPanel.Height)
             {
                 leftPanel.Children.Add(img);
                 // The 8 added here matches the bottom margin on the image, so the tracked height
                 // equals the height of the stacked children.
                 leftPanel.Height += (img.Height + 8);//8的间隔
             }
-            else if (mixHeight == middlePanel.Height)
+            else if (minHeight == middlePanel.Height)
             {
                 middlePanel.Children.Add(img);
                 middlePanel.Height += (img.Height + 8);//8的间隔

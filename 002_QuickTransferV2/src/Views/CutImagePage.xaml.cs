@@ -43,21 +43,21 @@ namespace QuickTransferV2
                 {
                     using (IsolatedStorageFileStream fileStream = GlobalConfigInstance.m_IsolatedStorage.OpenFile(path, FileMode.Open, FileAccess.Read, FileShare.Read))
                     {
-                        BitmapImage imgSource = new BitmapImage();
-                        imgSource.SetSource(fileStream);
-                        m_ImageSrcSize.Width = imgSource.PixelWidth;
-                        m_ImageSrcSize.Height = imgSource.PixelHeight;
-                        if (imgSource.PixelHeight > imgSource.PixelWidth)
+                        BitmapImage sourceBitmap = new BitmapImage();
+                        sourceBitmap.SetSource(fileStream);
+                        m_ImageSrcSize.Width = sourceBitmap.PixelWidth;
+                        m_ImageSrcSize.Height = sourceBitmap.PixelHeight;
+                        if (sourceBitmap.PixelHeight > sourceBitmap.PixelWidth)
                         {
                             // PixelHeight and 800 are both ints, so this is integer division: a
                             // 1600-pixel-tall picture gives 2, and anything under 800 gives 0.
-                            transform.ScaleX = transform.ScaleY = imgSource.PixelHeight / 800;
+                            transform.ScaleX = transform.ScaleY = sourceBitmap.PixelHeight / 800;
                         }
                         else
                         {
                             // Landscape or square pictures are scaled on their width against 480;
                             // 1000 pixels wide gives 2, 479 gives 0.
-                            transform.ScaleX = transform.ScaleY = imgSource.PixelWidth / 480;
+                            transform.ScaleX = transform.ScaleY = sourceBitmap.PixelWidth / 480;
                         }
                         // Integer division yields 0 for a picture smaller than 800x480 on its long
                         // side, which would make it invisible, so fall back to no scaling.
@@ -65,7 +65,7 @@ namespace QuickTransferV2
                         {
                             transform.ScaleX = transform.ScaleY = 1.0;
                         }
-                        this.imgSource.Source = imgSource;
+                        this.imgSource.Source = sourceBitmap;
                         
                     }
 
@@ -91,10 +91,10 @@ namespace QuickTransferV2
             bitmap.Invalidate();
             // One icon file per user name; saving again for the same user replaces that file.
             string path = "/HeadIcon/" + GlobalConfigInstance.LogonUserInfo.CurrentUserInfo.UserName + ".jpg";
-            using (Stream ddd = GlobalConfigInstance.m_IsolatedStorage.OpenFile(path, System.IO.FileMode.Create))
+            using (Stream iconStream = GlobalConfigInstance.m_IsolatedStorage.OpenFile(path, System.IO.FileMode.Create))
             {
                 // Saved at quality 80 with the same 310x310 size, so no resampling happens.
-                bitmap.SaveJpeg(ddd, 310, 310, 0, 80);
+                bitmap.SaveJpeg(iconStream, 310, 310, 0, 80);
             }
             base.NavigationService.Navigate(new Uri("/Views/SettingPage.xaml?SetHeadIcon=" + path, UriKind.Relative));
         }

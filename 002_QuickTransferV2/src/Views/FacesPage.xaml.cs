@@ -94,9 +94,9 @@ namespace QuickTransferV2
                     this.Dispatcher.BeginInvoke(() =>
                     {
                         // The handler is kept in a field, so leaving the page can detach it.
-                        m_FaceThumbHandler = ((FaceContent sender) =>
+                        m_FaceThumbHandler = ((FaceContent faceContent) =>
                         {
-                            AddNewFaceThumb(sender);
+                            AddNewFaceThumb(faceContent);
                         });
                         GlobalConfigInstance.FaceViewModel.OnFaceThumbDownloadCompleted += m_FaceThumbHandler;
 

@@ -155,9 +155,9 @@ namespace QuickTransferV2
             // if the local part alone is a valid Chinese number.
             Boolean bPhoneNumber = RegexFormat.IsPhoneNumber(butSelectLocation.Content.ToString() + txtPhoneNumber.Text, true);
 
-            String xp = RegexFormat.RemoveUnNumberChars(butSelectLocation.Content.ToString());
+            String strMobileLocation = RegexFormat.RemoveUnNumberChars(butSelectLocation.Content.ToString());
 
-            if (xp.StartsWith("86"))
+            if (strMobileLocation.StartsWith("86"))
             {
                 bPhoneNumber |= RegexFormat.IsChineseTelephone(txtPhoneNumber.Text);
             }

@@ -115,14 +115,14 @@ namespace QuickTransferV2
 
                                 // A blank code falls back to China's "0086"; otherwise the stored
                                 // location is "00" plus the digits, e.g. "44" gives "0044".
-                                string strPhoneNumber = butSelectLocation.Content.ToString().TrimStart(new char[] { ' ', '+' });
-                                if (string.IsNullOrEmpty(strPhoneNumber))
+                                string strMobileLocation = butSelectLocation.Content.ToString().TrimStart(new char[] { ' ', '+' });
+                                if (string.IsNullOrEmpty(strMobileLocation))
                                 {
                                     userInfo.Location = "0086";
                                 }
                                 else
                                 {
-                                    userInfo.Location = "00" + strPhoneNumber;
+                                    userInfo.Location = "00" + strMobileLocation;
                                 }
 
                                 GlobalConfigInstance.LogonUserInfo.AddNewUserInfo(userInfo);
@@ -263,26 +263,26 @@ namespace QuickTransferV2
         /// </summary>
         private bool IsVaildPhoneNumber()
         {
-            string strUseName = butSelectLocation.Content.ToString() + txtPhoneNumber.Text;
-            bool bFaultusing = RegexFormat.IsPhoneNumber(strUseName, true);
+            string strFullPhoneNumber = butSelectLocation.Content.ToString() + txtPhoneNumber.Text;
+            bool bValidPhoneNumber = RegexFormat.IsPhoneNumber(strFullPhoneNumber, true);
 
             // For code 86 a Chinese telephone format is also accepted, besides the full
             // international check.
-            string strPhoneNumber = RegexFormat.RemoveUnNumberChars(butSelectLocation.Content.ToString());
-            if (strPhoneNumber.StartsWith("86"))
+            string strMobileLocation = RegexFormat.RemoveUnNumberChars(butSelectLocation.Content.ToString());
+            if (strMobileLocation.StartsWith("86"))
             {
-                bFaultusing = bFaultusing || RegexFormat.IsChineseTelephone(txtPhoneNumber.Text);
+                bValidPhoneNumber = bValidPhoneNumber || RegexFormat.IsChineseTelephone(txtPhoneNumber.Text);
             }
-            return bFaultusing;
+            return bValidPhoneNumber;
         }
 
         private void txtPhoneNumber_TextChanged(object sender, TextChangedEventArgs e)
         {
-            bool bFaultusing = IsVaildPhoneNumber();
-            butLogon.IsEnabled = bFaultusing && RegexFormat.IsVauledPassword(pwdPassword.Password);
+            bool bValidPhoneNumber = IsVaildPhoneNumber();
+            butLogon.IsEnabled = bValidPhoneNumber && RegexFormat.IsVauledPassword(pwdPassword.Password);
 
             // The password box and forgot-password link stay disabled until the number is valid.
-            if (bFaultusing)
+            if (bValidPhoneNumber)
             {
                 pwdPassword.IsEnabled = true;
                 butForgotPassword.IsEnabled = true;

@@ -63,7 +63,7 @@ namespace QuickTransferV2
             });
 
             //跳转对象
-            NavigationService.Navigate(new Uri("/Views/MessagePage.xaml?PhoneNumber=" + ((System.Object)itemView.Tag).ToString(), UriKind.Relative));
+            NavigationService.Navigate(new Uri("/Views/MessagePage.xaml?PhoneNumber=" + itemView.Tag.ToString(), UriKind.Relative));
         }
 
         private void butPhotos_Click(object sender, RoutedEventArgs e)

@@ -312,7 +312,7 @@ namespace QuickTransferV2
                             // A receiver with _registerInfo of 0 needs an SMS. All such numbers go
                             // into one compose task, separated by ";". The body is the _messageURL
                             // of the first receiver entry.
-                            var NeedSendSMS = from item in respContent.receiverInfo where item._registerInfo == 0 select item;
+                            var NeedSendSMS = from item in respContent.receiverInfo where item._registerInfo == REGISTERINFO_CODE.USER_NOT_REGISTER select item;
                             if (NeedSendSMS.Any())
                             {
                                 try
@@ -342,9 +342,9 @@ namespace QuickTransferV2
                                         }
                                     }
                                 }
-                                catch (Exception strEx)
+                                catch (Exception smsEx)
                                 {
-                                    Logger.LoggerToFile(LOGGER_LEVEL.LOGGER_EXCEPTION, strEx.Message);
+                                    Logger.LoggerToFile(LOGGER_LEVEL.LOGGER_EXCEPTION, smsEx.Message);
                                 }
                             }
                         }
@@ -381,9 +381,9 @@ namespace QuickTransferV2
             // another chooser. It is re-enabled on every completion path.
             butPhotos.IsEnabled = false;
 
-            Microsoft.Phone.Tasks.PhotoChooserTask pit = new Microsoft.Phone.Tasks.PhotoChooserTask();
-            pit.Completed += new EventHandler<PhotoResult>(photoChooserTask_Completed);
-            pit.Show();
+            Microsoft.Phone.Tasks.PhotoChooserTask photoChooserTask = new Microsoft.Phone.Tasks.PhotoChooserTask();
+            photoChooserTask.Completed += new EventHandler<PhotoResult>(photoChooserTask_Completed);
+            photoChooserTask.Show();
         }
 
         private void photoChooserTask_Completed(object sender, Microsoft.Phone.Tasks.PhotoResult e)

@@ -303,7 +303,7 @@ namespace QuickTransferV2
                 {
                     using (IsolatedStorageFileStream rs = GlobalConfigInstance.m_IsolatedStorage.CreateFile(filePath))
                     {
-                        var exifReader = ExifLib.ExifReader.ReadJpeg(e.ChosenPhoto, e.OriginalFileName);
+                        var jpegInfo = ExifLib.ExifReader.ReadJpeg(e.ChosenPhoto, e.OriginalFileName);
                         e.ChosenPhoto.Seek(0, SeekOrigin.Begin);
 
                         BitmapImage src = new BitmapImage();
@@ -337,7 +337,7 @@ namespace QuickTransferV2
 
                         // Pixels are rotated to match the EXIF orientation, because SaveJpeg
                         // writes no orientation tag. Other orientation values are saved unrotated.
-                        switch (exifReader.Orientation)
+                        switch (jpegInfo.Orientation)
                         {
                             case ExifOrientation.BottomRight:
                                 writeableBitmap = writeableBitmap.GetRotatedWriteableBitmap(HelperImage.ROTATE_ANGLE.ROTATE_180_DEGREE);

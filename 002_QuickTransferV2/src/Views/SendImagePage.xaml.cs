@@ -119,8 +119,7 @@ namespace QuickTransferV2
                 }
                 else if (!RegexFormat.IsPhoneNumber(txtInputPhone.Text))
                 {
-                    string str = string.Format(LanguagePackage.Language.SEND_WND_TIP_RECEIVERERROR, txtInputPhone.Text);
-                    if (MessageBox.Show(str, LanguagePackage.Language.MSGBOX_WND_MSGINFO, MessageBoxButton.OKCancel) == MessageBoxResult.OK)
+                    if (MessageBox.Show(string.Format(LanguagePackage.Language.SEND_WND_TIP_RECEIVERERROR, txtInputPhone.Text), LanguagePackage.Language.MSGBOX_WND_MSGINFO, MessageBoxButton.OKCancel) == MessageBoxResult.OK)
                     {
                         if (m_ReceiversContact.AddReceiver(lstPhoneNumber, txtInputPhone.Text) != AddReceiverResult.RESULT_OK)
                         {
@@ -199,20 +198,16 @@ namespace QuickTransferV2
 
                     if (respContent.receiverInfo != null)
                     {
-                        IEnumerable<ReceiverInfo> filteredReceivers = respContent.receiverInfo.Where(item => item._registerInfo == REGISTERINFO_CODE.USER_NOT_REGISTER);
-                        bool isExistWaitingForContinue = filteredReceivers.Any();
-                        // isExistWaitingForContinue is computed from unregistered receivers but
-                        // not used further here.
-                        MessageContent device = MessageContent.CreateMessageSendCollection(respContent, sendIndex, m_ImagePath, txtMessage.Text);
-                        if (device != null)
+                        MessageContent messageContent = MessageContent.CreateMessageSendCollection(respContent, sendIndex, m_ImagePath, txtMessage.Text);
+                        if (messageContent != null)
                         {
-                            GlobalConfigInstance.SendMsgViewModel.AddSendMsgContent(device);
+                            GlobalConfigInstance.SendMsgViewModel.AddSendMsgContent(messageContent);
 
                             try
                             {
                                 // Navigation failures are swallowed, since the message is already
                                 // stored in the view model.
-                                NavigationService.Navigate(new Uri("/Views/MessagePage.xaml?MessageId=" + device.AutoId, UriKind.Relative));
+                                NavigationService.Navigate(new Uri("/Views/MessagePage.xaml?MessageId=" + messageContent.AutoId, UriKind.Relative));
                             }
                             catch(Exception )
                             { }
@@ -234,7 +229,7 @@ namespace QuickTransferV2
         }
 
         //自动收寻框自定义规则
-        private bool AutoCompleteBoxStyle_InputPhone(string search, object value)
+        private bool AutoCompleteBoxFilter_InputPhone(string search, object value)
         {
             if (value != null)
             {
@@ -290,7 +285,7 @@ namespace QuickTransferV2
                 this.txtInputPhone.ItemsSource = HelperContacts.m_ContactsInfoList;
                 // Adding the filter on every navigation to this page stacks the same handler more
                 // than once; results stay the same.
-                this.txtInputPhone.ItemFilter += AutoCompleteBoxStyle_InputPhone;
+                this.txtInputPhone.ItemFilter += AutoCompleteBoxFilter_InputPhone;
             }
             
 
@@ -301,12 +296,12 @@ namespace QuickTransferV2
                 {
                     using (Stream stream = GlobalConfigInstance.m_IsolatedStorage.OpenFile(m_ImagePath, System.IO.FileMode.Open, System.IO.FileAccess.Read, System.IO.FileShare.Read))
                     {
-                        System.Windows.Media.Imaging.BitmapImage qimg = new System.Windows.Media.Imaging.BitmapImage();
+                        System.Windows.Media.Imaging.BitmapImage bitmap = new System.Windows.Media.Imaging.BitmapImage();
                         try
                         {
                             // An undecodable image is deleted from isolated storage and the page
                             // backs out, so the user never sends a broken file.
-                            qimg.SetSource(stream);
+                            bitmap.SetSource(stream);
                         }
                         catch
                         {
@@ -323,7 +318,7 @@ namespace QuickTransferV2
                         }
                         // Scales the photo to a fixed width of 480 pixels, the portrait screen
                         // width.
-                        imgSendImage.Source = HelperImage.GetFixWidthZoomImage(qimg, 480, false);
+                        imgSendImage.Source = HelperImage.GetFixWidthZoomImage(bitmap, 480, false);
                     }
                 }
             }
@@ -380,7 +375,7 @@ namespace QuickTransferV2
             {
                 // Each receiver is shown as a button whose content is its number, so tapping
                 // removes that receiver.
-                m_ReceiversContact.RemoveReceiver(lstPhoneNumber, ((Button)sender).Content.ToString());
+                m_ReceiversContact.RemoveReceiver(lstPhoneNumber, button.Content.ToString());
                 if (lstPhoneNumber.Items.Count == 0 && txtInputPhone.Text.Length <= 0)
                 {
                     labInputPhone.Visibility = System.Windows.Visibility.Visible;
@@ -553,7 +548,7 @@ namespace QuickTransferV2
         private void txtInputPhone_KeyUp(object sender, System.Windows.Input.KeyEventArgs e)
         {
             // Key 255 is handled the same as Enter.
-            if (e.Key == System.Windows.Input.Key.Enter || (int)e.Key == 255)
+            if (e.Key == System.Windows.Input.Key.Enter || e.Key == System.Windows.Input.Key.Unknown)
             {
                 e.Handled = true;
 

@@ -159,15 +159,15 @@ namespace QuickTransferV2
                         TransferType type = TransferType.TRANSFER_TYPE_DOWN;
 
                         string reqUri = respContent._headIcon;
-                        string bakUri = "/HeadIcon/" + Path.GetFileName(respContent._headIcon);
-                        long lCloudId = GlobalConfigInstance.LogonUserInfo.CurrentUserInfo.AutoId;
+                        string localPath = "/HeadIcon/" + Path.GetFileName(respContent._headIcon);
+                        long lTaskId = GlobalConfigInstance.LogonUserInfo.CurrentUserInfo.AutoId;
 
                         #region 后台，下载并刷新界面
 
                         // Runs when the background download finishes. The path is rebuilt from the
-                        // response so it matches bakUri, the location the download was asked to
+                        // response so it matches localPath, the location the download was asked to
                         // save to.
-                        RunWorkerCompletedEventHandler workerCompleteCallback = (senderx, e) =>
+                        RunWorkerCompletedEventHandler workerCompleteCallback = (sender, e) =>
                         {
                             string savedIconPath = "/HeadIcon/" + Path.GetFileName(respContent._headIcon);
 
@@ -215,8 +215,8 @@ namespace QuickTransferV2
 
                         HttpTaskPool.CreateHttpTransferTask( type,
                                                              reqUri,
-                                                             bakUri,
-                                                             lCloudId,
+                                                             localPath,
+                                                             lTaskId,
                                                              null,
                                                              workerCompleteCallback
                                                              );

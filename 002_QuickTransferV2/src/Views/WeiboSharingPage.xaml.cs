@@ -468,7 +468,6 @@ namespace QuickTransferV2.Views
             // 判断图片要分享是什么
             if (GlobalConfigInstance.m_IsolatedStorage.FileExists(sendImagePath))
 			{
-                ImageBrush image = new ImageBrush();
 				using (IsolatedStorageFileStream fileStream = GlobalConfigInstance.m_IsolatedStorage.OpenFile(sendImagePath, FileMode.Open))
 				{
                     // The whole picture is decoded before the busy check, so a tap during an
@@ -539,9 +538,9 @@ namespace QuickTransferV2.Views
             FacebookWebBrowser.Visibility = Visibility.Visible;
             // The app ID argument is a placeholder string, so this login URL is not valid until it
             // is replaced.
-            Uri twitterSignInUrl = GetFacebookLoginUrl("YOUR_FACEBOOK_APP_ID",
+            Uri facebookLoginUrl = GetFacebookLoginUrl("YOUR_FACEBOOK_APP_ID",
                                             "publish_stream");
-            FacebookWebBrowser.Navigate(twitterSignInUrl);
+            FacebookWebBrowser.Navigate(facebookLoginUrl);
         }
 
         private Uri GetFacebookLoginUrl(string appId, string extendedPermissions)
