@@ -14,10 +14,10 @@ using static LanguagePackage.Language;
 namespace QuickTransferTests
 {
     /// <summary>
-    /// The account jobs on the device against the server replacement: start, logon, country code, password
+    /// The account features on the device against the server replacement: start, logon, country code, password
     /// recovery, registration, logout, profile, nickname, feedback, settings, privacy and About.
     /// </summary>
-    public class AccountJobTests
+    public class AccountTests
     {
         #region Helpers
         private const string Password = "abc12345";
@@ -141,7 +141,7 @@ namespace QuickTransferTests
 
         #region Start and logon
         [Fact]
-        public void J1_StoredAutoLogonUserIsLoggedOnAtNextStart()
+        public void StoredAutoLogonUserIsLoggedOnAtNextStart()
         {
             Register("13810000101");
             string home = NewHome();
@@ -151,7 +151,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J3_LogOnWithNumberAndPassword()
+        public void LogOnWithNumberAndPassword()
         {
             Register("13810000103");
             string shown = Phone.Go("/Views/LogonPage.xaml") + Phone.Do("type txtPhoneNumber 13810000103", "screen");
@@ -172,7 +172,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J4_ChooseTheCountryCodeFromLogonPage()
+        public void ChooseTheCountryCodeFromLogonPage()
         {
             string shown = Phone.Go("/Views/LogonPage.xaml") + Phone.Do("tap butSelectLocation", "wait 0.5", "screen");
             Assert.Contains("page /Views/SelectionLocationPage.xaml?ParentPage=/Views/LogonPage.xaml", shown);
@@ -183,7 +183,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J5_RecoverThePasswordBySms()
+        public void RecoverThePasswordBySms()
         {
             Register("13810000105");
             string shown = Phone.Go("/Views/LogonPage.xaml") + Phone.Do("type txtPhoneNumber 13810000105", "tap butForgotPassword", "wait 0.5", "screen");
@@ -212,7 +212,7 @@ namespace QuickTransferTests
 
         #region Registration
         [Fact]
-        public void J6_J7_RegisterGetsACodeAWrongOneIsRefusedAndAResentOneAccepted()
+        public void RegisterGetsACodeAWrongOneIsRefusedAndAResentOneAccepted()
         {
             AllAdminConfigInfo config = GlobalConfigInstance.AdminConfigViewModel.AllAdminConfigInfo;
             config.VerifyCodePeriod = 1;
@@ -233,7 +233,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J8_J9_SetThePasswordThenFinishAndLogOn()
+        public void SetThePasswordThenFinishAndLogOn()
         {
             Phone.Go("/Views/LogonPage.xaml");
             Phone.Do("type txtPhoneNumber 13810000108", "tap butRegister");
@@ -250,7 +250,7 @@ namespace QuickTransferTests
 
         #region Settings and profile
         [Fact]
-        public void J10_LogOutFromSettings()
+        public void LogOutFromSettings()
         {
             LogOn(Shared);
             Assert.Contains(Box(MSGBOX_WND_MSGINFO, INFO_TIP_MSG_EXITLOGON), Phone.Do("tap settings", "wait 0.5", "answer cancel", "tap butLogout"));
@@ -262,7 +262,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J45_OpenSettingsFromTheMainPageMenu()
+        public void OpenSettingsFromTheMainPageMenu()
         {
             LogOn(Shared);
             string shown = Phone.Do("tap settings", "wait 0.5", "screen");
@@ -272,7 +272,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J46_ProfileFromTheServerOnAnotherPhone()
+        public void ProfileFromTheServerOnAnotherPhone()
         {
             LogOn("13810000146");
             Phone.Do("tap settings", "wait 1", "type txtUserName Neo46", "tap imgUserHead", "tap butPhotos");
@@ -289,7 +289,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J47_ChangeTheNickname()
+        public void ChangeTheNickname()
         {
             LogOn("13810000147");
             bool named = false;
@@ -302,7 +302,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J50_SendFeedback()
+        public void SendFeedback()
         {
             LogOn(Shared);
             Assert.Contains("appbar button \"commit\" disabled", Phone.Do("tap settings", "wait 0.5", "tap butFeedback", "wait 0.5", "screen"));
@@ -327,7 +327,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J51_PrivacyPageFromSettingsShowsTheHelpContent()
+        public void PrivacyPageFromSettingsShowsTheHelpContent()
         {
             string shown = Phone.Go("/MainPage.xaml?Abort=true") + Phone.Do("tap settings", "wait 0.5", "tap butPrivacy", "wait 0.5", "screen");
             Assert.Contains("page /PrivacyPage.xaml", shown);
@@ -335,7 +335,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J52_AboutPageShowsTheAppVersion()
+        public void AboutPageShowsTheAppVersion()
         {
             string shown = Phone.Go("/MainPage.xaml?Abort=true") + Phone.Do("tap settings", "wait 0.5", "tap butAbout", "wait 0.5", "screen");
             Assert.Contains("page /AboutPage.xaml", shown);

@@ -10,11 +10,11 @@ using QuickTransferLibV2.Configs;
 namespace QuickTransferTests
 {
     /// <summary>
-    /// The club and sticker jobs on the device, in the Chinese locale that enables clubs: faces, browsing, banners,
+    /// The club and sticker features on the device, in the Chinese locale that enables clubs: faces, browsing, banners,
     /// join and upload, search, a picture's details, like, save, forward, share, and "no club" in other languages.
     /// </summary>
     [Collection("Dispatcher")]
-    public class ClubJobTests : IDisposable
+    public class ClubTests : IDisposable
     {
         #region Fields
         private const string ME = "13830000000";
@@ -27,7 +27,7 @@ namespace QuickTransferTests
         #endregion
 
         #region Setup
-        public ClubJobTests()
+        public ClubTests()
         {
             VariableParam.m_LocationLanguage = LanguageLocation.ChineseSimplified;
         }
@@ -116,9 +116,9 @@ namespace QuickTransferTests
         }
         #endregion
 
-        #region Jobs
+        #region Clubs and stickers
         [Fact]
-        public void J16_StickerTapOpensSendPageWithTheFace()
+        public void StickerTapOpensSendPageWithTheFace()
         {
             Me();
             Phone.Go("/Views/FacesPage.xaml?PhoneNumber=13830000002");
@@ -127,7 +127,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J29_BrowseClubsSortAndPageOnScroll()
+        public void BrowseClubsSortAndPageOnScroll()
         {
             for (int i = 0; i < 22; i++)
             {
@@ -149,7 +149,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J30_BannerJumpsOpensPageBrowserAndJoin()
+        public void BannerJumpsOpensPageBrowserAndJoin()
         {
             Me();
             Clubs();
@@ -168,7 +168,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J31_JoinUploadAndSeeThePictureInTheClub()
+        public void JoinUploadAndSeeThePictureInTheClub()
         {
             Me();
             Clubs();
@@ -183,7 +183,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J32_SearchByAccountIdPhoneNumberAndText()
+        public void SearchByAccountIdPhoneNumberAndText()
         {
             Phone.Go("/Views/ClubSearchPage.xaml");
             Assert.Equal(3, Pictures(ScreenWith(3, "type txtSearchContent 9001", "tap search")));
@@ -197,7 +197,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J33_ViewPictureCountsUploaderAndCaption()
+        public void ViewPictureCountsUploaderAndCaption()
         {
             string screen = Picture(8);
             Assert.Contains(string.Format(Language.CLUBIMG_WND_VIEW, (int)Counter(8)["Views"]), screen);
@@ -207,7 +207,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J34_LikeRaisesTheCountAndShowsLiked()
+        public void LikeRaisesTheCountAndShowsLiked()
         {
             Me();
             Picture(7);
@@ -218,7 +218,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J35_SaveToThePictureLibrary()
+        public void SaveToThePictureLibrary()
         {
             string library = Environment.GetEnvironmentVariable("QT_PICTURES");
             int before = Directory.GetFiles(library).Length;
@@ -231,7 +231,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J36_ForwardToPhoneReceivers()
+        public void ForwardToPhoneReceivers()
         {
             Me();
             Picture(4);
@@ -247,7 +247,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J37_ShareOpensSharingWithTheCaption()
+        public void ShareOpensSharingWithTheCaption()
         {
             Me();
             Picture(5);
@@ -255,7 +255,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J38_NoClubPageForOtherLanguages()
+        public void NoClubPageForOtherLanguages()
         {
             VariableParam.m_LocationLanguage = LanguageLocation.English;
             Phone.Go("/MainPage.xaml?Abort=true");

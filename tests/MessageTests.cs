@@ -16,12 +16,12 @@ using QuickTransferLibV2.Internet;
 namespace QuickTransferTests
 {
     /// <summary>
-    /// The message jobs on the device: send (slideshow, camera, library, contacts), upload and SMS invitation,
+    /// The message features on the device: send (slideshow, camera, library, contacts), upload and SMS invitation,
     /// pause/resume, receive, history, conversation, delete, reply, full-screen view with read receipt, save, resend,
     /// push setting. The device's user is ME; the other phones are played through the server's protocol directly.
     /// </summary>
     [Collection("Dispatcher")]
-    public class MessageJobTests
+    public class MessageTests
     {
         #region Helpers
         private const string ME = "13820000100";
@@ -111,7 +111,7 @@ namespace QuickTransferTests
 
         #region Sending
         [Fact]
-        public void J2_SlideshowTapAndHoldOpenSendPage()
+        public void SlideshowTapAndHoldOpenSendPage()
         {
             Me();
             Phone.Go("/MainPage.xaml?Abort=true");
@@ -121,7 +121,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J12_CameraPhotoOpensSendPage()
+        public void CameraPhotoOpensSendPage()
         {
             Me();
             Phone.Go("/MainPage.xaml?Abort=true");
@@ -129,10 +129,10 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J12_J28_J48_CameraPhotoThatCannotBeDecodedIsRefusedAndLeavesNoFile()
+        public void CameraPhotoThatCannotBeDecodedIsRefusedAndLeavesNoFile()
         {
             Me();
-            SendFrom("13820000114", "j12 note");
+            SendFrom("13820000114", "camera note");
             string bad = Path.Combine(Phone.Home, "bad.jpg");
             File.WriteAllText(bad, "not a picture");
             string cached = "/SendImage/" + Convert.ToHexString(SHA1.HashData(File.ReadAllBytes(bad))) + ".jpg";
@@ -148,25 +148,25 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J13_LibraryPhotoOpensSendPage()
+        public void LibraryPhotoOpensSendPage()
         {
             Assert.Contains("page /Views/SendImagePage.xaml?ImagePath=/SendImage/45D19460E3B1B9750599467CBC88F5BEA59CA7FD.jpg", SendPage());
         }
 
         [Fact]
-        public void J14_SendPhotoWithNoteToTwoNumbers()
+        public void SendPhotoWithNoteToTwoNumbers()
         {
             Other("13820000101");
             Other("13820000102");
             SendPage();
-            Phone.Until("page /Views/MessageHistoryPage.xaml", "type txtInputPhone 13820000101", "type txtInputPhone 13820000102", "type txtMessage j14 note", "tap butSend");
-            JsonNode sent = SentBy(ME, "j14 note");
+            Phone.Until("page /Views/MessageHistoryPage.xaml", "type txtInputPhone 13820000101", "type txtInputPhone 13820000102", "type txtMessage two numbers note", "tap butSend");
+            JsonNode sent = SentBy(ME, "two numbers note");
             Assert.Equal(new[] { "13820000101", "13820000102" }, sent["Receivers"].AsArray().Select(r => (string)r));
             Assert.Equal(new[] { "13820000101", "13820000102" }, sent["DeliveredTo"].AsArray().Select(r => (string)r));
         }
 
         [Fact]
-        public void J14_SendRefusesNoInvalidOrTooManyReceiversOrAnExpiredLogon()
+        public void SendRefusesNoInvalidOrTooManyReceiversOrAnExpiredLogon()
         {
             SendPage();
             Assert.Contains(Box(Language.SEND_WND_TIP_INPUTPHONE), Phone.Do("tap butSend", "wait 0.5"));
@@ -187,7 +187,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J15_PickReceiversFromContacts()
+        public void PickReceiversFromContacts()
         {
             SendPage();
             Assert.Contains("CheckBox chkPerson \"Carol Wu\"", Phone.Do("tap butAddReceiver", "wait 0.5", "screen"));
@@ -198,16 +198,16 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J17_UploadAfterSendAndSmsInvitation()
+        public void UploadAfterSendAndSmsInvitation()
         {
             SendPage();
-            string shown = Phone.Until("SmsComposeTask: To=13820000199 Body=" + ME + " sent you a picture", "type txtInputPhone 13820000199", "type txtMessage j17 note", "tap butSend");
+            string shown = Phone.Until("SmsComposeTask: To=13820000199 Body=" + ME + " sent you a picture", "type txtInputPhone 13820000199", "type txtMessage invitation note", "tap butSend");
             Assert.Contains(Box(Language.INFO_TIP_NEEDSENDSMS), shown);
-            Assert.True((bool)SentBy(ME, "j17 note")["Uploaded"]);
+            Assert.True((bool)SentBy(ME, "invitation note")["Uploaded"]);
         }
 
         [Fact]
-        public void J18_PauseStopsARunningUploadUntilResumed()
+        public void PauseStopsARunningUploadUntilResumed()
         {
             Other("13820000113");
             SendPage();
@@ -219,21 +219,21 @@ namespace QuickTransferTests
             {
                 HttpTaskPool.CreateHttpTransferTask(TransferType.TRANSFER_TYPE_DOWN, "http://" + silent.LocalEndpoint + "/held.jpg", "/held.jpg", -i, null, (s, e) => held++);
             }
-            Phone.Until("page /Views/MessagePage.xaml?MessageId=", "type txtInputPhone 13820000113", "type txtMessage j18 note", "tap butSend");
+            Phone.Until("page /Views/MessagePage.xaml?MessageId=", "type txtInputPhone 13820000113", "type txtMessage paused upload note", "tap butSend");
             Phone.Do("tap butTransfer#0");
             silent.Stop();
             Phone.Until(() => held == 3);
             Phone.Do("wait 1");
-            Assert.False((bool)SentBy(ME, "j18 note")["Uploaded"]);
+            Assert.False((bool)SentBy(ME, "paused upload note")["Uploaded"]);
             Phone.Do("tap butTransfer#0");
-            Phone.Until(() => (bool)SentBy(ME, "j18 note")["Uploaded"]);
+            Phone.Until(() => (bool)SentBy(ME, "paused upload note")["Uploaded"]);
         }
 
         [Fact]
-        public void J18_ResumeDownloadsPausedPicture()
+        public void ResumeDownloadsPausedPicture()
         {
             Me();
-            SendFrom("13820000103", "j18 note");
+            SendFrom("13820000103", "paused download note");
             Phone.Go("/Views/MessagePage.xaml?PhoneNumber=13820000103");
             string path = GlobalConfigInstance.SendMsgViewModel.GetMessageCollectionByPhoneNumber("13820000103").Last().ImagePath;
             GlobalConfigInstance.m_IsolatedStorage.DeleteFile(path);
@@ -246,41 +246,41 @@ namespace QuickTransferTests
 
         #region Receiving and history
         [Fact]
-        public void J19_ReceivedPictureShowsInConversation()
+        public void ReceivedPictureShowsInConversation()
         {
             Me();
-            SendFrom("13820000104", "j19 note");
+            SendFrom("13820000104", "received note");
             Assert.Contains("labTxtMessage \"13820000104\"", Phone.Go("/Views/MessageHistoryPage.xaml") + Phone.Do("screen"));
             Assert.Contains("imgMessage", Phone.Go("/Views/MessagePage.xaml?PhoneNumber=13820000104") + Phone.Do("screen"));
         }
 
         [Fact]
-        public void J20_HistoryTileOpensConversation()
+        public void HistoryTileOpensConversation()
         {
             Me();
-            SendFrom("13820000105", "j20 note");
+            SendFrom("13820000105", "history note");
             Phone.Go("/Views/MessageHistoryPage.xaml");
             Assert.Contains("page /Views/MessagePage.xaml?PhoneNumber=13820000105", Phone.Do("tap 13820000105", "wait 1", "screen"));
         }
 
         [Fact]
-        public void J21_ConversationLoadsFiveThenMore()
+        public void ConversationLoadsFiveThenMore()
         {
             Me();
-            SendFrom("13820000106", "j21 1", "j21 2", "j21 3", "j21 4", "j21 5", "j21 6");
+            SendFrom("13820000106", "batch 1", "batch 2", "batch 3", "batch 4", "batch 5", "batch 6");
             string shown = Phone.Go("/Views/MessagePage.xaml?PhoneNumber=13820000106") + Phone.Do("screen");
             Assert.Equal(5, shown.Split("MultiselectItem").Length - 1);
-            Assert.Matches("Image imgMessage src=160x120\\s+TextBlock \"j21 6\"", shown);
+            Assert.Matches("Image imgMessage src=160x120\\s+TextBlock \"batch 6\"", shown);
             shown = Phone.Do("tap " + Language.APPBAR_MENU_MORE, "wait 0.5", "screen");
             Assert.Equal(6, shown.Split("MultiselectItem").Length - 1);
             Assert.DoesNotContain("appbar menu \"" + Language.APPBAR_MENU_MORE + "\"", shown);
         }
 
         [Fact]
-        public void J22_DeleteSelectedThenClearConversation()
+        public void DeleteSelectedThenClearConversation()
         {
             Me();
-            SendFrom("13820000107", "j22 older", "j22 newest");
+            SendFrom("13820000107", "delete older", "delete newest");
             Phone.Go("/Views/MessagePage.xaml?PhoneNumber=13820000107");
             string shown = Phone.Do("tap " + Language.APPBAR_MENU_EDIT, "select lstMessage#1 0", "tap " + Language.APPBAR_MENU_DELETE, "wait 0.5", "screen");
             Assert.Contains(Box(Language.INFO_TIP_MSG_DELETEMSG), shown);
@@ -292,10 +292,10 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J23_ReplyFromConversation()
+        public void ReplyFromConversation()
         {
             Me();
-            SendFrom("13820000108", "j23 note");
+            SendFrom("13820000108", "reply note");
             Phone.Go("/Views/MessagePage.xaml?PhoneNumber=13820000108");
             Assert.Contains("page /Views/SendImagePage.xaml?FromUri=MessagePage&ImagePath=/SendImage/1C64316B224697534E4FAC2AD8F55C048F7B61BE.jpg&PhoneNumber=13820000108", Phone.Do("tap butCamara", "photo " + Sample(2), "wait 0.5", "screen"));
             Assert.Contains("Button \"13820000108\"", Phone.Do("screen"));
@@ -304,14 +304,14 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J24_FullScreenViewSendsReadReceipt()
+        public void FullScreenViewSendsReadReceipt()
         {
             Me();
-            SendFrom("13820000109", "j24 note");
+            SendFrom("13820000109", "full screen note");
             Phone.Go("/Views/MessagePage.xaml?PhoneNumber=13820000109");
             string shown = Phone.Do("tap imgMessage#0", "wait 0.5", "tap LayoutRoot", "wait 0.5", "screen");
             Assert.Contains("page /Views/ReceivePage.xaml?FromUri=MessagePage&MessageId=", shown);
-            Assert.Contains("labMessage \"j24 note\"", shown);
+            Assert.Contains("labMessage \"full screen note\"", shown);
             Phone.Until(() => Account("13820000109")["Notices"].AsArray().Count > 0);
             JsonNode receipt = Account("13820000109")["Notices"].AsArray().Single();
             Assert.Equal(2, (int)receipt["_type"]);
@@ -319,10 +319,10 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J25_SavePictureToPhone()
+        public void SavePictureToPhone()
         {
             Me();
-            SendFrom("13820000110", "j25 note");
+            SendFrom("13820000110", "save note");
             Phone.Go("/Views/MessagePage.xaml?PhoneNumber=13820000110");
             string file = Path.GetFileName(GlobalConfigInstance.SendMsgViewModel.GetMessageCollectionByPhoneNumber("13820000110").Last().ImagePath);
             Assert.DoesNotContain("butSave", Phone.Do("tap imgMessage#0", "wait 0.5", "tap LayoutRoot", "tap butSave", "wait 0.5", "screen"));
@@ -330,10 +330,10 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J27_DeleteOneMessage()
+        public void DeleteOneMessage()
         {
             Me();
-            SendFrom("13820000111", "j27 note");
+            SendFrom("13820000111", "delete one note");
             Phone.Go("/Views/MessagePage.xaml?PhoneNumber=13820000111");
             string shown = Phone.Do("tap imgMessage#0", "wait 0.5", "tap LayoutRoot", "tap butDelete", "wait 0.5", "screen");
             Assert.Contains(Box(Language.INFO_TIP_MSG_DELETEMSG), shown);
@@ -341,19 +341,19 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J28_ResendAndNewestUnread()
+        public void ResendAndNewestUnread()
         {
             Me();
-            SendFrom("13820000112", "j28 older", "j28 newest");
+            SendFrom("13820000112", "resend older", "resend newest");
             Phone.Go("/Views/MessagePage.xaml?PhoneNumber=13820000112");
             string shown = Phone.Do("tap imgMessage#1", "wait 0.5", "tap LayoutRoot", "tap butNewMessage", "wait 0.5", "tap LayoutRoot", "screen");
             Assert.Contains("page /Views/ReceivePage.xaml?MessageId=", shown);
-            Assert.Contains("labMessage \"j28 newest\"", shown);
+            Assert.Contains("labMessage \"resend newest\"", shown);
             Assert.Contains("page /Views/SendImagePage.xaml?ImagePath=/SendImage/", Phone.Do("tap butResend", "wait 0.5", "screen"));
         }
 
         [Fact]
-        public void J49_PushNotifySwitch()
+        public void PushNotifySwitch()
         {
             Me();
             Phone.Go("/Views/SettingPage.xaml");

@@ -10,7 +10,7 @@ using QuickTransferServer;
 namespace QuickTransferTests
 {
     /// <summary>
-    /// The phone the job tests run on: one stand-in device running the app, in its own HOME (so its own isolated
+    /// The phone the tests run on: one stand-in device running the app, in its own HOME (so its own isolated
     /// store), with a picture library, contacts and a social folder, against one server replacement on loopback.
     /// </summary>
     public static class Phone

@@ -9,7 +9,7 @@ using QuickTransferLibV2.Configs;
 namespace QuickTransferTests
 {
     /// <summary>
-    /// Sharing a picture to the social networks (J26, J40-J44) on the phone: the stand-ins sign in with a typed
+    /// Sharing a picture to the social networks on the phone: the stand-ins sign in with a typed
     /// account and record their posts under QT_SOCIAL. Chinese phones list Sina, Tencent and Renren, others Facebook.
     /// </summary>
     public class SocialTests : IDisposable
@@ -52,7 +52,7 @@ namespace QuickTransferTests
         #endregion
 
         [Fact]
-        public void J26_ShareAMessagePictureFromItsPage()
+        public void ShareAMessagePictureFromItsPage()
         {
             Start("13840000026", false);
             Phone.Go("/MainPage.xaml?Abort=true");
@@ -65,7 +65,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J40_ShareToSinaSignsInOnTheSdkPage()
+        public void ShareToSinaSignsInOnTheSdkPage()
         {
             Start("13840000040", true);
             int before = Posts("Sina");
@@ -75,7 +75,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J41_ShareToTencentSignsInOnThePage()
+        public void ShareToTencentSignsInOnThePage()
         {
             Start("13840000041", true);
             int before = Posts("Tencent");
@@ -84,7 +84,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J42_ShareToRenrenSignsInInItsBrowser()
+        public void ShareToRenrenSignsInInItsBrowser()
         {
             Start("13840000042", true);
             int before = Posts("Renren");
@@ -93,7 +93,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J43_ShareToFacebookSignsInInTheBrowser()
+        public void ShareToFacebookSignsInInTheBrowser()
         {
             Start("13840000043", false);
             int before = Posts("Facebook");
@@ -102,7 +102,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J44_BindAndUnbindAccountsFromSettings()
+        public void BindAndUnbindAccountsFromSettings()
         {
             Start("13840000044", true);
             Phone.Go("/MainPage.xaml?Abort=true");
@@ -121,7 +121,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J40_J43_CancelledSignInsAndAMissingPicturePostNothing()
+        public void CancelledSignInsAndAMissingPicturePostNothing()
         {
             Start("13840000010", true);
             int before = Posts("Sina") + Posts("Tencent") + Posts("Renren") + Posts("Facebook");

@@ -16,7 +16,7 @@ namespace QuickTransferTests
         private static readonly string Sample = Path.Combine(Phone.Home, "pictures", "sample_1.jpg");
 
         [Fact]
-        public void J11_GuideFollowsRegistrationAndClosesAfterAllItsPages()
+        public void GuideFollowsRegistrationAndClosesAfterAllItsPages()
         {
             Assert.Contains("page /FirstGuidPage.xaml", Phone.Register("13840000011", "abc123") + Phone.Do("screen"));
             Assert.Contains("page /FirstGuidPage.xaml", Phone.Do("swipe pivotGuid left", "swipe pivotGuid left", "screen"));
@@ -24,7 +24,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J39_RefusedClubUploadShowsUnPassVerifyPage()
+        public void RefusedClubUploadShowsUnPassVerifyPage()
         {
             Phone.Register("13840000039", "abc123");
             Phone.Go("/MainPage.xaml?Abort=true");
@@ -40,7 +40,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J48_NewAvatarIsCroppedShownAndSentToTheServer()
+        public void NewAvatarIsCroppedShownAndSentToTheServer()
         {
             Phone.Register("13840000048", "abc123");
             Phone.Go("/MainPage.xaml?Abort=true");
@@ -73,7 +73,7 @@ namespace QuickTransferTests
         }
 
         [Fact]
-        public void J50_J52_SettingsEntriesOpenTheirPages()
+        public void SettingsEntriesOpenTheirPages()
         {
             Phone.Register("13840000050", "abc123");
             Phone.Go("/Views/SettingPage.xaml");
